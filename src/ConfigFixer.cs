@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace MOHAAC
+{
+    public sealed partial class ConfigFixer
+    {
+    }
+}

@@ -1,0 +1,413 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace MOHAAC
+{
+	public sealed partial class Form1 : Form
+	{
+		/// <summary>
+		/// Returns the part of the path before its last backslash, with any ".log" text removed.
+		/// For "C:\games\main\server.log" there are 3 backslashes, so copying stops at the third
+		/// and gives "C:\games\main". On any exception it logs and returns an empty string.
+		/// </summary>
+		private static string GetDirectoryPath(string path)
+		{
+			try
+			{
+				char[] array = new char[path.Length];
+				int num = path.Length - 1;
+				int num2 = 0;
+				// Counts backslashes from the end down to index 1. A backslash at index 0 is not
+				// counted.
+				while (num > 0)
+				{
+					if (path[num] == '\\')
+					{
+						num2++;
+					}
+					num--;
+				}
+				num = 0;
+				int num3 = 0;
+				char[] array2 = path.ToCharArray();
+				for (int i = 0; i < array2.Length; i++)
+				{
+					char c = array2[i];
+					if (c == '\\')
+					{
+						num++;
+					}
+					// Copying stops at the backslash that brings the count up to the total, so
+					// that backslash and everything after it are dropped.
+					if (num == num2)
+					{
+						break;
+					}
+					array[num3] = c;
+					num3++;
+				}
+				return new string(array, 0, num3).Replace(".log", string.Empty);
+			}
+			catch
+			{
+				Log.AddLine("EXCEPTION AT GetFileNameFromPath");
+			}
+			return string.Empty;
+		}
+
+		/// <summary>
+		/// The path can only be chosen while the box is empty. After a choice it becomes read-only
+		/// and is saved to settings.cfg under "serverdump", so picking another file needs a
+		/// restart.
+		/// </summary>
+		private void OnBrowseClick(object sender, EventArgs e)
+		{
+			if (string.IsNullOrEmpty(this.pathTextBox.Text))
+			{
+				try
+				{
+					DialogResult dialogResult = this.openFileDialog.ShowDialog();
+					if (string.IsNullOrEmpty(this.openFileDialog.FileName))
+					{
+						return;
+					}
+					this.pathTextBox.Text = this.openFileDialog.FileName;
+					this.pathTextBox.ReadOnly = true;
+					new Config
+					{
+						cfgFile = "settings.cfg"
+					}.SetValue("serverdump", this.pathTextBox.Text);
+					return;
+				}
+				catch (Exception ex)
+				{
+					Log.AddLine(string.Concat(new string[]
+					{
+						"EXCEPTION AT SelectServerLogFile",
+						ex.Message,
+						"#",
+						ex.StackTrace,
+						"#",
+						ex.InnerException != null ? ex.InnerException.Message : string.Empty,
+						"#",
+						ex.Source
+					}));
+					return;
+				}
+			}
+			DialogResult dialogResult2 = MessageBox.Show("Restart the application in order to re-select your server.log file", "Warning!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+		}
+
+		/// <summary>
+		/// Sends nothing unless both the player name and the match name are set. Network errors are
+		/// only logged.
+		/// </summary>
+		private void SendEventReport(string playerName, string message, string category, int flag)
+		{
+			try
+			{
+				if (!string.IsNullOrEmpty(this.MOHAAPlayerName) && !string.IsNullOrEmpty(this.state.MatchName))
+				{
+					string text = "http://reports.example/report.php?ban={0}&username={1}&ip={2}&port={3}&servername={4}&serverip={5}&serverport={6}&gameid={7}";
+					string text2 = string.Format(text, new object[]
+					{
+						Uri.EscapeDataString(playerName),
+						Uri.EscapeDataString(message),
+						Uri.EscapeDataString(category),
+						flag,
+						Uri.EscapeDataString(this.MatchIdTextBox.Text),
+						Uri.EscapeDataString(this.state.MatchName),
+						Uri.EscapeDataString(this.account.Address),
+						Uri.EscapeDataString(this.account.Name)
+					});
+					using (WebClient webClient = new WebClient())
+					{
+						webClient.DownloadString(text2);
+					}
+				}
+			}
+			catch
+			{
+				Log.AddLine("EXCEPTION AT BanPlayerFromServer");
+			}
+		}
+
+		private void SendSessionReport(string playerName, int launchCount, string locale, int demoCount)
+		{
+			try
+			{
+				// Sent as 1 for any launch after the first and 0 for the first.
+				int num = 0;
+				if (!this.state.IsFirstLaunch)
+				{
+					num = 1;
+				}
+				if (!string.IsNullOrEmpty(this.MOHAAPlayerName))
+				{
+					// Integer division drops partial seconds before the conversion. 125999 ms
+					// becomes 125 s, which is 0:2:5.
+					TimeSpan timeSpan = TimeSpan.FromSeconds(Convert.ToDouble((Environment.TickCount - this.state.LaunchTick) / 1000));
+					if (string.IsNullOrEmpty(this.state.ServerAddress))
+					{
+						this.state.ServerAddress = string.Empty;
+					}
+					string text = "http://reports.example/report.php?endjoin={0}&port={1}&username={2}&ip={3}&count={4}&time={5}&playerip={6}&version={7}&gameid={8}&banned={9}&servername={10}&serverip={11}&serverport={12}";
+					string text2 = string.Format(text, new object[]
+					{
+						Uri.EscapeDataString(playerName),
+						launchCount,
+						Uri.EscapeDataString(locale),
+						demoCount,
+						Uri.EscapeDataString(this.MatchIdTextBox.Text),
+						this.state.BusyCount,
+						Convert.ToString(timeSpan.Hours + ":" + timeSpan.Minutes + ":" + timeSpan.Seconds),
+						++this.state.EventCount,
+						Uri.EscapeDataString(this.state.ServerAddress),
+						num,
+						Uri.EscapeDataString(this.account.Address),
+						Uri.EscapeDataString(this.state.MatchName),
+						Uri.EscapeDataString(this.account.Name)
+					});
+					using (WebClient webClient = new WebClient())
+					{
+						webClient.DownloadString(text2);
+					}
+				}
+			}
+			catch
+			{
+				Log.AddLine("EXCEPTION AT SetEndJoinOnServer");
+			}
+		}
+
+		/// <summary>
+		/// Returns the text after the last backslash, or the whole input when it has none. For
+		/// "C:\a\b.log" this gives "b.log".
+		/// </summary>
+		public string GetFileNameFromPath(string input)
+		{
+			string[] array = input.Split(new char[]
+			{
+				'\\'
+			});
+			int num = array.Count<string>();
+			num--;
+			return array[num];
+		}
+
+		/// <summary>
+		/// Searches with an ordinal (case-sensitive) match and uses the first occurrence of the
+		/// key. Returns an empty string when the key is missing or the scan runs past the end of
+		/// the data, which is caught below.
+		/// </summary>
+		private static string ExtractConfigValue(string data, string key)
+		{
+			try
+			{
+				int num = data.IndexOf(key, StringComparison.Ordinal);
+				if (num == -1)
+				{
+					return string.Empty;
+				}
+				int num2 = 0;
+				int num3 = 0;
+				// num3 becomes the distance from the key's start to the first double quote after
+				// it.
+				while (data[num++] != '"')
+				{
+					num3++;
+				}
+				num -= num3;
+				// Scans on to the next '\n'. num2 is that distance measured from just after the
+				// key start, and the two rewinds return num to that point before the slice is
+				// taken.
+				while (data[num++] != '\n')
+				{
+					num2++;
+				}
+				num -= num2;
+				return data.Substring(num + num3 - 1, num2 - num3);
+			}
+			catch
+			{
+				Log.AddLine("EXCEPTION AT GetConfigCvarData");
+			}
+			return string.Empty;
+		}
+
+		/// <summary>
+		/// Does nothing when the file is missing. Shows a warning instead of writing when the file
+		/// is read-only.
+		/// </summary>
+		public void InsertValueInConfig(string configpath, string value)
+		{
+			try
+			{
+				if (File.Exists(configpath))
+				{
+					FileInfo fileInfo = new FileInfo(configpath);
+					if (!fileInfo.IsReadOnly)
+					{
+						string text = File.ReadAllText(configpath);
+						// The insert is skipped when the value already appears anywhere in the
+						// file, ignoring case. This keeps repeated launches from adding duplicate
+						// lines.
+						if (!text.ToLower().Contains(value.ToLower()))
+						{
+							string[] array = text.Split(new char[]
+							{
+								'\n'
+							});
+							StringBuilder stringBuilder = new StringBuilder();
+							bool flag = false;
+							foreach (string text2 in array)
+							{
+								// The file is split on '\n' only, so each line gets back a '\r'
+								// unless it already has one. No '\n' is written back.
+								if (text2.Contains("\r"))
+								{
+									stringBuilder.Append(text2);
+								}
+								else
+								{
+									stringBuilder.Append(text2 + "\r");
+								}
+								// The value goes in once, right after the first line containing
+								// "seta cg_testName ". The flag stops it from being added again
+								// after any later match.
+								if (text2.Contains("seta cg_testName ") && !flag)
+								{
+									stringBuilder.Append(value + "\r");
+									flag = true;
+								}
+							}
+							using (StreamWriter streamWriter = new StreamWriter(configpath))
+							{
+								streamWriter.Write(stringBuilder.ToString());
+							}
+						}
+					}
+					else
+					{
+						MessageBox.Show("Your config.cfg is read-only.\nRemove the read-only flag and restart the game in order to allow the program to save your playername in the game.", "Warning!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					}
+				}
+			}
+			catch
+			{
+				Log.AddLine("EXCEPTION AT InsertValueInConfig");
+			}
+		}
+
+		private void OnLaunchClick(object sender, EventArgs e)
+		{
+			try
+			{
+				if (string.IsNullOrEmpty(this.MOHAAPath))
+				{
+					return;
+				}
+				this.ConfigPath = this.MOHAAPath + "\\config.cfg";
+				if (!File.Exists(this.ConfigPath))
+				{
+					MessageBox.Show("Missing config.cfg\nEither run the game and start a server or join a serve/local, and disconnect.", "Incorrect Medal of Honor path selected", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					return;
+				}
+				// Line breaks are stripped before parsing, so a lookup for a value runs on one
+				// long line.
+				this.ConfigData = File.ReadAllText(this.ConfigPath).Replace("\r\n", string.Empty);
+				if (string.IsNullOrEmpty(this.ConfigData))
+				{
+					DialogResult dialogResult = MessageBox.Show("Leave the Validation checkbox unchecked.\nYour config.cfg file is empty.\nJoin a server or a local game first.", "Incorrect Medal of Honor path selected", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					Form1.ExitProcess(0u);
+				}
+				this.MOHAAPlayerName = Form1.ExtractConfigValue(this.ConfigData, "seta name \"").Replace("\\\"", string.Empty);
+				if (string.IsNullOrEmpty(this.MOHAAPlayerName))
+				{
+					MessageBox.Show("Player name not found, re-enter an empty server in order to fetch your playername in your .cfg file?", "Incorrect Medal of Honor path selected", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+				}
+				if (string.IsNullOrEmpty(this.ConfigData))
+				{
+					DialogResult dialogResult3 = MessageBox.Show("The game or server was re-run without closing this program.\nPlease, close this program and restart it.", "Incorrect Medal of Honor path selected", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+				}
+				// LaunchCount is still 0 here on the first run, so only that report is tagged
+				// "(Joined)".
+				if (this.state.LaunchCount == 0)
+				{
+					this.SendEventReport(this.MOHAAPlayerName, "Server name: " + DateTime.Now + " (Joined)", this.state.Category, 1);
+				}
+				else
+				{
+					this.SendEventReport(this.MOHAAPlayerName, "Server name: " + DateTime.Now, this.state.Category, 1);
+				}
+				this.state.AutoLogin = this.minimizeMenuItem.Checked;
+				this.AppendOutput("seta cg_testName \"" + this.MOHAAPlayerName + "\r");
+				this.state.StartTick2 = Form1.GetTickCount();
+				this.SendSessionReport(this.MOHAAPlayerName, this.state.LaunchCount, this.state.Locale, this.state.DemoCount);
+				this.AppendOutput("Starting verification...");
+				BackgroundWorker backgroundWorker = new BackgroundWorker();
+				backgroundWorker.DoWork += new DoWorkEventHandler(this.OnVerifyClicked);
+				backgroundWorker.WorkerReportsProgress = false;
+				backgroundWorker.RunWorkerAsync();
+				// The UI thread pumps messages while it waits, so the window stays responsive
+				// during verification.
+				while (backgroundWorker.IsBusy)
+				{
+					Application.DoEvents();
+					Thread.Sleep(100);
+				}
+				this.AppendOutput("seta cg_testName \"\"");
+				// The file check and the window scan run at the same time. Only the file check is
+				// waited on below, so the window scan may still be running when the summary is
+				// shown.
+				BackgroundWorker backgroundWorker2 = new BackgroundWorker();
+				backgroundWorker2.DoWork += new DoWorkEventHandler(this.VerifyGameFiles);
+				backgroundWorker2.WorkerReportsProgress = false;
+				backgroundWorker2.RunWorkerAsync();
+				this.AppendOutput("Scanning open windows...");
+				BackgroundWorker backgroundWorker3 = new BackgroundWorker();
+				backgroundWorker3.DoWork += new DoWorkEventHandler(this.ScanOpenWindows);
+				backgroundWorker3.WorkerReportsProgress = false;
+				backgroundWorker3.RunWorkerAsync();
+				// The count goes up before the summary checks, so a value of 1 there means this is
+				// the first run in this process.
+				this.state.LaunchCount++;
+				while (backgroundWorker2.IsBusy)
+				{
+					Application.DoEvents();
+					Thread.Sleep(100);
+				}
+				// GetTickCount is unsigned, so the elapsed time is divided as uint and shown in
+				// whole seconds.
+				this.AppendOutput("Verification finished in " + Convert.ToString((Form1.GetTickCount() - this.state.StartTick2) / 1000u) + " seconds.");
+				if (this.state.LaunchCount == 1 && this.state.DemoCount == 0)
+				{
+					this.SendEventReport(this.MOHAAPlayerName, "Local game left at " + Convert.ToString(this.state.DemoCount), this.state.Category, 1);
+				}
+				else if (this.state.LaunchCount == 1 && this.state.DemoCount >= 1)
+				{
+					this.SendEventReport(this.MOHAAPlayerName, "Local game left at " + Convert.ToString(this.state.DemoCount), this.state.Category, 0);
+					DialogResult dialogResult4 = MessageBox.Show("You spent a very short amount of time on that server.   Restart the Medal of Honor game to make sure your .cfg file got proper values.", "Thanks for using MOHAAC", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				}
+				else if (this.state.LaunchCount > 1 && this.state.DemoCount >= 1)
+				{
+					string text = "Player ";
+					this.SendEventReport(this.MOHAAPlayerName, text + Convert.ToString(this.state.LaunchCount) + " count local left at " + Convert.ToString(this.state.DemoCount) + " minutes", this.state.Category, 0);
+					string text2 = " count, local game played ";
+					string text3 = " minutes.\nYou join the same local server more than once in the same instance of MOHAAC.exe.\nMake sure you send us your log from each server you joined so we can detect 1 CDKeys being used on multiple servers.";
+					MessageBox.Show(text + Convert.ToString(this.state.LaunchCount) + text2 + Convert.ToString(this.state.DemoCount) + text3, "Thanks for using MOHAAC", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				}
+			}
+			catch
+			{
+				Log.AddLine("EXCEPTION AT btnStartApplication_Click");
+			}
+		}
+	}
+}
