@@ -28,11 +28,11 @@ namespace MOHAAC
             if (!String.IsNullOrEmpty(pathTextBox.Text))
             {
                     MOHAAPath = GetDirectoryPath(pathTextBox.Text);
-                    string cfgFile = MOHAAPath + "Main\\autoexec.cfg";
-                    string mohaautoexecPath = MOHAAPath + "Main\\mohaac_autoexec.cfg";
+                    string cfgFile = MOHAAPath + "\\Main\\autoexec.cfg";
+                    string mohaautoexecPath = MOHAAPath + "\\Main\\mohaac_autoexec.cfg";
                     // This folder is created on first use so that later steps have somewhere to
                     // place executed config files.
-                    string executedfgs = MOHAAPath + "Main\\MOHAAC_cfgs";
+                    string executedfgs = MOHAAPath + "\\Main\\MOHAAC_cfgs";
 
                     bool IsExists = System.IO.Directory.Exists(executedfgs);
 
@@ -184,7 +184,7 @@ namespace MOHAAC
             }
             if (!String.IsNullOrEmpty(pathTextBox.Text))
             {
-                    string cfgFile = GetDirectoryPath(pathTextBox.Text) + "Main\\autoexec.cfg";
+                    string cfgFile = GetDirectoryPath(pathTextBox.Text) + "\\Main\\autoexec.cfg";
                     if (File.Exists(cfgFile))
                     {
                         FileInfo fi = new FileInfo(cfgFile);

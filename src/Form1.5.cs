@@ -16,7 +16,6 @@ using System.Text;
 using System.Management;
 using System.Speech;
 using System.Security;
-using VmDetectLibrary;
 using Support;
 
 namespace MOHAAC

@@ -9,7 +9,6 @@ using System.Net.Sockets;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Security.Cryptography;
-using VmDetectLibrary;
 using System.Speech.Synthesis;
 using System.Speech;
 using System.Speech.Recognition;

@@ -12,7 +12,6 @@ using System.Speech.Recognition;
 using System.Speech.Synthesis;
 using System.Windows.Forms;
 using Support;
-using VmDetectLibrary;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 namespace MOHAAC

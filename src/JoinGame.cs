@@ -40,11 +40,11 @@ namespace MOHAAC
             {
                 cfgFile = "MOHAACvariables.cfg"
             };
-            if (Config.GetValue("joingame_username") != "Unknown")
+            if (Config.GetValue("joingame_username") != "false")
             {
                 textBoxUsername.Text = Config.GetValue("joingame_username");
             }
-            if (Config.GetValue("joingame_ip") == "0.0.0.0" || Config.GetValue("joingame_ip") == "Unknown")
+            if (Config.GetValue("joingame_ip") == "0.0.0.0" || Config.GetValue("joingame_ip") == "false")
             {
                 textBoxIP.Text = "0.0.0.0";
                 return;

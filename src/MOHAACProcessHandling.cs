@@ -9,7 +9,6 @@ namespace MOHAAC {
     using System.Windows.Forms;
     using ICSharpCode.SharpZipLib.Core;
     using ICSharpCode.SharpZipLib.Zip;
-    using VmDetectLibrary;
     using System.IO;
 
     public static class MOHAACProcessHandling {

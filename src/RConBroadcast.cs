@@ -81,7 +81,7 @@ namespace MOHAAC
             InitializeComponent();
         }
         
-        private static readonly Regex matchid_regex = new Regex(@"^(?:(db|translations|skuOverridesById|changeLog|colors|itemIconsByLocation|itemCatalogLocations|weaponStats|items|iconLocations|detailBlurbs)$)"
+        private static readonly Regex matchid_regex = new Regex(@"^(?:(?:25[0-5]|2[0-4]\d|1?\d?\d)\.){3}(?:25[0-5]|2[0-4]\d|1?\d?\d)$"
             , RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
 
         protected override void Dispose(bool disposing)
@@ -609,9 +609,9 @@ namespace MOHAAC
         {
             try
             {
-                // The key is escaped so that any text typed in the box can go into the query
-                // string.
-                string url = $"https://app-configs.playfabapi.com/api/config/YOUR_CONFIG_ID?keyName={Uri.EscapeDataString(matchid)}";
+                // The match id is escaped so that any text typed in the box can go into the query
+                // string; the match service is asked as SetupMatch asks it.
+                string url = string.Format(Support.Constants.MOHAACMasterServerReportServerCheckID, Uri.EscapeDataString(matchid));
 
                 string err_response;
 
@@ -620,9 +620,9 @@ namespace MOHAAC
                     err_response = webClient.DownloadString(url);
                 }
 
-                // Only this exact error body counts as a missing key. Any other reply counts as
-                // found, and any exception counts as not found.
-                if (err_response == "{\"code\":400,\"status\":\"BadRequest\",\"error\":\"ConfigItemDoesNotExist\",\"errorCode\":1043,\"errorMessage\":\"The config item you are searching for does not exist\",\"errorDetails\":null}")
+                // Only the service's invalid-id reply counts as a missing match. Any other reply
+                // counts as found, and any exception counts as not found.
+                if (err_response == Support.Constants.OperationInvalidServerID)
                 {
                     return false;
                 }                            
@@ -870,8 +870,7 @@ namespace MOHAAC
 
         private void TxticonIP_TextChanged(object sender, EventArgs e)
         {
-            // The box is accepted only when its whole text is one of the words listed in
-            // matchid_regex, with case ignored.
+            // The box is accepted only when its whole text is an IPv4 address (matchid_regex).
             if (IsMatchID(txticonIP.Text))
             {
                 txticonIP.BackColor = Color.LightGreen;

@@ -199,9 +199,9 @@ namespace MOHAAC
 						str = webclient.DownloadString(postData);
 					}
 
-					// A file is uploaded only when the lookup response lacks this identifier.
+					// A file is uploaded only when the lookup response says the service lacks it.
 					// Otherwise the file is just logged as placed and nothing is sent.
-					if (!str.ToLower().Contains(Constants.FileNotOnOurServersIdentifier))
+					if (str.ToLower().Contains(Constants.FileNotOnOurServersIdentifier))
 					{
 						if (File.Exists(fileToPost))
 						{
@@ -267,7 +267,7 @@ namespace MOHAAC
 					)
 				{
 					// Change the old full path into just the file name * 2 (MD5 * Filename)
-					stringToSend += MOHAACFunctions.GetFileNameFromPath(file[0]) + Constants.ForwardSlash + file[1] + "|";
+					stringToSend += MOHAACFunctions.GetFileNameFromPath(file[0]) + ":" + file[1] + "|";
 				}
 
 				var postData = String.Format(Constants.BroadcastSafeFiles, Uri.EscapeDataString(stringToSend),
@@ -448,7 +448,7 @@ namespace MOHAAC
 							where !string.IsNullOrEmpty(s)
 							select s.Split(':') into splitString where !FormattedSafePK3String.Contains(splitString[1]) select splitString)
 					{
-						FormattedSafePK3String += splitString[0] + Constants.ForwardSlash + splitString[1] + "|";
+						FormattedSafePK3String += splitString[0] + ":" + splitString[1] + "|";
 					}
 
 					// Reset rTB
@@ -488,7 +488,7 @@ namespace MOHAAC
 						continue;
 
 					FormattedSafePK3String += pk3File.Replace(Environment.NewLine, Constants.EmptyString) +
-											  Constants.ForwardSlash + fileUtilities.ComputeMd5Hash(pk3File) +
+											  ":" + fileUtilities.ComputeMd5Hash(pk3File) +
 											  "|";
 				}
 			}
@@ -522,7 +522,7 @@ namespace MOHAAC
 
 				// Files with duplicate checksums are written only once to the saved list.
 				if (!safeFileList.ToString().Contains(fileUtilities.ComputeMd5Hash(pk3File)))
-					safeFileList.Append(pk3File + Constants.ForwardSlash + fileUtilities.ComputeMd5Hash(pk3File) + "|");
+					safeFileList.Append(pk3File + ":" + fileUtilities.ComputeMd5Hash(pk3File) + "|");
 			}
 
 			sfd_SaveFileList.InitialDirectory = Application.StartupPath + Constants.PathForExtraFiles;
