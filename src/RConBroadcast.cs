@@ -1198,7 +1198,7 @@ namespace MOHAAC
                 // everything before it. If there is no selection, the exception is caught and
                 // nothing happens.
                 int index = thing2do.IndexOf(@" - ", StringComparison.Ordinal);
-                string cname2kill = thing2do.Remove(0, index + 1).Replace(@" ", string.Empty);
+                string cname2kill = thing2do.Remove(0, index + 3).Replace(@" ", string.Empty);
                 var num = thing2do.Remove(index).Trim();
 
                 DialogResult dr = MessageBox.Show(@"Are you sure you want to kick user:\n\n" + cname2kill + @"?", @"Warning!!", MessageBoxButtons.YesNo,
@@ -1222,7 +1222,7 @@ namespace MOHAAC
             {
                 string thing2do = lvPlayersAndIds.SelectedItems[0].Text;
                 int index = thing2do.IndexOf(@" - ", StringComparison.Ordinal);
-                string cname2kill2name = thing2do.Remove(0, index + 1).Replace(@" ", string.Empty);
+                string cname2kill2name = thing2do.Remove(0, index + 3).Replace(@" ", string.Empty);
                 string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "clientname " + RconArgument(cname2kill2name));
 
                 DialogResult dr = MessageBox.Show(result, cname2kill2name,
@@ -1239,7 +1239,7 @@ namespace MOHAAC
             {
                 string thing2do = lvPlayersAndIds.SelectedItems[0].Text;
                 int index = thing2do.IndexOf(@" - ", StringComparison.Ordinal);
-                string cname2kill = thing2do.Remove(0, index + 1).Replace(@" ", string.Empty);
+                string cname2kill = thing2do.Remove(0, index + 3).Replace(@" ", string.Empty);
                 string playnum = thing2do.Remove(index).Trim();
 
                 DialogResult dr = MessageBox.Show(@"Are you sure you want to ban user:\n\n"+cname2kill+@"?", @"Warning!!", MessageBoxButtons.YesNo,

@@ -26,7 +26,9 @@ namespace MOHAAC
 
         private void buttonSave_Click(object sender, EventArgs e)
         {
-            File.WriteAllText(_banList, textBoxBanList.Text.Replace("\r\n", "\n"));
+            string text = textBoxBanList.Text.Replace("\r\n", "\n");
+            // The RCon panel appends bans, so the last line is ended.
+            File.WriteAllText(_banList, text.Length == 0 || text.EndsWith("\n") ? text : text + "\n");
             Close();
         }
 

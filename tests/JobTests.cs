@@ -20,6 +20,19 @@ namespace MOHAAC.Tests
             return folder;
         }
 
+        private static Form1 MainWindow(string folder)
+        {
+            Form1 form = new Form1();
+            form.Show();
+            Fixture.Field<TextBox>(form, "pathTextBox").Text = folder + "\\MOHAA.exe";
+            return form;
+        }
+
+        private static void Click(object owner, string item)
+        {
+            Fixture.Field<ToolStripItem>(owner, item).PerformClick();
+        }
+
         [Fact]
         public void MainWindowOpensWithItsThreeMenusAndCloses()
         {
@@ -35,7 +48,7 @@ namespace MOHAAC.Tests
         }
 
         [Fact]
-        public void GamePathAndToggledOptionAreRestoredAtTheNextStart()
+        public void GamePathAndToggledOptionAreRestoredAtTheNextStartAndAnAssignedKeyIsStored()
         {
             string path = "\\games\\mohaa\\MOHAA.exe";
             using (Form1 form = new Form1())
@@ -46,12 +59,15 @@ namespace MOHAAC.Tests
                 ToolStripMenuItem notify = Fixture.Field<ToolStripMenuItem>(form, "notifyMenuItem");
                 bool before = notify.Checked;
                 notify.PerformClick();
+                Fixture.Field<ToolStripMenuItem>(form, "overlayKeyAssignMenuItem").PerformClick();
+                Fixture.Call(Fixture.Opened<AssignCustomKey>(), "OnKeyDown", new KeyEventArgs(Keys.F7));
                 form.Close();
                 using (Form1 again = new Form1())
                 {
                     again.Show();
                     Assert.Equal(path, Fixture.Field<TextBox>(again, "pathTextBox").Text);
                     Assert.Equal(!before, Fixture.Field<ToolStripMenuItem>(again, "notifyMenuItem").Checked);
+                    Assert.Equal(((int)Keys.F7).ToString(), new Config { cfgFile = ResourceStrings.DecodeString(2490) }.GetValue(ResourceStrings.DecodeString(54277)));
                     again.Close();
                 }
             }
@@ -73,7 +89,7 @@ namespace MOHAAC.Tests
         }
 
         [Fact]
-        public void JoinGameStartsTheGameWithTheNameAndAddressGiven()
+        public void JoinGameStartsTheGameWithTheNameAndAddressGivenOrTheMapChosen()
         {
             string folder = NewGameFolder();
             using (JoinGame join = new JoinGame(folder + "/MOHAA.exe"))
@@ -83,13 +99,23 @@ namespace MOHAAC.Tests
                 Fixture.Field<TextBox>(join, "textBoxIP").Text = "127.0.0.1:12203";
                 Fixture.Call(join, "btnJoinGame_Click", join, EventArgs.Empty);
             }
+            string map = Path.Combine(folder, "Multiplayer", "DM_Harbor.BSP");
+            Directory.CreateDirectory(Path.GetDirectoryName(map));
+            File.WriteAllText(map, "map");
+            using (JoinGame join = new JoinGame(folder + "/MOHAA.exe"))
+            {
+                join.Show();
+                Fixture.AnswerFileDialog(map, () => Fixture.Field<Button>(join, "btnJoinRestoreDefault").PerformClick());
+            }
             string record = Path.Combine(folder, "game-commandline.txt");
-            for (int i = 0; i < 50 && !File.Exists(record); i++)
+            for (int i = 0; i < 50 && (!File.Exists(record) || File.ReadAllLines(record).Length < 2); i++)
             {
                 Thread.Sleep(100);
             }
             Process.Start("pkill", "-f " + folder).WaitForExit();
-            Assert.Equal("+set fs_game Multiplayer +set name Alice +connect 127.0.0.1:12203", File.ReadAllText(record).Trim());
+            string[] started = File.ReadAllLines(record);
+            Assert.Contains("+set fs_game Multiplayer +set name Alice +connect 127.0.0.1:12203", started);
+            Assert.Contains("+set fs_game Multiplayer +map dm_harbor", started);
         }
 
         [Fact]
@@ -136,7 +162,7 @@ namespace MOHAAC.Tests
         }
 
         [Fact]
-        public void RConPanelStartsListsPlayersAndKicks()
+        public void RConPanelStartsListsPlayersSendsCommandsKicksBansAndBroadcasts()
         {
             Fixture.StartWebService();
             string log = Path.GetTempFileName();
@@ -154,7 +180,7 @@ namespace MOHAAC.Tests
                     Fixture.Field<TextBox>(panel, "txticonIP").Text = "127.0.0.1";
                     Fixture.Field<TextBox>(panel, "textboxRconip").Text = "12299";
                     Fixture.Field<TextBox>(panel, "textboxRconpass").Text = "pw";
-                    Fixture.Field<TextBox>(panel, "txtBCMessage").Text = "5";
+                    Fixture.Field<TextBox>(panel, "txtBCMessage").Text = "0";
                     Fixture.Field<TextBox>(panel, "txtBCFrequency").Text = "30";
                     Fixture.Field<TextBox>(panel, "txtserverPass").Text = "rconmatch";
                     Thread.Sleep(500);
@@ -162,14 +188,322 @@ namespace MOHAAC.Tests
                     ListView players = Fixture.Field<ListView>(panel, "lvPlayersAndIds");
                     Assert.Equal(new[] { "0 - Alice", "1 - Bob" }, players.Items.Cast<ListViewItem>().Select(item => item.Text).ToArray());
                     players.Items[1].Selected = true;
-                    Fixture.AnswerDialogs(DialogResult.Yes, () => Fixture.Call(panel, "kickPlayerToolStripMenuItem_Click", panel, EventArgs.Empty));
+                    string asked = Fixture.AnswerDialogs(DialogResult.Yes, () => Fixture.Call(panel, "kickPlayerToolStripMenuItem_Click", panel, EventArgs.Empty));
+                    Assert.Contains("kick user:\\n\\nBob?", asked);
+                    Fixture.Field<TextBox>(panel, "txtadminip").Text = "clientname Alice";
+                    string answer = Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Call(panel, "Button2_Click", panel, EventArgs.Empty));
+                    Assert.Contains("Alice 127.0.0.2:12203", answer);
+                    Fixture.Field<Button>(panel, "buttonEditBAllist").PerformClick();
+                    ServerMonitorBannedIPManager editor = Fixture.Opened<ServerMonitorBannedIPManager>();
+                    Fixture.Field<TextBox>(editor, "textBoxBanList").Text = "10.0.0.9 # Eve";
+                    Fixture.Field<Button>(editor, "buttonSave").PerformClick();
+                    players.Items[1].Selected = false;
+                    players.Items[0].Selected = true;
+                    Fixture.AnswerDialogs(DialogResult.Yes, () => Fixture.Call(panel, "banPlayerToolStripMenuItem_Click", panel, EventArgs.Empty));
+                    Fixture.Call(panel, "DisplayBCTimer_Tick", panel, EventArgs.Empty);
                     Fixture.Field<Button>(panel, "button1").BackColor = Color.Empty;
                 }
-                Assert.Contains("directkick 1", File.ReadAllText(log));
+                string[] sent = File.ReadAllLines(log);
+                Assert.Contains("directkick 1", sent);
+                Assert.Contains("directkick 0", sent);
+                Assert.Contains(sent, line => line.StartsWith("say ") && line.Contains("SERVER STATUS FOR PASS:rconmatch"));
+                Assert.StartsWith("10.0.0.9 # Eve\n127.0.0.2", File.ReadAllText(Path.Combine(Application.StartupPath, "banlist.txt")));
             }
             finally
             {
                 server.Kill();
+            }
+        }
+
+        [Fact]
+        public void OverlayCoordinatesAreSavedAndRefusedWhenNotNumeric()
+        {
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                Click(form, "coordsOverlayMenuItem");
+                SetXYCoordsOverlay overlay = Fixture.Opened<SetXYCoordsOverlay>();
+                Fixture.Field<TextBox>(overlay, "x").Text = "left";
+                Fixture.Field<TextBox>(overlay, "y").Text = "240";
+                string shown = Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Field<Button>(overlay, "saveBtn").PerformClick());
+                Assert.Contains("Your input is invalid", shown);
+                Fixture.Field<TextBox>(overlay, "x").Text = "320";
+                Fixture.Field<Button>(overlay, "saveBtn").PerformClick();
+                Assert.True(overlay.IsDisposed);
+                form.Close();
+            }
+            string[] saved = File.ReadAllLines(Path.Combine(Application.StartupPath, "Overlays", "SetXYCoordsOverlay.cfg"));
+            Assert.Equal(new[] { "XCOORD=320", "YCOORD=240" }, saved);
+        }
+
+        [Fact]
+        public void ConfiguringTheGameRemovesTheDisallowedLinesFromItsConfig()
+        {
+            string folder = NewGameFolder();
+            string autoexec = Path.Combine(folder, "Main", "autoexec.cfg");
+            Directory.CreateDirectory(Path.GetDirectoryName(autoexec));
+            File.WriteAllText(autoexec, "seta name”Alice”\nbind w +forward\nset cl_maxpackets 30\n");
+            using (Form1 form = MainWindow(folder))
+            {
+                Click(form, "configureGameMenuItem");
+                ConfigFixer fixer = Fixture.Opened<ConfigFixer>();
+                Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Field<Button>(fixer, "btnFixConfig").PerformClick());
+                Assert.Contains("Removing bind w +forward", Fixture.Field<RichTextBox>(fixer, "txtOutput").Text);
+                fixer.Close();
+                form.Close();
+            }
+            Assert.Equal("set cl_maxpackets 30", File.ReadAllText(autoexec).Trim());
+        }
+
+        [Fact]
+        public void MakingTheGameStockMovesTheNonStockFilesToTheBackupFoldersAndReportsThem()
+        {
+            string folder = NewGameFolder();
+            string extra = "extra-" + Guid.NewGuid().ToString("N") + ".dll";
+            string mod = "zzz-" + Guid.NewGuid().ToString("N") + ".pk3";
+            File.WriteAllText(Path.Combine(folder, extra), "extra");
+            File.WriteAllText(Path.Combine(folder, "main", mod), "mod");
+            File.WriteAllText(Path.Combine(folder, "main", "mp_dm.pk3"), "stock");
+            string report;
+            using (Form1 form = MainWindow(folder))
+            {
+                Fixture.AnswerDialogs(DialogResult.No, () => Click(form, "makeMeStockMenuItem"));
+                report = Fixture.Field<RichTextBox>(Fixture.Opened<Report>(), "reportTextBox").Text;
+                form.Close();
+            }
+            string backup = Path.Combine(Application.StartupPath, "BackedUp");
+            Assert.Contains(extra, report);
+            Assert.Contains(mod, report);
+            Assert.True(File.Exists(Path.Combine(backup, "MOHAADir", extra)));
+            Assert.True(File.Exists(Path.Combine(backup, "main_backup", mod)));
+            Assert.True(File.Exists(Path.Combine(folder, "MOHAA.exe")));
+            Assert.True(File.Exists(Path.Combine(folder, "main", "mp_dm.pk3")));
+        }
+
+        [Fact]
+        public void TheInfractionFixerReportsUnknownFilesButNotTheOnesMarkedSafe()
+        {
+            string folder = NewGameFolder();
+            File.WriteAllText(Path.Combine(folder, "cheat.dll"), "cheat");
+            File.WriteAllText(Path.Combine(folder, "mine.cfg"), "mine");
+            // The fixer's second folder is named by a hidden string; it is made under that name.
+            Directory.CreateDirectory(folder + ResourceStrings.DecodeString(3572));
+            using (Form1 form = MainWindow(folder))
+            {
+                Click(form, "infractionFixerMenuItem");
+                InfractionFixer fixer = Fixture.Opened<InfractionFixer>();
+                Fixture.AnswerFileDialog(Path.Combine(folder, "mine.cfg"), () => Fixture.Field<Button>(fixer, "openButton").PerformClick());
+                Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Field<Button>(fixer, "bt_Close").PerformClick());
+                string found = Fixture.Field<RichTextBox>(fixer, "rtb_main").Text;
+                Assert.Contains(ResourceStrings.DecodeString(15407) + "cheat.dll", found);
+                Assert.DoesNotContain("mine.cfg", found);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void DemoProtectionSetsNewDemosReadOnlyAndUnprotectClearsIt()
+        {
+            string folder = NewGameFolder();
+            using (Form1 form = MainWindow(folder))
+            {
+                Fixture.Field<Button>(form, "saveConfigButton").PerformClick();
+                Click(form, "demoProtectionMenuItem");
+                CheckBox protect = Fixture.Field<CheckBox>(Fixture.Opened<DemoProtectionOptions>(), "checkBoxProtect");
+                if (!protect.Checked)
+                {
+                    Fixture.Call(protect, "OnClick", EventArgs.Empty);
+                }
+                form.Close();
+            }
+            string demo = Path.Combine(folder, "main", "match.dm_6");
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                File.WriteAllText(demo, "demo");
+                for (int i = 0; i < 30 && !new FileInfo(demo).IsReadOnly; i++)
+                {
+                    Fixture.Pump(100);
+                }
+                Assert.True(new FileInfo(demo).IsReadOnly);
+                Click(form, "unprotectDemoMenuItem");
+                UnprotectDemo unprotect = Fixture.Opened<UnprotectDemo>();
+                string shown = Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.AnswerFileDialog(demo, () => Fixture.Field<Button>(unprotect, "buttonChoose").PerformClick()));
+                Assert.Contains("1 demo(s) unprotected.", shown);
+                form.Close();
+            }
+            Assert.False(new FileInfo(demo).IsReadOnly);
+        }
+
+        [Fact]
+        public void AFaultReportIsCheckedBeforeItIsMade()
+        {
+            using (ReportProblem report = new ReportProblem())
+            {
+                report.Show();
+                TextBox email = Fixture.Field<TextBox>(report, "EmailAdressBox");
+                RichTextBox description = Fixture.Field<RichTextBox>(report, "richTextBox1");
+                Action submit = () => Fixture.Field<Button>(report, "button1").PerformClick();
+                email.Text = "Alice@Example";
+                Fixture.Call(report, "EmailAdressBox_KeyDown", email, new KeyEventArgs(Keys.Enter));
+                Assert.Contains("correct email address", Fixture.AnswerDialogs(DialogResult.OK, submit));
+                email.Text = "alice@example.org";
+                Fixture.Call(report, "EmailAdressBox_KeyDown", email, new KeyEventArgs(Keys.Enter));
+                description.Text = "It crashes";
+                Assert.Contains("too short", Fixture.AnswerDialogs(DialogResult.OK, submit));
+                description.Text = "It crashes when I press Start twice.";
+                Fixture.Field<CheckBox>(report, "OtherCheckBox").Checked = true;
+                Assert.Equal(string.Empty, Fixture.AnswerDialogs(DialogResult.OK, submit));
+                Assert.Equal(report.FinalReport, Fixture.Field<RichTextBox>(report, "richTextBox2").Text);
+                Assert.StartsWith("Other Non-Listed ErrorIt crashes when I press Start twice.", report.FinalReport);
+                Assert.Contains("alice@example.org", report.FinalReport);
+            }
+        }
+
+        [Fact]
+        public void AccountStatusOpensForTheNameGivenAndThePasswordIsChanged()
+        {
+            Fixture.StartWebService();
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                Fixture.WhileShown(window =>
+                {
+                    if (window is EnterUsername)
+                    {
+                        Fixture.Field<TextBox>(window, "textBoxUsername").Text = "alice";
+                        Fixture.Field<Button>(window, "buttonOK").PerformClick();
+                    }
+                }, () => Click(form, "accountStatusMenuItem"));
+                Assert.NotEmpty(Application.OpenForms.OfType<ViewAccountStatus>());
+                string shown = Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.WhileShown(window =>
+                {
+                    if (window is ChangePassword)
+                    {
+                        Fixture.Field<TextBox>(window, "textBoxAccountName").Text = "alice";
+                        Fixture.Field<TextBox>(window, "textBoxOldPassword").Text = "secret";
+                        Fixture.Field<TextBox>(window, "textBoxNewPassword").Text = "secret2";
+                        Fixture.Field<Button>(window, "buttonChange").PerformClick();
+                    }
+                }, () => Click(form, "changePasswordMenuItem")));
+                Assert.Contains("Password changed.", shown);
+                form.Close();
+            }
+            Assert.Contains("\"alice\": \"secret2\"", Fixture.State());
+        }
+
+        [Fact]
+        public void EachRemainingMenuOpensWhatItNames()
+        {
+            // Mono first runs an address as a program path under the working folder, so a recorder
+            // stands at each page's path there.
+            string pages = Path.Combine(Path.GetTempPath(), "pages-" + Guid.NewGuid().ToString("N"));
+            string[] names = { "optimizer", "downloads", "cid", "handeyetrainer", "files" };
+            Directory.CreateDirectory(Path.Combine(pages, "http:", "update.example"));
+            foreach (string name in names)
+            {
+                File.WriteAllText(Path.Combine(pages, "http:", "update.example", name), "#!/bin/sh\necho \"$0\" >> opened.txt\n");
+                Process.Start("chmod", "+x " + Path.Combine(pages, "http:", "update.example", name)).WaitForExit();
+            }
+            string home = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = pages;
+            string folder = NewGameFolder();
+            string file = Path.Combine(Path.GetTempPath(), "zzz-" + Guid.NewGuid().ToString("N") + ".pk3");
+            File.WriteAllText(file, "file");
+            using (Form1 form = MainWindow(folder))
+            {
+                foreach (string page in new[] { "optimizerMenuItem", "downloadMenuItem", "mohaaCidMenuItem", "handEyeTrainerMenuItem", "downloadFileMenuItem" })
+                {
+                    Click(form, page);
+                }
+                Click(form, "setupMatchMenuItem");
+                Click(form, "rconBroadcastMenuItem");
+                Click(form, "reportProblemMenuItem");
+                Fixture.Field<Button>(form, "joinGameButton").PerformClick();
+                Fixture.AnswerFileDialog(file, () => Click(form, "installFileMenuItem"));
+                Environment.CurrentDirectory = home;
+                Assert.NotNull(Fixture.Opened<SetupMatch>());
+                Assert.NotNull(Fixture.Opened<RConBroadcast>());
+                Assert.NotNull(Fixture.Opened<ReportProblem>());
+                Assert.NotNull(Fixture.Opened<JoinGame>());
+                form.Close();
+            }
+            Assert.True(File.Exists(Path.Combine(folder, "main", Path.GetFileName(file))));
+            string opened = Path.Combine(pages, "opened.txt");
+            for (int i = 0; i < 50 && (!File.Exists(opened) || File.ReadAllLines(opened).Length < names.Length); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Equal(names.Select(page => "update.example/" + page).OrderBy(page => page), File.ReadAllLines(opened).Select(line => line.Substring(line.IndexOf("update.example"))).OrderBy(page => page));
+        }
+
+        [Fact]
+        public void WhileTheGameRunsClosingAsksAndConfigureAndResolutionRefuse()
+        {
+            string folder = NewGameFolder();
+            Process.Start(new ProcessStartInfo(Path.Combine(folder, "MOHAA.exe")) { UseShellExecute = false });
+            try
+            {
+                using (Form1 form = MainWindow(folder))
+                {
+                    Func<string, object> state = name => Fixture.Field<object>(Fixture.Field<object>(form, "state"), name);
+                    for (int i = 0; i < 50 && !(bool)state("IsFirstLaunch"); i++)
+                    {
+                        Fixture.Pump(100);
+                    }
+                    string refused = Fixture.AnswerDialogs(DialogResult.OK, () =>
+                    {
+                        Click(form, "configureGameMenuItem");
+                        Click(form, "resetConfigMenuItem");
+                    });
+                    Assert.Contains("can't close this window when an overlay is opened", refused);
+                    Assert.Contains("can't open this window when an overlay is opened", refused);
+                    Assert.False(Directory.Exists(Path.Combine(folder, "Main")));
+                    Assert.Contains("Mohaa client is running", Fixture.AnswerDialogs(DialogResult.No, form.Close));
+                    Assert.False(form.IsDisposed);
+                    Fixture.AnswerDialogs(DialogResult.Yes, form.Close);
+                    Assert.True(form.IsDisposed);
+                }
+                Fixture.Pump(300);
+                Assert.Contains("Automatic Client Upload Shutdown : Closing...", File.ReadAllText(Path.Combine(folder, "game-console.txt")));
+            }
+            finally
+            {
+                Process.Start("pkill", "-f " + folder).WaitForExit();
+            }
+        }
+
+        [Fact]
+        public void MinimizingShowsTheMatchInTheTrayAndTheTrayRestoresTheWindow()
+        {
+            // Minimizing needs a window manager, which Xvfb lacks; openbox stands in for it.
+            Process windowManager = Process.Start(new ProcessStartInfo("openbox") { UseShellExecute = false });
+            Thread.Sleep(1000);
+            try
+            {
+                MinimizeAndRestore();
+            }
+            finally
+            {
+                windowManager.Kill();
+            }
+        }
+
+        private static void MinimizeAndRestore()
+        {
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                Fixture.Field<TextBox>(form, "MatchIdTextBox").Text = "m1";
+                form.WindowState = FormWindowState.Minimized;
+                Fixture.Pump(500);
+                NotifyIcon tray = Fixture.Field<NotifyIcon>(form, "TrayIcon");
+                Assert.Equal(ResourceStrings.DecodeString(56502) + "m1", tray.Text);
+                Fixture.Call(tray, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Fixture.Pump(300);
+                Assert.Equal(FormWindowState.Normal, form.WindowState);
+                Assert.True(form.Visible);
+                form.Close();
             }
         }
     }
