@@ -85,7 +85,7 @@ namespace MOHAAC
                     {
                         foreach (string str in f.FileNames)
                         {
-                            PreservedFiles.Add(str);
+                            PreservedFiles.Add(Path.GetFileName(str));
                         }
                     }
                 }

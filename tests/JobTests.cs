@@ -12,7 +12,7 @@ namespace MOHAAC.Tests
 {
     public class JobTests
     {
-        private static string NewGameFolder()
+        internal static string NewGameFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "mohaa-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "main"));
@@ -20,7 +20,7 @@ namespace MOHAAC.Tests
             return folder;
         }
 
-        private static Form1 MainWindow(string folder)
+        internal static Form1 MainWindow(string folder)
         {
             Form1 form = new Form1();
             form.Show();
@@ -28,7 +28,7 @@ namespace MOHAAC.Tests
             return form;
         }
 
-        private static void Click(object owner, string item)
+        internal static void Click(object owner, string item)
         {
             Fixture.Field<ToolStripItem>(owner, item).PerformClick();
         }
