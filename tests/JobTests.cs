@@ -33,6 +33,28 @@ namespace MOHAAC.Tests
             Fixture.Field<ToolStripItem>(owner, item).PerformClick();
         }
 
+        /// <summary>
+        /// Registers the match, fills the RCon panel for the server on port and presses Start.
+        /// </summary>
+        internal static RConBroadcast StartRConPanel(int port, string password, string match)
+        {
+            using (WebClient client = new WebClient())
+            {
+                client.DownloadString("http://match.example/setfiles.php?files=&id=" + match);
+            }
+            RConBroadcast panel = new RConBroadcast();
+            panel.Show();
+            Fixture.Field<TextBox>(panel, "txticonIP").Text = "127.0.0.1";
+            Fixture.Field<TextBox>(panel, "textboxRconip").Text = port.ToString();
+            Fixture.Field<TextBox>(panel, "textboxRconpass").Text = password;
+            Fixture.Field<TextBox>(panel, "txtBCMessage").Text = "0";
+            Fixture.Field<TextBox>(panel, "txtBCFrequency").Text = "30";
+            Fixture.Field<TextBox>(panel, "txtserverPass").Text = match;
+            Thread.Sleep(500);
+            Fixture.Call(panel, "Button1_Click", panel, EventArgs.Empty);
+            return panel;
+        }
+
         [Fact]
         public void MainWindowOpensWithItsThreeMenusAndCloses()
         {
@@ -170,21 +192,8 @@ namespace MOHAAC.Tests
                 + " --player 0:Alice:127.0.0.2:12203 --player 1:Bob:127.0.0.3:12203") { UseShellExecute = false });
             try
             {
-                using (WebClient client = new WebClient())
+                using (RConBroadcast panel = StartRConPanel(12299, "pw", "rconmatch"))
                 {
-                    client.DownloadString("http://match.example/setfiles.php?files=&id=rconmatch");
-                }
-                using (RConBroadcast panel = new RConBroadcast())
-                {
-                    panel.Show();
-                    Fixture.Field<TextBox>(panel, "txticonIP").Text = "127.0.0.1";
-                    Fixture.Field<TextBox>(panel, "textboxRconip").Text = "12299";
-                    Fixture.Field<TextBox>(panel, "textboxRconpass").Text = "pw";
-                    Fixture.Field<TextBox>(panel, "txtBCMessage").Text = "0";
-                    Fixture.Field<TextBox>(panel, "txtBCFrequency").Text = "30";
-                    Fixture.Field<TextBox>(panel, "txtserverPass").Text = "rconmatch";
-                    Thread.Sleep(500);
-                    Fixture.Call(panel, "Button1_Click", panel, EventArgs.Empty);
                     ListView players = Fixture.Field<ListView>(panel, "lvPlayersAndIds");
                     Assert.Equal(new[] { "0 - Alice", "1 - Bob" }, players.Items.Cast<ListViewItem>().Select(item => item.Text).ToArray());
                     players.Items[1].Selected = true;

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Windows.Forms;
 using Xunit;
 using static MOHAAC.Tests.JobTests;
@@ -78,21 +77,8 @@ namespace MOHAAC.Tests
             Process server = Process.Start(new ProcessStartInfo("python3", Fixture.Top + "/stubs/rconserver.py --port 12298 --password pw") { UseShellExecute = false });
             try
             {
-                using (WebClient client = new WebClient())
+                using (RConBroadcast panel = StartRConPanel(12298, "guess", "wrongpw"))
                 {
-                    client.DownloadString("http://match.example/setfiles.php?files=&id=wrongpw");
-                }
-                using (RConBroadcast panel = new RConBroadcast())
-                {
-                    panel.Show();
-                    Fixture.Field<TextBox>(panel, "txticonIP").Text = "127.0.0.1";
-                    Fixture.Field<TextBox>(panel, "textboxRconip").Text = "12298";
-                    Fixture.Field<TextBox>(panel, "textboxRconpass").Text = "guess";
-                    Fixture.Field<TextBox>(panel, "txtBCMessage").Text = "5";
-                    Fixture.Field<TextBox>(panel, "txtBCFrequency").Text = "30";
-                    Fixture.Field<TextBox>(panel, "txtserverPass").Text = "wrongpw";
-                    System.Threading.Thread.Sleep(500);
-                    Fixture.Call(panel, "Button1_Click", panel, EventArgs.Empty);
                     Assert.Equal("Bad RConPassword!", Fixture.Field<Button>(panel, "button1").Text);
                     Assert.False(Fixture.Field<Timer>(panel, "displayBCTimer").Enabled);
                     Assert.Empty(Fixture.Field<ListView>(panel, "lvPlayersAndIds").Items);
