@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -47,7 +48,7 @@ namespace MOHAAC.Tests
             Fixture.Field<TextBox>(panel, "txticonIP").Text = "127.0.0.1";
             Fixture.Field<TextBox>(panel, "textboxRconip").Text = port.ToString();
             Fixture.Field<TextBox>(panel, "textboxRconpass").Text = password;
-            Fixture.Field<TextBox>(panel, "txtBCMessage").Text = "0";
+            Fixture.Field<TextBox>(panel, "txtBCMessage").Text = "1";
             Fixture.Field<TextBox>(panel, "txtBCFrequency").Text = "30";
             Fixture.Field<TextBox>(panel, "txtserverPass").Text = match;
             Thread.Sleep(500);
@@ -209,6 +210,10 @@ namespace MOHAAC.Tests
                     players.Items[1].Selected = false;
                     players.Items[0].Selected = true;
                     Fixture.AnswerDialogs(DialogResult.Yes, () => Fixture.Call(panel, "banPlayerToolStripMenuItem_Click", panel, EventArgs.Empty));
+                    // The broadcast minute has passed.
+                    object stamp = Fixture.Field<object>(panel, "broadcastTimeStamp");
+                    stamp.GetType().GetField("LastQueryTick").SetValue(stamp, Environment.TickCount - 61000.0);
+                    typeof(RConBroadcast).GetField("broadcastTimeStamp", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, stamp);
                     Fixture.Call(panel, "DisplayBCTimer_Tick", panel, EventArgs.Empty);
                     Fixture.Field<Button>(panel, "button1").BackColor = Color.Empty;
                 }
@@ -447,7 +452,7 @@ namespace MOHAAC.Tests
         }
 
         [Fact]
-        public void WhileTheGameRunsClosingAsksAndConfigureAndResolutionRefuse()
+        public void WhileTheGameRunsClosingAsksConfigureAndResolutionRefuseAndTheScanCountsAForbiddenTitle()
         {
             string folder = NewGameFolder();
             Process.Start(new ProcessStartInfo(Path.Combine(folder, "MOHAA.exe")) { UseShellExecute = false });
@@ -468,6 +473,21 @@ namespace MOHAAC.Tests
                     Assert.Contains("can't close this window when an overlay is opened", refused);
                     Assert.Contains("can't open this window when an overlay is opened", refused);
                     Assert.False(Directory.Exists(Path.Combine(folder, "Main")));
+
+                    Fixture.Call(form, "ScanOpenWindows", form, EventArgs.Empty);
+                    int counted = (int)state("DemoCount");
+                    // The game stand-in is titled after its file name.
+                    string forbidden = Path.Combine(folder, "SoundPad.exe");
+                    File.Copy(Path.Combine(folder, "MOHAA.exe"), forbidden);
+                    using (Process soundPad = Process.Start(new ProcessStartInfo(forbidden) { UseShellExecute = false }))
+                    {
+                        Fixture.Pump(500);
+                        Fixture.Call(form, "ScanOpenWindows", form, EventArgs.Empty);
+                        soundPad.Kill();
+                    }
+                    Assert.Equal(2 * counted + 1, (int)state("DemoCount"));
+                    Fixture.Pump(100);
+                    Assert.Equal(Color.LightSalmon, Fixture.Field<RichTextBox>(form, "LogTextBox").BackColor);
                     Assert.Contains("Mohaa client is running", Fixture.AnswerDialogs(DialogResult.No, form.Close));
                     Assert.False(form.IsDisposed);
                     Fixture.AnswerDialogs(DialogResult.Yes, form.Close);

@@ -1,6 +1,7 @@
 /* Stand-in for the game: an executable named like the game's. It appends its command line to
- * game-commandline.txt beside itself, shows a window of class "mohaa", and appends the characters
- * posted to it (MessageSender) to game-console.txt. It ends when its window is closed. */
+ * game-commandline.txt beside itself, shows a window of class "mohaa" titled after its own file name
+ * (MOHAA for MOHAA.exe), and appends the characters posted to it (MessageSender) to
+ * game-console.txt. It ends when its window is closed. */
 #include <X11/Xlib.h>
 #include <X11/Xatom.h>
 #include <X11/Xutil.h>
@@ -28,7 +29,11 @@ int main(int argc, char **argv) {
     Window w = XCreateSimpleWindow(d, DefaultRootWindow(d), 0, 0, 320, 240, 0, 0, 0);
     XClassHint hint = { "mohaa", "mohaa" };
     XSetClassHint(d, w, &hint);
-    XStoreName(d, w, "MOHAA");
+    char title[4096], name[4096];
+    snprintf(name, sizeof name, "%s", self);
+    snprintf(title, sizeof title, "%s", basename(name));
+    if (strrchr(title, '.')) *strrchr(title, '.') = 0;
+    XStoreName(d, w, title);
     long pid = getpid();
     XChangeProperty(d, w, XInternAtom(d, "_NET_WM_PID", False), XA_CARDINAL, 32, PropModeReplace, (unsigned char *)&pid, 1);
     Atom close_atom = XInternAtom(d, "WM_DELETE_WINDOW", False), message = XInternAtom(d, "WM_MESSAGE", False);
