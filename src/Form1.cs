@@ -268,22 +268,22 @@ namespace MOHAAC
 							bool flag = false;
 							foreach (string text2 in array)
 							{
-								// The file is split on '\n' only, so each line gets back a '\r'
-								// unless it already has one. No '\n' is written back.
+								// The file is split on '\n', so each line is written back with
+								// "\r\n", keeping a '\r' it already has.
 								if (text2.Contains("\r"))
 								{
-									stringBuilder.Append(text2);
+									stringBuilder.Append(text2 + "\n");
 								}
 								else
 								{
-									stringBuilder.Append(text2 + "\r");
+									stringBuilder.Append(text2 + "\r\n");
 								}
 								// The value goes in once, right after the first line containing
 								// "seta cg_testName ". The flag stops it from being added again
 								// after any later match.
 								if (text2.Contains("seta cg_testName ") && !flag)
 								{
-									stringBuilder.Append(value + "\r");
+									stringBuilder.Append(value + "\r\n");
 									flag = true;
 								}
 							}

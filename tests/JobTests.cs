@@ -455,12 +455,28 @@ namespace MOHAAC.Tests
         public void WhileTheGameRunsClosingAsksConfigureAndResolutionRefuseAndTheScanCountsAForbiddenTitle()
         {
             string folder = NewGameFolder();
-            Process.Start(new ProcessStartInfo(Path.Combine(folder, "MOHAA.exe")) { UseShellExecute = false });
+            // The game stand-in is titled after its file name.
+            string forbidden = Path.Combine(NewGameFolder(), "SoundPad.exe");
+            File.Copy(Path.Combine(folder, "MOHAA.exe"), forbidden);
             try
             {
                 using (Form1 form = MainWindow(folder))
                 {
                     Func<string, object> state = name => Fixture.Field<object>(Fixture.Field<object>(form, "state"), name);
+                    Fixture.Call(form, "ScanOpenWindows", form, EventArgs.Empty);
+                    int counted = (int)state("DemoCount");
+                    using (Process soundPad = Process.Start(new ProcessStartInfo(forbidden) { UseShellExecute = false }))
+                    {
+                        Fixture.Pump(500);
+                        Fixture.Call(form, "ScanOpenWindows", form, EventArgs.Empty);
+                        soundPad.Kill();
+                        soundPad.WaitForExit();
+                    }
+                    Assert.Equal(2 * counted + 1, (int)state("DemoCount"));
+                    Fixture.Pump(1500);
+                    Assert.Equal(Color.LightSalmon, Fixture.Field<RichTextBox>(form, "LogTextBox").BackColor);
+
+                    Process.Start(new ProcessStartInfo(Path.Combine(folder, "MOHAA.exe")) { UseShellExecute = false });
                     for (int i = 0; i < 50 && !(bool)state("IsFirstLaunch"); i++)
                     {
                         Fixture.Pump(100);
@@ -473,21 +489,6 @@ namespace MOHAAC.Tests
                     Assert.Contains("can't close this window when an overlay is opened", refused);
                     Assert.Contains("can't open this window when an overlay is opened", refused);
                     Assert.False(Directory.Exists(Path.Combine(folder, "Main")));
-
-                    Fixture.Call(form, "ScanOpenWindows", form, EventArgs.Empty);
-                    int counted = (int)state("DemoCount");
-                    // The game stand-in is titled after its file name.
-                    string forbidden = Path.Combine(folder, "SoundPad.exe");
-                    File.Copy(Path.Combine(folder, "MOHAA.exe"), forbidden);
-                    using (Process soundPad = Process.Start(new ProcessStartInfo(forbidden) { UseShellExecute = false }))
-                    {
-                        Fixture.Pump(500);
-                        Fixture.Call(form, "ScanOpenWindows", form, EventArgs.Empty);
-                        soundPad.Kill();
-                    }
-                    Assert.Equal(2 * counted + 1, (int)state("DemoCount"));
-                    Fixture.Pump(100);
-                    Assert.Equal(Color.LightSalmon, Fixture.Field<RichTextBox>(form, "LogTextBox").BackColor);
                     Assert.Contains("Mohaa client is running", Fixture.AnswerDialogs(DialogResult.No, form.Close));
                     Assert.False(form.IsDisposed);
                     Fixture.AnswerDialogs(DialogResult.Yes, form.Close);

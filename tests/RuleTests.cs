@@ -89,5 +89,51 @@ namespace MOHAAC.Tests
                 server.Kill();
             }
         }
+
+        [Fact]
+        public void ConfiguringAGameWithoutAutoexecSeedsTheStockOneAndWritesTheNameAsked()
+        {
+            string folder = NewGameFolder();
+            Directory.CreateDirectory(Path.Combine(folder, "Main"));
+            using (Form1 form = MainWindow(folder))
+            {
+                Fixture.WhileShown(window =>
+                {
+                    if (window is SpecifyMOHAAName)
+                    {
+                        Fixture.Field<TextBox>(window, "InputtedValue").Text = "Alice";
+                        Fixture.Field<Button>(window, "Accept").PerformClick();
+                    }
+                }, () => Click(form, "configureGameMenuItem"));
+                Assert.Contains("Alice", Fixture.Field<Label>(Fixture.Opened<ConfigFixer>(), "lblConfigLocation").Text);
+                form.Close();
+            }
+            string autoexec = File.ReadAllText(Path.Combine(folder, "Main", "autoexec.cfg"));
+            Assert.Contains("seta cg_testName \"\"\r\nseta name”\"Alice\"\r\n", autoexec);
+        }
+
+        [Fact]
+        public void SettingUpAMatchStopsAtAChangedFileOrAPk3NameInCapitals()
+        {
+            Fixture.StartWebService();
+            string main = Path.Combine(NewGameFolder(), "main");
+            string changed = Path.Combine(main, "changed.pk3");
+            string capitals = Path.Combine(main, "CAPITALS.PK3");
+            File.WriteAllText(changed, "changed");
+            File.WriteAllText(capitals, "capitals");
+            foreach (string listed in new[] { changed + ":0123456789abcdef0123456789abcdef|", capitals + ":" + MOHAACFunctions.GetMD5HashFromFile(capitals) + "|" })
+            {
+                string shown;
+                using (SetupMatch setup = new SetupMatch())
+                {
+                    setup.Show();
+                    Fixture.Field<TextBox>(setup, "tB_MatchID").Text = "refused";
+                    setup.FormattedSafePK3String = listed;
+                    shown = Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Call(setup, "btn_CreateNewMatch_Click", setup, EventArgs.Empty));
+                }
+                Assert.Contains(listed.StartsWith(changed) ? "has changed since it was listed" : "contains PK3 in its file name", shown);
+            }
+            Assert.DoesNotContain("\"refused\"", Fixture.State());
+        }
     }
 }
