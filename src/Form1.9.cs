@@ -618,34 +618,56 @@ namespace MOHAAC
                     return;
                 }
                 string target = GetDirectoryPath(pathTextBox.Text) + "\\main\\" + Path.GetFileName(dialog.FileName);
-                File.Copy(dialog.FileName, target, true);
-                AppendOutput("Installed " + target);
+                try
+                {
+                    File.Copy(dialog.FileName, target, true);
+                    AppendOutput("Installed " + target);
+                }
+                catch (Exception ex)
+                {
+                    Log.AddLine("InstallMohaaFile: " + ex.Message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens a page of the update site; a failure to open it is logged.
+        /// </summary>
+        private static void OpenWebPage(string page)
+        {
+            try
+            {
+                Process.Start(WebPages + page);
+            }
+            catch (Exception ex)
+            {
+                Log.AddLine("OpenWebPage " + WebPages + page + ": " + ex.Message);
             }
         }
 
         private void OpenOptimizer(object sender, EventArgs e)
         {
-            Process.Start(WebPages + "optimizer");
+            OpenWebPage("optimizer");
         }
 
         private void OpenDownloadDialog(object sender, EventArgs e)
         {
-            Process.Start(WebPages + "downloads");
+            OpenWebPage("downloads");
         }
 
         private void OpenMohaaCid(object sender, EventArgs e)
         {
-            Process.Start(WebPages + "cid");
+            OpenWebPage("cid");
         }
 
         private void OpenHandEyeTrainer(object sender, EventArgs e)
         {
-            Process.Start(WebPages + "handeyetrainer");
+            OpenWebPage("handeyetrainer");
         }
 
         private void DownloadFileClick(object sender, EventArgs e)
         {
-            Process.Start(WebPages + "files");
+            OpenWebPage("files");
         }
     }
 }

@@ -1253,17 +1253,15 @@ namespace MOHAAC
                         // this match works only for player names without spaces.
                         if (player.PlayerName.Equals(cname2kill))
                         {
-                            // A ban line is written only if banlist.txt already exists. The kick
-                            // below is sent whatever the answer to the prompt.
+                            // A ban line is written only if banlist.txt already exists.
                             if (File.Exists(Application.StartupPath + @"/banlist.txt"))
                             {
                                 MOHAACFunctions.AddLineToFile(Application.StartupPath + @"/banlist.txt", player.IP + " # " + cname2kill+ @"\n");
                             }
                         }
                     }
+                    string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"directkick " + playnum);
                 }
-
-               string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"directkick " + playnum);
             }
             catch
             {

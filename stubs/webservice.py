@@ -111,7 +111,7 @@ def main():
     parser.add_argument("--port", type=int, default=8080)
     parser.add_argument("--files", default="")
     parser.add_argument("--account", action="append", default=[])
-    parser.add_argument("--latest-version", default="1.0.0.0")
+    parser.add_argument("--latest-version", default="1.0.0")
     OPTIONS = parser.parse_args()
     for account in OPTIONS.account:
         name, _, password = account.partition(":")

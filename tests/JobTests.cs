@@ -409,23 +409,15 @@ namespace MOHAAC.Tests
         [Fact]
         public void EachRemainingMenuOpensWhatItNames()
         {
-            // Mono first runs an address as a program path under the working folder, so a recorder
-            // stands at each page's path there.
-            string pages = Path.Combine(Path.GetTempPath(), "pages-" + Guid.NewGuid().ToString("N"));
-            string[] names = { "optimizer", "downloads", "cid", "handeyetrainer", "files" };
-            Directory.CreateDirectory(Path.Combine(pages, "http:", "update.example"));
-            foreach (string name in names)
-            {
-                File.WriteAllText(Path.Combine(pages, "http:", "update.example", name), "#!/bin/sh\necho \"$0\" >> opened.txt\n");
-                Process.Start("chmod", "+x " + Path.Combine(pages, "http:", "update.example", name)).WaitForExit();
-            }
-            string home = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = pages;
             string folder = NewGameFolder();
             string file = Path.Combine(Path.GetTempPath(), "zzz-" + Guid.NewGuid().ToString("N") + ".pk3");
             File.WriteAllText(file, "file");
+            string log = Path.Combine(Application.StartupPath, "log.txt");
+            File.AppendAllText(log, string.Empty);
+            int logged = File.ReadAllText(log).Length;
             using (Form1 form = MainWindow(folder))
             {
+                // Mono opens no web page here: each menu logs its page's address and the program stays open.
                 foreach (string page in new[] { "optimizerMenuItem", "downloadMenuItem", "mohaaCidMenuItem", "handEyeTrainerMenuItem", "downloadFileMenuItem" })
                 {
                     Click(form, page);
@@ -435,52 +427,50 @@ namespace MOHAAC.Tests
                 Click(form, "reportProblemMenuItem");
                 Fixture.Field<Button>(form, "joinGameButton").PerformClick();
                 Fixture.AnswerFileDialog(file, () => Click(form, "installFileMenuItem"));
-                Environment.CurrentDirectory = home;
                 Assert.NotNull(Fixture.Opened<SetupMatch>());
                 Assert.NotNull(Fixture.Opened<RConBroadcast>());
                 Assert.NotNull(Fixture.Opened<ReportProblem>());
                 Assert.NotNull(Fixture.Opened<JoinGame>());
+                Assert.True(form.Visible);
                 form.Close();
             }
             Assert.True(File.Exists(Path.Combine(folder, "main", Path.GetFileName(file))));
-            string opened = Path.Combine(pages, "opened.txt");
-            for (int i = 0; i < 50 && (!File.Exists(opened) || File.ReadAllLines(opened).Length < names.Length); i++)
+            string opened = File.ReadAllText(log).Substring(logged);
+            foreach (string page in new[] { "optimizer", "downloads", "cid", "handeyetrainer", "files" })
             {
-                Thread.Sleep(100);
+                Assert.Contains("OpenWebPage http://update.example/" + page + ": ", opened);
             }
-            Assert.Equal(names.Select(page => "update.example/" + page).OrderBy(page => page), File.ReadAllLines(opened).Select(line => line.Substring(line.IndexOf("update.example"))).OrderBy(page => page));
         }
 
         [Fact]
-        public void WhileTheGameRunsClosingAsksConfigureAndResolutionRefuseAndTheScanCountsAForbiddenTitle()
+        public void WhenTheGameStartsTheLaunchChecksRunAndCountAForbiddenWindowAndWhileItRunsClosingAsksAndConfigureRefuses()
         {
             string folder = NewGameFolder();
+            File.WriteAllText(Path.Combine(folder, "config.cfg"), "seta name \"Alice\"\n");
+            Directory.CreateDirectory(Path.Combine(folder, "Main"));
+            File.WriteAllText(Path.Combine(folder, "Main", "autoexec.cfg"), "seta name”Alice”\n");
             // The game stand-in is titled after its file name.
             string forbidden = Path.Combine(NewGameFolder(), "SoundPad.exe");
             File.Copy(Path.Combine(folder, "MOHAA.exe"), forbidden);
-            try
+            WithWindowManager(() =>
             {
+                using (Process.Start(new ProcessStartInfo(forbidden) { UseShellExecute = false }))
                 using (Form1 form = MainWindow(folder))
                 {
-                    Func<string, object> state = name => Fixture.Field<object>(Fixture.Field<object>(form, "state"), name);
-                    Fixture.Call(form, "ScanOpenWindows", form, EventArgs.Empty);
-                    int counted = (int)state("DemoCount");
-                    using (Process soundPad = Process.Start(new ProcessStartInfo(forbidden) { UseShellExecute = false }))
-                    {
-                        Fixture.Pump(500);
-                        Fixture.Call(form, "ScanOpenWindows", form, EventArgs.Empty);
-                        soundPad.Kill();
-                        soundPad.WaitForExit();
-                    }
-                    Assert.Equal(2 * counted + 1, (int)state("DemoCount"));
-                    Fixture.Pump(1500);
-                    Assert.Equal(Color.LightSalmon, Fixture.Field<RichTextBox>(form, "LogTextBox").BackColor);
-
+                    Click(form, "configureGameMenuItem");
+                    Fixture.Opened<ConfigFixer>().Close();
                     Process.Start(new ProcessStartInfo(Path.Combine(folder, "MOHAA.exe")) { UseShellExecute = false });
-                    for (int i = 0; i < 50 && !(bool)state("IsFirstLaunch"); i++)
+                    RichTextBox output = Fixture.Field<RichTextBox>(form, "LogTextBox");
+                    Fixture.AnswerDialogs(DialogResult.OK, () =>
                     {
-                        Fixture.Pump(100);
-                    }
+                        for (int i = 0; i < 150 && !(output.Text.Contains("Verification finished in ") && output.BackColor == Color.LightSalmon); i++)
+                        {
+                            Fixture.Pump(100);
+                        }
+                    });
+                    Assert.Contains("Starting verification...\nseta cg_testName \"\"\nScanning open windows...", output.Text);
+                    Assert.Contains("Verification finished in ", output.Text);
+                    Assert.Equal(Color.LightSalmon, output.BackColor);
                     string refused = Fixture.AnswerDialogs(DialogResult.OK, () =>
                     {
                         Click(form, "configureGameMenuItem");
@@ -488,35 +478,39 @@ namespace MOHAAC.Tests
                     });
                     Assert.Contains("can't close this window when an overlay is opened", refused);
                     Assert.Contains("can't open this window when an overlay is opened", refused);
-                    Assert.False(Directory.Exists(Path.Combine(folder, "Main")));
                     Assert.Contains("Mohaa client is running", Fixture.AnswerDialogs(DialogResult.No, form.Close));
                     Assert.False(form.IsDisposed);
                     Fixture.AnswerDialogs(DialogResult.Yes, form.Close);
                     Assert.True(form.IsDisposed);
                 }
-                Fixture.Pump(300);
-                Assert.Contains("Automatic Client Upload Shutdown : Closing...", File.ReadAllText(Path.Combine(folder, "game-console.txt")));
+            });
+            Process.Start("pkill", "-f " + Path.GetDirectoryName(forbidden)).WaitForExit();
+            Process.Start("pkill", "-f " + folder).WaitForExit();
+            Assert.Contains("Automatic Client Upload Shutdown : Closing...", File.ReadAllText(Path.Combine(folder, "game-console.txt")));
+        }
+
+        /// <summary>
+        /// Runs action with openbox as the window manager, which Xvfb lacks.
+        /// </summary>
+        private static void WithWindowManager(Action action)
+        {
+            Process windowManager = Process.Start(new ProcessStartInfo("openbox") { UseShellExecute = false });
+            Thread.Sleep(1000);
+            try
+            {
+                action();
             }
             finally
             {
-                Process.Start("pkill", "-f " + folder).WaitForExit();
+                windowManager.Kill();
             }
         }
 
         [Fact]
         public void MinimizingShowsTheMatchInTheTrayAndTheTrayRestoresTheWindow()
         {
-            // Minimizing needs a window manager, which Xvfb lacks; openbox stands in for it.
-            Process windowManager = Process.Start(new ProcessStartInfo("openbox") { UseShellExecute = false });
-            Thread.Sleep(1000);
-            try
-            {
-                MinimizeAndRestore();
-            }
-            finally
-            {
-                windowManager.Kill();
-            }
+            // Minimizing needs a window manager.
+            WithWindowManager(MinimizeAndRestore);
         }
 
         private static void MinimizeAndRestore()

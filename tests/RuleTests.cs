@@ -91,6 +91,44 @@ namespace MOHAAC.Tests
         }
 
         [Fact]
+        public void AnsweringNoAtTheBanPromptSendsNothingToTheServer()
+        {
+            Fixture.StartWebService();
+            string log = Path.GetTempFileName();
+            Process server = Process.Start(new ProcessStartInfo("python3", Fixture.Top + "/stubs/rconserver.py --port 12297 --password pw --log " + log
+                + " --player 0:Alice:127.0.0.2:12203") { UseShellExecute = false });
+            try
+            {
+                using (RConBroadcast panel = StartRConPanel(12297, "pw", "nobanmatch"))
+                {
+                    Fixture.Field<ListView>(panel, "lvPlayersAndIds").Items[0].Selected = true;
+                    Fixture.AnswerDialogs(DialogResult.No, () => Fixture.Call(panel, "banPlayerToolStripMenuItem_Click", panel, EventArgs.Empty));
+                }
+                Assert.Contains("status", File.ReadAllLines(log));
+                Assert.DoesNotContain(File.ReadAllLines(log), line => line.StartsWith("directkick"));
+            }
+            finally
+            {
+                server.Kill();
+            }
+        }
+
+        [Fact]
+        public void InstallingIntoAGameFolderWithoutMainLogsTheFailureAndTheProgramStaysOpen()
+        {
+            string folder = NewGameFolder();
+            Directory.Delete(Path.Combine(folder, "main"));
+            string file = Path.GetTempFileName();
+            using (Form1 form = MainWindow(folder))
+            {
+                Fixture.AnswerFileDialog(file, () => Click(form, "installFileMenuItem"));
+                Assert.True(form.Visible);
+                form.Close();
+            }
+            Assert.Contains("InstallMohaaFile: Could not find a part of the path", File.ReadAllText(Path.Combine(Application.StartupPath, "log.txt")));
+        }
+
+        [Fact]
         public void ConfiguringAGameWithoutAutoexecSeedsTheStockOneAndWritesTheNameAsked()
         {
             string folder = NewGameFolder();

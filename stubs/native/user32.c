@@ -1,5 +1,6 @@
 /* Stand-in for Windows' user32.dll: only the functions MOHAAC imports, over X11.
- * A window handle is an X window id; top-level windows are the children of the root window. */
+ * A window handle is an X window id; top-level windows are the children of the root window or, where a
+ * window manager has put them in its frames, the client windows inside those frames. */
 #include <X11/Xlib.h>
 #include <X11/Xatom.h>
 #include <X11/Xutil.h>
@@ -39,10 +40,33 @@ static int window_pid(Display *d, Window w) {
     return pid;
 }
 
+/* A window manager marks each client window it manages with WM_STATE. */
+static int has_wm_state(Display *d, Window w) {
+    Atom type = None; int format; unsigned long n, after; unsigned char *data = NULL;
+    XGetWindowProperty(d, w, XInternAtom(d, "WM_STATE", False), 0, 0, False, AnyPropertyType,
+                       &type, &format, &n, &after, &data);
+    if (data) XFree(data);
+    return type != None;
+}
+
+/* w itself or the first window below it marked with WM_STATE; 0 if there is none. */
+static Window find_client(Display *d, Window w) {
+    Window root, parent, *children = NULL, found = 0; unsigned int n = 0;
+    if (has_wm_state(d, w)) return w;
+    if (!XQueryTree(d, w, &root, &parent, &children, &n)) return 0;
+    for (unsigned int i = 0; i < n && !found; i++) found = find_client(d, children[i]);
+    if (children) XFree(children);
+    return found;
+}
+
 static int top_windows(Display *d, Window **list) {
     Window root, parent; unsigned int n = 0;
     *list = NULL;
     XQueryTree(d, DefaultRootWindow(d), &root, &parent, list, &n);
+    for (unsigned int i = 0; i < n; i++) {
+        Window client = find_client(d, (*list)[i]);
+        if (client) (*list)[i] = client;
+    }
     return (int)n;
 }
 
@@ -98,8 +122,8 @@ intptr_t GetForegroundWindow(void) {
     Display *d = open_display(); Window focus = 0; int revert;
     if (!d) return 0;
     XGetInputFocus(d, &focus, &revert);
-    /* The focus may sit in a child window: climb to the top-level one. */
-    while (focus > 1) {
+    /* The focus may sit in a child window: climb to the client or top-level one. */
+    while (focus > 1 && !has_wm_state(d, focus)) {
         Window root, parent, *children = NULL; unsigned int n;
         if (!XQueryTree(d, focus, &root, &parent, &children, &n)) break;
         if (children) XFree(children);
