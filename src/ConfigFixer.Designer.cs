@@ -34,6 +34,11 @@ namespace MOHAAC
         private readonly List<string> _allowedValues = new List<string>();
 
         /// <summary>
+        /// Set when reading or writing a config failed during Fix Config
+        /// </summary>
+        private bool _fixFailed;
+
+        /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="configPath"></param>
@@ -410,6 +415,8 @@ namespace MOHAAC
             catch (Exception ex)
             {
                 Log.AddLine("Error: " + ex.Message + "\r\nTrace:\r\n" + ex.StackTrace + "\r\nInner: " + (ex.InnerException != null ? ex.InnerException.Message : string.Empty) + "\r\nSource: " + ex.Source);
+                txtOutput.Text += "Error: " + ex.Message + "\r\n";
+                _fixFailed = true;
             }
         }
 
@@ -439,7 +446,7 @@ namespace MOHAAC
                         {
                             if (ln.ToLower().Contains(lstAllowedBinds.Items[i].ToString().ToLower()))
                             {
-                                var result = MessageBox.Show(ln.ToLower());
+                                Log.AddLine("Keeping " + ln.ToLower());
                                 _disallowedBinds.Add(ln.ToLower());
                             }
                         }
@@ -458,7 +465,7 @@ namespace MOHAAC
                             }
                             else
                             {
-                                var result = MessageBox.Show("Couldn't add " + ln.ToLower());
+                                Log.AddLine("Couldn't add " + ln.ToLower());
                             }
                         });
                     };
@@ -479,6 +486,8 @@ namespace MOHAAC
             catch (Exception ex)
             {
                 Log.AddLine("Error: " + ex.Message + "\r\nTrace:\r\n" + ex.StackTrace + "\r\nInner: " + (ex.InnerException != null ? ex.InnerException.Message : string.Empty) + "\r\nSource: " + ex.Source);
+                txtOutput.Text += "Error: " + ex.Message + "\r\n";
+                _fixFailed = true;
             }
         }
 
@@ -486,24 +495,28 @@ namespace MOHAAC
         // Event to handle adding a new item to the disallowed binds list
         private void btnAddAllowed_Click(object sender, EventArgs e)
         {
-            var a = new AddItemDialog();
-            var result = a.ShowDialog();
-
-            if (!string.IsNullOrEmpty(a.GetItem))
+            using (var a = new AddItemDialog())
             {
-                lstConfigDisallowedList.Items.Add(a.GetItem);
+                var result = a.ShowDialog();
+
+                if (!string.IsNullOrEmpty(a.GetItem))
+                {
+                    lstConfigDisallowedList.Items.Add(a.GetItem);
+                }
             }
         }
 
         // Event to handle adding a new item to the allowed binds list
         private void btnAddDisallowed_Click(object sender, EventArgs e)
         {
-            var a = new AddItemDialog();
-            a.ShowDialog();
-
-            if (!string.IsNullOrEmpty(a.GetItem))
+            using (var a = new AddItemDialog())
             {
-                lstAllowedBinds.Items.Add(a.GetItem);
+                a.ShowDialog();
+
+                if (!string.IsNullOrEmpty(a.GetItem))
+                {
+                    lstAllowedBinds.Items.Add(a.GetItem);
+                }
             }
         }
 
@@ -530,11 +543,11 @@ namespace MOHAAC
 
                     if (!f.IsReadOnly)
                     {
-                        txtOutput.Text += @"\r\nxuilaunch config exists and readable!\r\n\r\n";
+                        txtOutput.Text += "\r\nxuilaunch config exists and readable!\r\n\r\n";
                     }
                     else
                     {
-                        txtOutput.Text += @"\r\nxuilaunch detected, but marked as read-only. Fix file property of this cfg and retry.\r\n";
+                        txtOutput.Text += "\r\nxuilaunch detected, but marked as read-only. Fix file property of this cfg and retry.\r\n";
                         return;
                     }
                 }
@@ -548,18 +561,18 @@ namespace MOHAAC
 
                 if (!f.IsReadOnly)
                 {
-                    txtOutput.Text += @"\r\nMain Config exists and readable!\r\n\r\n";
+                    txtOutput.Text += "\r\nMain Config exists and readable!\r\n\r\n";
                 }
                 else
                 {
                     var result = MessageBox.Show("RENVEVIK found your config in your main MOHAA directory, but its marked as read only. Please uncheck read only in the file properties, and rerun this utility.", "RENVEVIK Validation", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    Dispose();
                     Close();
+                    return;
                 }
             }
             else
             {
-                txtOutput.Text += @"\r\nConfig in MOHAA directory does not exist.\r\n";
+                txtOutput.Text += "\r\nConfig in MOHAA directory does not exist.\r\n";
                 return;
             }
 
@@ -570,6 +583,8 @@ namespace MOHAAC
         {
             _disallowedBinds.Clear();
             _allowedValues.Clear();
+            TotalItemsRemoved = 0;
+            _fixFailed = false;
 
             if (File.Exists(ConfigPath))
             {
@@ -581,7 +596,7 @@ namespace MOHAAC
                 FixConfig(NewConfigPath);
             }
 
-            if (TotalItemsRemoved == 0)
+            if (TotalItemsRemoved == 0 && !_fixFailed)
             {
                 txtOutput.Text += @"RENVEVIK Validation says your config is ready to go! Good job!";
             }
@@ -637,18 +652,18 @@ namespace MOHAAC
 
                                 var result1 = string.Empty;
 
-                                if (line.Contains("+exec"))
+                                if (line.Remove(closingQuotation).Contains("+exec"))
                                 {
                                     // Get the substr
                                     var index = line.Remove(closingQuotation).IndexOf("+exec", System.StringComparison.Ordinal);
                                     result1 = line.Remove(closingQuotation).Remove(index, "+exec".Length).Replace("\"", string.Empty);
                                 }
-                                else if (line.Contains("+load"))
+                                else if (line.Remove(closingQuotation).Contains("+load"))
                                 {
                                     var index = line.Remove(closingQuotation).IndexOf("+load", System.StringComparison.Ordinal);
                                     result1 = line.Remove(closingQuotation).Remove(index, "+load".Length).Replace("\"", string.Empty);
                                 }
-                                else if (line.Contains("+set"))
+                                else if (line.Remove(closingQuotation).Contains("+set"))
                                 {
                                     var index = line.Remove(closingQuotation).IndexOf("+set", System.StringComparison.Ordinal);
                                     result1 = line.Remove(closingQuotation).Remove(index, "+set".Length).Replace("\"", string.Empty);
@@ -658,6 +673,13 @@ namespace MOHAAC
                                 if (!contents.Contains(line))
                                 {
                                     lblConfigLocation.Text = @"Fixing Config At: " + result1;
+                                    // The config named on the line is the new one that Fix Config
+                                    // works on, in the folder of the main config.
+                                    if (!string.IsNullOrEmpty(result1))
+                                    {
+                                        NewConfigPath = MOHAACFunctions.GetPathFromFile(ConfigPath) + "\\" + result1.Trim();
+                                        txtNewConfigLocation.Text = NewConfigPath;
+                                    }
                                 }
                                 else
                                 {

@@ -266,6 +266,7 @@ namespace MOHAAC
 
                         var downloader = new Downloader(MohaaExeDownloadPath, pathTextBox.Text, false);
                         var dialogResult4 = downloader.ShowDialog();
+                        downloader.Dispose();
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(56111), state.Category, 1);
                     }
                     else
@@ -319,12 +320,11 @@ namespace MOHAAC
                     text += ResourceStrings.DecodeString(56544);
                     if (File.Exists(text))
                     {
-                        // The bundled file is copied over only when the on-disk file's hash
-                        // differs from the fixed digest. Note that File.Copy without overwrite
-                        // throws if the target exists, which sends control to the outer catch.
+                        // The bundled file is copied over the on-disk one only when its hash
+                        // differs from the fixed digest.
                         if (GetMD5HashFromFile(text).ToUpper() != ResourceStrings.DecodeString(56587))
                         {
-                            File.Copy(Application.StartupPath + ResourceStrings.DecodeString(56652), text);
+                            File.Copy(Application.StartupPath + ResourceStrings.DecodeString(56652), text, true);
                         }
                     }
                     else
@@ -349,9 +349,12 @@ namespace MOHAAC
             }
             catch
             {
-                // Any failure in the start sequence is only logged. StartButton and MatchIdTextBox
-                // may then stay locked, depending on how far it got.
+                // A failure in the start sequence is logged and shown, and Start and the match ID
+                // are unlocked so the player can try again.
                 Log.AddLine(ResourceStrings.DecodeString(56746));
+                AppendOutput(ResourceStrings.DecodeString(56746));
+                StartButton.Enabled = true;
+                MatchIdTextBox.ReadOnly = false;
             }
         }
 
@@ -367,10 +370,10 @@ namespace MOHAAC
                 // that event is skipped.
                 var text = e.NewEvent.Properties[ResourceStrings.DecodeString(56773)].Value.ToString();
                 var query = string.Format(ResourceStrings.DecodeString(56796), text ?? "");
-                var searcher = new ManagementObjectSearcher(query);
-                var collection = searcher.Get();
                 // Each object the query returns adds one entry. If the process has already exited,
                 // the query can return nothing and no entry is added.
+                using (var searcher = new ManagementObjectSearcher(query))
+                using (var collection = searcher.Get())
                 foreach (ManagementObject item in collection)
                 {
                     ref var ptr = ref state;

@@ -8,6 +8,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Runtime.InteropServices.ComTypes;
 using System.Security.Cryptography;
+using System.Threading;
 using System.Speech.Recognition;
 using System.Speech.Synthesis;
 using System.Windows.Forms;
@@ -55,7 +56,7 @@ namespace MOHAAC
             };
             // Any exception from here to the end abandons the rest of the scan. That includes a
             // missing data folder, which makes GetFiles throw, and an unreadable file. The error
-            // is only written to the log, with no event report sent.
+            // is written to the log and counted as a failure, with no event report sent.
             try
             {
                 // The data folder path is built by plain string concatenation. MOHAAPath must
@@ -114,7 +115,7 @@ namespace MOHAAC
                                 // state.DemoCount is the failure tally for the run. The output
                                 // colour is changed only together with this increment, so red
                                 // always means at least one failure.
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 // This skips the "passed" output below for the failed file.
                                 continue;
@@ -140,7 +141,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -164,7 +165,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -198,7 +199,7 @@ namespace MOHAAC
                         }
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                        state.DemoCount++;
+                        Interlocked.Increment(ref state.DemoCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
                     else if (fileInfo.Name.ToLower() == array[4].ToLower())
@@ -219,7 +220,7 @@ namespace MOHAAC
                         }
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                        state.DemoCount++;
+                        Interlocked.Increment(ref state.DemoCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
                     else if (fileInfo.Name.ToLower() == array[5].ToLower())
@@ -234,7 +235,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -264,7 +265,7 @@ namespace MOHAAC
                         }
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                        state.DemoCount++;
+                        Interlocked.Increment(ref state.DemoCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
                     else if (fileInfo.Name.ToLower() == array[7].ToLower())
@@ -279,7 +280,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -303,7 +304,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -327,7 +328,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -357,7 +358,7 @@ namespace MOHAAC
                         }
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                        state.DemoCount++;
+                        Interlocked.Increment(ref state.DemoCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
                     else if (fileInfo.Name.ToLower() == array[11].ToLower())
@@ -393,7 +394,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -417,7 +418,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -441,7 +442,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -465,7 +466,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -489,7 +490,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -515,7 +516,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -539,7 +540,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -563,7 +564,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -587,7 +588,7 @@ namespace MOHAAC
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -615,7 +616,7 @@ namespace MOHAAC
                             // Unknown files that fail include their hash in the level 0 report, so
                             // they can be identified server-side.
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(15407) + fileInfo.Name + ResourceStrings.DecodeString(76708) + text19 + ResourceStrings.DecodeString(9530), state.Category, 0);
-                            state.DemoCount++;
+                            Interlocked.Increment(ref state.DemoCount);
                             SetOutputBackColor(Color.LightSalmon);
                             // This dialog is modal and is shown once per failing unknown file. The
                             // scan pauses until the player dismisses each one.
@@ -640,7 +641,7 @@ namespace MOHAAC
                     {
                         AppendOutput(directoryInfo2.Name + ResourceStrings.DecodeString(77390));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(77483) + directoryInfo2.Name, state.Category, 0);
-                        state.DemoCount++;
+                        Interlocked.Increment(ref state.DemoCount);
                         SetOutputBackColor(Color.LightSalmon);
                         // This is a modal warning, one per unexpected folder, shown after the
                         // failure has already been reported and counted.
@@ -680,6 +681,9 @@ namespace MOHAAC
                 // The null-conditional stops a missing inner exception from throwing inside the
                 // handler.
                 Log.AddLine(ResourceStrings.DecodeString(3156) + ex.Message + ResourceStrings.DecodeString(7400) + ex.StackTrace + ResourceStrings.DecodeString(3203) + ex.InnerException?.Message + ResourceStrings.DecodeString(77905) + ex.Source);
+                AppendOutput(ex.Message);
+                Interlocked.Increment(ref state.DemoCount);
+                SetOutputBackColor(Color.LightSalmon);
             }
         }
 	}

@@ -8,6 +8,7 @@ using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Diagnostics;
 using System.Security.Cryptography;
+using System.Threading;
 using System.Management;
 using Support;
 namespace MOHAAC
@@ -23,7 +24,7 @@ namespace MOHAAC
                 int[,] checks =
                 {
                     { 18268, 77946 }, { 78019, 78078 }, { 69717, 78167 }, { 78240, 78167 }, { 78259, 78167 },
-                    { 78272, 78167 }, { 78285, 78167 }, { 78296, 78167 }, { 78315, 78167 }, { 78272, 78167 }
+                    { 78272, 78167 }, { 78285, 78167 }, { 78296, 78167 }, { 78315, 78167 }
                 };
                 string[] array = File.ReadAllLines(filePath);
                 foreach (string line in array)
@@ -38,7 +39,7 @@ namespace MOHAAC
                         if (line.ToLower().Contains(ResourceStrings.DecodeString(checks[i, 0])))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(checks[i, 1]) + line + ResourceStrings.DecodeString(9530), state.Category, 0);
-                            state.DemoCount++;
+                            Interlocked.Increment(ref state.DemoCount);
                             SetOutputBackColor(Color.LightSalmon);
                         }
                     }
@@ -62,7 +63,7 @@ namespace MOHAAC
                         if (!line.Contains(ResourceStrings.DecodeString(78439)))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(78484) + line + ResourceStrings.DecodeString(9530), state.Category, 0);
-                            state.DemoCount++;
+                            Interlocked.Increment(ref state.DemoCount);
                             SetOutputBackColor(Color.LightSalmon);
                         }
                     }
@@ -81,59 +82,67 @@ namespace MOHAAC
                 {
                     string[] array;
                     string filePath;
-                    foreach (string directory in Directory.GetDirectories(path))
+                    foreach (string file in Directory.GetFiles(path))
                     {
-                        if (Directory.Exists(directory))
+                        // A file that cannot be read is logged and the scan goes on with the next.
+                        try
                         {
-                            foreach (string file in Directory.GetFiles(directory))
+                            filePath = file;
+                            // Only files under 10 KB (10 * 1024 = 10240 bytes) that are not
+                            // locked are read; larger or locked files are skipped without a
+                            // report.
+                            if (File.Exists(filePath) && MOHAACFunctions.GetFileSize(filePath) < (10 * 1024) && !MOHAACFunctions.IsFileLocked(new System.IO.FileInfo(filePath)))
                             {
-                                filePath = file;
-                                // Only files under 10 KB (10 * 1024 = 10240 bytes) that are not
-                                // locked are read; larger or locked files are skipped without a
-                                // report.
-                                if (File.Exists(filePath) && MOHAACFunctions.GetFileSize(filePath) < (10 * 1024) && !MOHAACFunctions.IsFileLocked(new System.IO.FileInfo(filePath)))
+                                // Two files directly under MOHAAPath are excluded by full
+                                // lowercase path; the check depends on MOHAAPath and the
+                                // decoded name joining into the exact path returned by
+                                // GetFiles.
+                                if (!filePath.ToLower().Equals(MOHAAPath.ToLower() + ResourceStrings.DecodeString(3583)))
                                 {
-                                    // Two files directly under MOHAAPath are excluded by full
-                                    // lowercase path; the check depends on MOHAAPath and the
-                                    // decoded name joining into the exact path returned by
-                                    // GetFiles.
-                                    if (!filePath.ToLower().Equals(MOHAAPath.ToLower() + ResourceStrings.DecodeString(3583)))
+                                    if (!filePath.ToLower().Equals(MOHAAPath.ToLower() + ResourceStrings.DecodeString(43791)))
                                     {
-                                        if (!filePath.ToLower().Equals(MOHAAPath.ToLower() + ResourceStrings.DecodeString(43791)))
+                                        array = File.ReadAllLines(filePath);
+                                        if (array.Any())
                                         {
-                                            array = File.ReadAllLines(filePath);
-                                            if (array.Any())
+                                            foreach (string line in array)
                                             {
-                                                foreach (string line in array)
+                                                // GetBanList is called again for every line, so a
+                                                // change in the list takes effect partway through a
+                                                // file at the cost of one call per line.
+                                                List<string> ___banList = ScriptCommands.GetBanList();
+                                                ___banList.ForEach(delegate(string s)
                                                 {
-                                                    // GetBanList is called again for every line, so a
-                                                    // change in the list takes effect partway through a
-                                                    // file at the cost of one call per line.
-                                                    List<string> ___banList = ScriptCommands.GetBanList();
-                                                    ___banList.ForEach(delegate(string s)
+                                                    if (line.ToLower().Contains(s.ToLower()))
                                                     {
-                                                        if (line.ToLower().Contains(s.ToLower()))
-                                                        {
-                                                            SendEventReport(MOHAAPlayerName, string.Format("{1}: {0}", line, s), state.Category, 0);
-                                                            state.DemoCount++;
-                                                            SetOutputBackColor(Color.LightSalmon);
-                                                        }
-                                                    });
-                                                }
+                                                        SendEventReport(MOHAAPlayerName, string.Format("{1}: {0}", line, s), state.Category, 0);
+                                                        Interlocked.Increment(ref state.DemoCount);
+                                                        SetOutputBackColor(Color.LightSalmon);
+                                                    }
+                                                });
                                             }
                                         }
                                     }
                                 }
                             }
-                            // Recursion happens per subdirectory after its files are read, so
-                            // files lying directly in the starting path are never read, only those
-                            // in its subfolders at any depth.
-                            ScanFolderForFiles(directory);
                         }
+                        catch (Exception ex)
+                        {
+                            Log.AddLine("ScanFolderForFiles: " + file + ": " + ex.Message);
+                        }
+                    }
+                    // Each subfolder is scanned by its own call after this folder's files, so the
+                    // files lying directly in the starting path are read too, and a subfolder that
+                    // cannot be read stops only itself.
+                    foreach (string directory in Directory.GetDirectories(path))
+                    {
+                        ScanFolderForFiles(directory);
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Log.AddLine("ScanFolderForFiles: " + path + ": " + ex.Message);
+            }
         }
         #endregion
         #region Background Sleep
@@ -257,7 +266,7 @@ namespace MOHAAC
                                     {
                                         AppendOutput(ResourceStrings.DecodeString(78668));
                                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(78723), state.Category, 0);
-                                        state.DemoCount++;
+                                        Interlocked.Increment(ref state.DemoCount);
                                         SetOutputBackColor(Color.LightSalmon);
                                         DialogResult dialogResult = MessageBox.Show(ResourceStrings.DecodeString(78953), ResourceStrings.DecodeString(79273), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
@@ -296,7 +305,7 @@ namespace MOHAAC
                         {
                             string combineResult = userData.ReadUserName() + ResourceStrings.DecodeString(79333) + resultID;
                             SendEventReport(MOHAAPlayerName, combineResult, state.Category, 0);
-                            state.DemoCount++; SetOutputBackColor(Color.LightSalmon);
+                            Interlocked.Increment(ref state.DemoCount); SetOutputBackColor(Color.LightSalmon);
                             AppendOutput(combineResult + ResourceStrings.DecodeString(7151));
                         }
                     }
@@ -371,7 +380,7 @@ namespace MOHAAC
                             if (!sBuilder.ToLower().Equals(MOHAAPath.ToLower()))
                             {
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(79659), state.Category, 0);
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 // This runs on a BackgroundWorker thread, so the message box is
                                 // shown without the form as its owner.

@@ -73,6 +73,7 @@ namespace MOHAAC
         public Keys SpeechHotkey = Keys.None;
         public volatile bool DEMO_UPLOAD_IN_PROGRESS;
         public volatile bool UPLOAD_IN_PROGRESS;
+        private bool launchRunning;
         // The game executable is downloaded from where InfractionFixer downloads its files.
         public readonly string MohaaExeDownloadPath = ResourceStrings.DecodeString(13547) + ResourceStrings.DecodeString(12800).ToLower();
 
@@ -178,9 +179,9 @@ namespace MOHAAC
         }
 
         /// <summary>
-        /// The expected hash of the game executable, the first that InfractionFixer accepts for it.
+        /// The expected hash of the game executable; InfractionFixer checks the executable against it too.
         /// </summary>
-        private static string GetExpectedMd5()
+        internal static string GetExpectedMd5()
         {
             return ResourceStrings.DecodeString(17681);
         }

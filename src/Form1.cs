@@ -307,6 +307,13 @@ namespace MOHAAC
 
 		private void OnLaunchClick(object sender, EventArgs e)
 		{
+			// The waits below pump messages, so a launch that comes in meanwhile is not started
+			// a second time.
+			if (this.launchRunning)
+			{
+				return;
+			}
+			this.launchRunning = true;
 			try
 			{
 				if (string.IsNullOrEmpty(this.MOHAAPath))
@@ -319,9 +326,9 @@ namespace MOHAAC
 					MessageBox.Show("Missing config.cfg\nEither run the game and start a server or join a serve/local, and disconnect.", "Incorrect Medal of Honor path selected", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
 				}
-				// Line breaks are stripped before parsing, so a lookup for a value runs on one
-				// long line.
-				this.ConfigData = File.ReadAllText(this.ConfigPath).Replace("\r\n", string.Empty);
+				// Windows line breaks become plain ones before parsing, so a value lookup ends at
+				// the '\n' of its line.
+				this.ConfigData = File.ReadAllText(this.ConfigPath).Replace("\r\n", "\n");
 				if (string.IsNullOrEmpty(this.ConfigData))
 				{
 					DialogResult dialogResult = MessageBox.Show("Leave the Validation checkbox unchecked.\nYour config.cfg file is empty.\nJoin a server or a local game first.", "Incorrect Medal of Honor path selected", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -407,6 +414,10 @@ namespace MOHAAC
 			catch
 			{
 				Log.AddLine("EXCEPTION AT btnStartApplication_Click");
+			}
+			finally
+			{
+				this.launchRunning = false;
 			}
 		}
 	}

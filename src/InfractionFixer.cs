@@ -251,6 +251,7 @@ namespace MOHAAC
                         // one at a time and the scan does not continue meanwhile.
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13001), MOHAAPath + ResourceStrings.DecodeString(13086), false);
                         DialogResult r = frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -270,6 +271,7 @@ namespace MOHAAC
                         // the suffix must meet with exactly one separator between them.
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         DialogResult r = frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -285,6 +287,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(13522));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         DialogResult r = frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -300,6 +303,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -315,6 +319,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -330,6 +335,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -345,6 +351,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -360,10 +367,27 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
                         PrintInfraction(ResourceStrings.DecodeString(14856));
+                    }
+                }
+                else if (file.Name.ToLower() == CheckFileList[8].ToLower())
+                {
+                    PrintInfraction(ResourceStrings.DecodeString(14895) + file.Name + ResourceStrings.DecodeString(14914));
+                    string md5 = MOHAACFunctions.GetMD5HashFromFile(file.FullName).ToUpper();
+                    if (md5 != Form1.GetExpectedMd5().ToUpper())
+                    {
+                        PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
+                        Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
+                        frmDownload.ShowDialog();
+                        frmDownload.Dispose();
+                    }
+                    else
+                    {
+                        PrintInfraction(file.Name + ResourceStrings.DecodeString(14061));
                     }
                 }
                 else if (file.Name.ToLower() == CheckFileList[9].ToLower())
@@ -375,6 +399,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -390,6 +415,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -405,6 +431,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -420,6 +447,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -435,6 +463,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(14040));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -545,6 +574,7 @@ namespace MOHAAC
                         // suffix from the root files in FixFiles.
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -560,6 +590,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -575,6 +606,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -590,6 +622,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -605,6 +638,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -620,6 +654,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -635,6 +670,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -650,6 +686,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -665,6 +702,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -680,6 +718,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -695,6 +734,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -711,6 +751,7 @@ namespace MOHAAC
                     {
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -726,6 +767,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -741,6 +783,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -756,6 +799,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -771,6 +815,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -786,6 +831,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -801,6 +847,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -816,6 +863,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -831,6 +879,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {
@@ -846,6 +895,7 @@ namespace MOHAAC
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(16066));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(16252) + file.Name, false);
                         frmDownload.ShowDialog();
+                        frmDownload.Dispose();
                     }
                     else
                     {

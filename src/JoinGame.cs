@@ -94,9 +94,8 @@ namespace MOHAAC
             Process process = new Process();
             process.StartInfo.FileName = MOHAAPATH;
             process.StartInfo.WorkingDirectory = MOHAACFunctions.GetPathFromFile(MOHAAPATH);
-            // The name is appended unquoted, so a name containing spaces splits into separate
-            // command-line tokens.
-            process.StartInfo.Arguments = "+set fs_game Multiplayer +set name " + textBoxUsername.Text + " +connect " + textBoxIP.Text;
+            // The name is quoted, so a name containing spaces stays one command-line argument.
+            process.StartInfo.Arguments = "+set fs_game Multiplayer +set name \"" + textBoxUsername.Text.Replace("\"", string.Empty) + "\" +connect " + textBoxIP.Text;
             bool flag2 = process.Start();
             // The form is disposed before the game exits; the launched process keeps running on
             // its own.

@@ -20,11 +20,10 @@ namespace MOHAAC {
         /// <param name="line">Message for debugging.</param>
         public static void AddLine(string line) {
             try {
-                FileStream fs = new FileStream(Application.StartupPath + "/log.txt", FileMode.Append, FileAccess.Write);
-
-                byte[] info = System.Text.Encoding.Default.GetBytes(line + "\r\n");
-                fs.Write(info, 0, info.Length);
-                fs.Close();
+                using (FileStream fs = new FileStream(Application.StartupPath + "/log.txt", FileMode.Append, FileAccess.Write)) {
+                    byte[] info = System.Text.Encoding.Default.GetBytes(line + "\r\n");
+                    fs.Write(info, 0, info.Length);
+                }
             } catch {
             }
         }

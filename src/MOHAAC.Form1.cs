@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Support;
 
@@ -38,7 +39,7 @@ namespace MOHAAC
                                 // Every problem that shows a warning box also raises
                                 // state.DemoCount by one; the download branch further down lowers
                                 // it again.
-                                state.DemoCount++;
+                                Interlocked.Increment(ref state.DemoCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(70527), state.Category, 0);
                                 DialogResult pathWarning = MessageBox.Show(ResourceStrings.DecodeString(70715), ResourceStrings.DecodeString(70991), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -51,7 +52,7 @@ namespace MOHAAC
                 if (File.Exists(MOHAAPath + ResourceStrings.DecodeString(71040)))
                 {
                     SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(71067), state.Category, 0);
-                    state.DemoCount++;
+                    Interlocked.Increment(ref state.DemoCount);
                     DialogResult leftoverWarning = MessageBox.Show(ResourceStrings.DecodeString(71158), ResourceStrings.DecodeString(71265), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 else
@@ -63,7 +64,7 @@ namespace MOHAAC
                 if (!File.Exists(MOHAAPath + ResourceStrings.DecodeString(56544)))
                 {
                     SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(71387), state.Category, 0);
-                    state.DemoCount++;
+                    Interlocked.Increment(ref state.DemoCount);
                     DialogResult missingWarning = MessageBox.Show(ResourceStrings.DecodeString(71494), ResourceStrings.DecodeString(71613), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 else
@@ -78,7 +79,7 @@ namespace MOHAAC
                     if (GetMD5HashFromFile(MOHAAPath + ResourceStrings.DecodeString(56544)).ToUpper() != ResourceStrings.DecodeString(56587))
                     {
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(71695), state.Category, 0);
-                        state.DemoCount++;
+                        Interlocked.Increment(ref state.DemoCount);
                         DialogResult hashWarning = MessageBox.Show(ResourceStrings.DecodeString(71843), ResourceStrings.DecodeString(71265), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                     else
@@ -280,7 +281,7 @@ namespace MOHAAC
                         if (md5 != GetExpectedMd5().ToUpper())
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(72719), state.Category, 0);
-                            state.DemoCount++;
+                            Interlocked.Increment(ref state.DemoCount);
                             AppendOutput(ResourceStrings.DecodeString(54902));
                             // A Yes answer downloads a replacement executable; No only sends a
                             // report and scanning continues with the next file.
@@ -305,7 +306,7 @@ namespace MOHAAC
                                 // The download undoes the DemoCount increment made when the hash
                                 // mismatch was found, leaving the counter as it was before this
                                 // file was checked.
-                                state.DemoCount--;
+                                Interlocked.Decrement(ref state.DemoCount);
                                 MessageBox.Show(ResourceStrings.DecodeString(72931), ResourceStrings.DecodeString(72988), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                                 // The process exits whatever the player answers in the dialog
                                 // above, because its result is discarded.

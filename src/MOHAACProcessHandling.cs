@@ -35,9 +35,12 @@ namespace MOHAAC {
                             Name = (string)managementObject[ResourceStrings.DecodeString(34283)],
                             Path = (string)managementObject[ResourceStrings.DecodeString(34312)]
                         })) {
-                            // An exception from any process ends the loop. The partial text is
-                            // then returned but not cached, so the next call runs the query again.
-                            runningProcesses.Append(process.Process.ProcessName + ResourceStrings.DecodeString(34227) + process.Process.MainWindowTitle + ResourceStrings.DecodeString(34244) + MOHAACFunctions.GetMD5HashFromFile(process.Path) + ResourceStrings.DecodeString(34259));
+                            // A process that exits or cannot be read meanwhile is left out, and
+                            // the rest of the list is still gathered.
+                            try {
+                                runningProcesses.Append(process.Process.ProcessName + ResourceStrings.DecodeString(34227) + process.Process.MainWindowTitle + ResourceStrings.DecodeString(34244) + MOHAACFunctions.GetMD5HashFromFile(process.Path) + ResourceStrings.DecodeString(34259));
+                            } catch (InvalidOperationException) {
+                            }
                         }
                     }
                 }

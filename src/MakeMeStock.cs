@@ -480,7 +480,8 @@ namespace MOHAAC
                 // a blank line where the setting was.
                 foreach (string line in value.Split('\n'))
                 {
-                    if (line.Contains(setting))
+                    // Letter case is ignored, as when the settings were found.
+                    if (line.ToLower().Contains(setting.ToLower()))
                     {
                         // Only lines shorter than 75 characters are removed; longer lines
                         // containing the setting text stay in the file.

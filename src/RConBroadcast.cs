@@ -555,8 +555,8 @@ namespace MOHAAC
             }
 
             string myresult = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "status");
-            // Any reply without "bad rconpassword" counts as success, an empty reply included.
-            if (!myresult.ToLower().Contains(@"bad rconpassword"))
+            // A reply without "bad rconpassword" counts as success; no reply is a failure.
+            if (!string.IsNullOrEmpty(myresult) && !myresult.ToLower().Contains(@"bad rconpassword"))
             {
                 button1.BackColor = Color.LightGreen;
                 button1.Text = "Program is running";
@@ -564,14 +564,14 @@ namespace MOHAAC
             else
             {
                 button1.BackColor = Color.LightSalmon;
-                button1.Text = @"Bad RConPassword!";
+                button1.Text = string.IsNullOrEmpty(myresult) ? @"No reply from the server!" : @"Bad RConPassword!";
                 return;
             }
             if (txtBCFrequency.BackColor == Color.LightGreen)
             {
                 // When the frequency box is valid, the interval is first set from the saved
                 // BroadCastMessage value in seconds. It is then set again at 575.
-                autoBanCheckTimer.Interval = Convert.ToInt32(gfilecfg.GetValue("BroadCastMessage")) *1000;
+                autoBanCheckTimer.Interval = (int)(Convert.ToDouble(gfilecfg.GetValue("BroadCastMessage")) * 1000);
             }
             displayBCTimer.Enabled = true;
             button1.Enabled = false;
@@ -583,9 +583,9 @@ namespace MOHAAC
             txtBCFrequency.ReadOnly = true;
 
             autoBanCheckTimer.Enabled = true;
-            // The ban check interval is given in seconds and converted to milliseconds for the
-            // timer. For example, "30" gives 30000.
-            autoBanCheckTimer.Interval = Convert.ToInt32(txtBCFrequency.Text) * 1000;
+            // The ban check interval is given in seconds, as the box accepts them, decimals
+            // included, and converted to milliseconds for the timer. For example, "30" gives 30000.
+            autoBanCheckTimer.Interval = (int)(Convert.ToDouble(txtBCFrequency.Text) * 1000);
             
             ActiveIPs = iConWebTHR();
             string response = GetServerPlayers(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text);
@@ -659,94 +659,103 @@ namespace MOHAAC
             // The player state is reset before the query. If the query fails, PlayersList stays
             // empty and callers see no players.
             number_players = 0;
-            PlayersList.Clear();
+            lock (PlayersList)
+            {
+                PlayersList.Clear();
+            }
             PlayersDrawn.Clear();
             try
             {
-                Socket client;
-                client = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                client.ReceiveTimeout = 2000;
-                client.ReceiveBufferSize = 10000;
-                client.SendTimeout = 2000;
-                client.ExclusiveAddressUse = true;
-                IPAddress dest_ip;
-                dest_ip = IPAddress.Parse(IP);
-                IPEndPoint serverEndPoint = new IPEndPoint(dest_ip, Convert.ToInt32(port));
-                try
+                // The socket is closed however the exchange ends.
+                using (Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
                 {
-                    client.Connect(serverEndPoint);
-                }
-                catch (SocketException)
-                {
-                    GetServerPlayers(IP, rcon, port);
-                }
-
-                // The rcon line holds the password as its first word and asks the server for
-                // "status".
-                string rconpack = @"\\rcon " + rcon + @" status";
-                byte[] cmd = System.Text.Encoding.ASCII.GetBytes(rconpack);
-                byte[] rcon_request = new byte[cmd.Length + 5];
-                // The request starts with four 255 bytes and then a byte of 2, ahead of the ASCII
-                // command text; the command starts at offset 5, so the array is cmd.Length + 5
-                // long.
-                rcon_request[0] = byte.Parse("255");
-                rcon_request[1] = byte.Parse("255");
-                rcon_request[2] = byte.Parse("255");
-                rcon_request[3] = byte.Parse("255");
-                rcon_request[4] = byte.Parse("2");
-                int index = 5;
-                foreach (byte b in cmd)
-                {
-                    rcon_request[index++] = b;
-                }
-
-                client.Send(rcon_request);
-                // The buffer is 100 bytes longer than ReceiveBufferSize (10000). The whole buffer
-                // is decoded, trailing zero bytes included, not just the bytes received.
-                byte[] receiveBuffer = new byte[client.ReceiveBufferSize + 100];
-                if (client.Connected)
-                {
+                    client.ReceiveTimeout = 2000;
+                    client.ReceiveBufferSize = 10000;
+                    client.SendTimeout = 2000;
+                    client.ExclusiveAddressUse = true;
+                    IPAddress dest_ip;
+                    dest_ip = IPAddress.Parse(IP);
+                    IPEndPoint serverEndPoint = new IPEndPoint(dest_ip, Convert.ToInt32(port));
                     try
                     {
-                        int receive = client.Receive(receiveBuffer);
+                        client.Connect(serverEndPoint);
                     }
                     catch (SocketException)
                     {
-                        var result = GetServerPlayers(IP, rcon, port);
+                        return String.Empty;
                     }
-                    // receiveBuffer is always longer than 100 bytes here, so every line of the
-                    // decoded reply is parsed.
-                    if (client.ReceiveBufferSize > 0 && receiveBuffer.Length > 100)
+
+                    // The rcon line holds the password as its first word and asks the server for
+                    // "status".
+                    string rconpack = @"\\rcon " + rcon + @" status";
+                    byte[] cmd = System.Text.Encoding.ASCII.GetBytes(rconpack);
+                    byte[] rcon_request = new byte[cmd.Length + 5];
+                    // The request starts with four 255 bytes and then a byte of 2, ahead of the ASCII
+                    // command text; the command starts at offset 5, so the array is cmd.Length + 5
+                    // long.
+                    rcon_request[0] = byte.Parse("255");
+                    rcon_request[1] = byte.Parse("255");
+                    rcon_request[2] = byte.Parse("255");
+                    rcon_request[3] = byte.Parse("255");
+                    rcon_request[4] = byte.Parse("2");
+                    int index = 5;
+                    foreach (byte b in cmd)
                     {
-                        string resp = Encoding.ASCII.GetString(receiveBuffer);
-                        string[] lines = resp.Split('\n');
+                        rcon_request[index++] = b;
+                    }
 
-                        foreach (string li in lines)
+                    client.Send(rcon_request);
+                    // The buffer is 100 bytes longer than ReceiveBufferSize (10000). The whole buffer
+                    // is decoded, trailing zero bytes included, not just the bytes received.
+                    byte[] receiveBuffer = new byte[client.ReceiveBufferSize + 100];
+                    if (client.Connected)
+                    {
+                        try
                         {
-                            if (!string.IsNullOrEmpty(GetIPFromResponseString(li)))
-                            {
-                                Players player;
-                                player.PlayerName = GetPlayerNameFromResponseString(li);
-                                player.IP = GetIPFromResponseString(li);
-                                player.ClientNumber = GetClientNumberFromResponseString(li);
-                                // A player counts as active when their IP appears anywhere in the
-                                // text from iConWebTHR. This is a substring test, so it depends on
-                                // ActiveIPs being refreshed first.
-                                player.Active = ActiveIPs.Contains(player.IP);
+                            int receive = client.Receive(receiveBuffer);
+                        }
+                        catch (SocketException)
+                        {
+                            // No reply in time: the query fails and the list stays empty.
+                            return String.Empty;
+                        }
+                        // receiveBuffer is always longer than 100 bytes here, so every line of the
+                        // decoded reply is parsed.
+                        if (client.ReceiveBufferSize > 0 && receiveBuffer.Length > 100)
+                        {
+                            string resp = Encoding.ASCII.GetString(receiveBuffer);
+                            string[] lines = resp.Split('\n');
 
-                                // The IP is checked again so that only lines with a matching
-                                // address reach PlayersList.
-                                if (!string.IsNullOrEmpty(player.IP))
+                            foreach (string li in lines)
+                            {
+                                if (!string.IsNullOrEmpty(GetIPFromResponseString(li)))
                                 {
-                                    PlayersList.Add(player);
+                                    Players player;
+                                    player.PlayerName = GetPlayerNameFromResponseString(li);
+                                    player.IP = GetIPFromResponseString(li);
+                                    player.ClientNumber = GetClientNumberFromResponseString(li);
+                                    // A player counts as active when their IP appears anywhere in the
+                                    // text from iConWebTHR. This is a substring test, so it depends on
+                                    // ActiveIPs being refreshed first.
+                                    player.Active = ActiveIPs.Contains(player.IP);
+
+                                    // The IP is checked again so that only lines with a matching
+                                    // address reach PlayersList.
+                                    if (!string.IsNullOrEmpty(player.IP))
+                                    {
+                                        lock (PlayersList)
+                                        {
+                                            PlayersList.Add(player);
+                                        }
+                                    }
                                 }
                             }
                         }
                     }
+                    client.Dispose();
+                    client.Close();
+                    return Encoding.ASCII.GetString(receiveBuffer);
                 }
-                client.Dispose();
-                client.Close();
-                return Encoding.ASCII.GetString(receiveBuffer);
             }
             catch
             {
@@ -758,56 +767,59 @@ namespace MOHAAC
         {
             try
             {
-                Socket client;
-                client = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                client.ReceiveTimeout = 2000;
-                client.ReceiveBufferSize = 10000;
-                client.SendTimeout = 2000;
-                client.ExclusiveAddressUse = true;
-                IPAddress dest_ip;
-                dest_ip = IPAddress.Parse(IP);
-                IPEndPoint serverEndPoint = new IPEndPoint(dest_ip, Convert.ToInt32(port));
-                try
+                // The socket is closed however the exchange ends.
+                using (Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
                 {
-                    client.Connect(serverEndPoint);
-                }
-                catch (SocketException)
-                {
-                    var x = SendRconCommand(IP, rcon, port, commandtosend);
-                }
-
-                // The line is "\\rcon <password> <command>"; the verbatim string keeps both
-                // backslashes.
-                string rconpack = @"\\rcon " + rcon + @" " + commandtosend;
-                byte[] cmd = System.Text.Encoding.ASCII.GetBytes(rconpack);
-                byte[] rcon_request = new byte[cmd.Length + 5];
-                // The same five-byte header as in GetServerPlayers: four 255 bytes, then 2, then
-                // the command from offset 5 on.
-                rcon_request[0] = byte.Parse("255");
-                rcon_request[1] = byte.Parse("255");
-                rcon_request[2] = byte.Parse("255");
-                rcon_request[3] = byte.Parse("255");
-                rcon_request[4] = byte.Parse("2");
-                int index = 5;
-                foreach (byte b in cmd)
-                {
-                    rcon_request[index++] = b;
-                }
-
-                client.Send(rcon_request);
-                byte[] receiveBuffer = new byte[client.ReceiveBufferSize + 100];
-                if (client.Connected)
-                {
+                    client.ReceiveTimeout = 2000;
+                    client.ReceiveBufferSize = 10000;
+                    client.SendTimeout = 2000;
+                    client.ExclusiveAddressUse = true;
+                    IPAddress dest_ip;
+                    dest_ip = IPAddress.Parse(IP);
+                    IPEndPoint serverEndPoint = new IPEndPoint(dest_ip, Convert.ToInt32(port));
                     try
                     {
-                        int receive = client.Receive(receiveBuffer);
+                        client.Connect(serverEndPoint);
                     }
                     catch (SocketException)
                     {
-                        SendRconCommand(IP, rcon, port, commandtosend);
+                        return String.Empty;
                     }
+
+                    // The line is "\\rcon <password> <command>"; the verbatim string keeps both
+                    // backslashes.
+                    string rconpack = @"\\rcon " + rcon + @" " + commandtosend;
+                    byte[] cmd = System.Text.Encoding.ASCII.GetBytes(rconpack);
+                    byte[] rcon_request = new byte[cmd.Length + 5];
+                    // The same five-byte header as in GetServerPlayers: four 255 bytes, then 2, then
+                    // the command from offset 5 on.
+                    rcon_request[0] = byte.Parse("255");
+                    rcon_request[1] = byte.Parse("255");
+                    rcon_request[2] = byte.Parse("255");
+                    rcon_request[3] = byte.Parse("255");
+                    rcon_request[4] = byte.Parse("2");
+                    int index = 5;
+                    foreach (byte b in cmd)
+                    {
+                        rcon_request[index++] = b;
+                    }
+
+                    client.Send(rcon_request);
+                    byte[] receiveBuffer = new byte[client.ReceiveBufferSize + 100];
+                    if (client.Connected)
+                    {
+                        try
+                        {
+                            int receive = client.Receive(receiveBuffer);
+                        }
+                        catch (SocketException)
+                        {
+                            // No reply in time: the command fails with an empty reply.
+                            return String.Empty;
+                        }
+                    }
+                    return Encoding.ASCII.GetString(receiveBuffer);
                 }
-                return Encoding.ASCII.GetString(receiveBuffer);
             }
             catch
             {
@@ -1037,7 +1049,7 @@ namespace MOHAAC
                                 // runs every 30 s. For example, with "5", the broadcast goes out
                                 // once at least 300 s have passed. Environment.TickCount is in
                                 // milliseconds, so the difference is divided by 1000.
-                                if (((Environment.TickCount - broadcastTimeStamp.LastQueryTick) / 1000.0) >= (Convert.ToInt32(txtBCMessage.Text) * 60))
+                                if (((Environment.TickCount - broadcastTimeStamp.LastQueryTick) / 1000.0) >= (Convert.ToDouble(txtBCMessage.Text) * 60))
                                 {
                                     // The stamp is reset before sending, so a failed send still
                                     // waits a full interval.
@@ -1094,9 +1106,16 @@ namespace MOHAAC
 
                     if (checkboxToggleBCNames.Checked)
                     {
-                        if (PlayersList.Count > 0)
+                        // The list is copied under its lock, since the timers on the form's thread
+                        // refill it meanwhile.
+                        Players[] players;
+                        lock (PlayersList)
                         {
-                            foreach (var player in PlayersList)
+                            players = PlayersList.ToArray();
+                        }
+                        if (players.Length > 0)
+                        {
+                            foreach (var player in players)
                             {
                                 // Each inactive player is greeted and then kicked 5 s later. The
                                 // sleep runs on the worker thread, so the form stays responsive.
@@ -1284,9 +1303,9 @@ namespace MOHAAC
                         {
                             if (File.Exists(Application.StartupPath + @"/banlist.txt"))
                             {
-                                // The ban list is matched by substring on the file's whole text.
-                                // An IP that is a prefix of a listed IP also matches.
-                                if (File.ReadAllText(Application.StartupPath + @"/banlist.txt").Contains(player.IP))
+                                // A player is banned when a line of the list starts with their IP
+                                // as a whole, before the " # name" that follows it.
+                                if (File.ReadAllLines(Application.StartupPath + @"/banlist.txt").Any(line => line.Split('#')[0].Trim() == player.IP))
                                 {
                                     string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"say "+RconArgument(player.PlayerName));
                                     // The name is announced 1 s before the kick.

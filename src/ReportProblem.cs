@@ -114,7 +114,7 @@ namespace MOHAAC {
             this.EmailAdressBox.TabIndex = 6;
             this.EmailAdressBox.Text = "< Enter email here";
             this.EmailAdressBox.Click += new EventHandler(this.EmailAdressBox_Click);
-            this.EmailAdressBox.KeyDown += new KeyEventHandler(this.EmailAdressBox_KeyDown);
+            this.EmailAdressBox.TextChanged += new EventHandler(this.EmailAdressBox_TextChanged);
             this.EmailAdressBox.KeyPress += new KeyPressEventHandler(this.EmailAdressBox_KeyPress);
             this.EmailAdressBox.Leave += new EventHandler(this.EmailAdressBox_Leave);
             //
@@ -176,7 +176,7 @@ namespace MOHAAC {
             this.richTextBox1.TabIndex = 0;
             this.richTextBox1.Text = "Write a description of the fault here (e.g. Steps to reproduce)";
             this.richTextBox1.Click += new EventHandler(this.richTextBox1_Click);
-            this.richTextBox1.KeyDown += new KeyEventHandler(this.richTextBox1_KeyDown);
+            this.richTextBox1.TextChanged += new EventHandler(this.richTextBox1_TextChanged);
             this.richTextBox1.Leave += new EventHandler(this.richTextBox1_Leave);
             //
             // tabPage2
@@ -262,7 +262,7 @@ namespace MOHAAC {
                 return;
             }
 
-            if (this.richTextBox1.Text.Length < 20) {
+            if (this.richTextBox1.Text.Length < 20 || this.richTextBox1.Text.Equals("Write a description of the fault here (e.g. Steps to reproduce)")) {
                 MessageBox.Show("Your description is too short. Please describe the fault in detail", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
@@ -280,10 +280,9 @@ namespace MOHAAC {
                 report.Append("RCon/RoverRC Tab, ");
             }
 
-            // Only the area names before this one end in ", ". The description is appended
-            // directly after the last name with no separator.
+            // Every area name ends in ", ", so the description follows the last name after it.
             if (this.OtherCheckBox.Checked) {
-                report.Append("Other Non-Listed Error");
+                report.Append("Other Non-Listed Error, ");
             }
 
             // AppendLine adds a second line break after the one in the text, leaving a blank line
@@ -294,8 +293,8 @@ namespace MOHAAC {
             // already passed, so the preview stays shown.
             this.tabControl1.SelectedTab = this.tabPage2;
             this.richTextBox2.Text = report.ToString();
-            // FinalReport is only set here, so Send Report posts the last generated preview, or an
-            // empty string if none was made.
+            // FinalReport is only set here; opening the preview tab makes it again, so Send
+            // Report posts the report as the form stands.
             this.FinalReport = report.ToString();
         }
 
@@ -316,9 +315,8 @@ namespace MOHAAC {
         private void EmailAdressBox_KeyPress(object sender, KeyPressEventArgs e) {
         }
 
-        private void EmailAdressBox_KeyDown(object sender, KeyEventArgs e) {
-            // KeyDown fires before the pressed key reaches the text, so this checks the text as it
-            // stood before the keystroke; the flag lags one key behind.
+        private void EmailAdressBox_TextChanged(object sender, EventArgs e) {
+            // Every change of the text is checked, the placeholder put back on leaving included.
             if (!this.IsValidEmail(this.EmailAdressBox.Text) || this.EmailAdressBox.Text.Length < 3) {
                 this.HasEnteredValidEmail = false;
                 this.EmailAdressBox.BackColor = Color.LightSalmon;
@@ -330,16 +328,14 @@ namespace MOHAAC {
         }
 
         private bool IsValidEmail(string address) {
-            // The pattern allows lowercase letters only, so an address with any capital letter
-            // never validates. \A and \z anchor the whole string, so surrounding spaces also fail.
-            return Regex.IsMatch(address, "\\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\\z");
+            // Letter case is ignored. \A and \z anchor the whole string, so surrounding spaces
+            // fail.
+            return Regex.IsMatch(address, "\\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\\z", RegexOptions.IgnoreCase);
         }
 
-        private void richTextBox1_KeyDown(object sender, KeyEventArgs e) {
-            // Like the email check, this sees the text before the current key. The colour turns
-            // green above 30 characters, while submitting only needs 20, so 20 to 30 characters
-            // show red yet pass.
-            if (this.richTextBox1.Text.Length > 30) {
+        private void richTextBox1_TextChanged(object sender, EventArgs e) {
+            // The colour follows the rule that submitting checks: at least 20 characters.
+            if (this.richTextBox1.Text.Length >= 20 && !this.richTextBox1.Text.Equals("Write a description of the fault here (e.g. Steps to reproduce)")) {
                 this.richTextBox1.BackColor = Color.LightGreen;
             }
             else {
@@ -348,8 +344,7 @@ namespace MOHAAC {
         }
 
         private void EmailAdressBox_Leave(object sender, EventArgs e) {
-            // Restoring the placeholder leaves HasEnteredValidEmail at its last value; that value
-            // is updated only on the next key press.
+            // Restoring the placeholder changes the text, so HasEnteredValidEmail is checked again.
             if (string.IsNullOrEmpty(this.EmailAdressBox.Text)) {
                 this.EmailAdressBox.Text = "< Enter email here";
             }
@@ -357,8 +352,7 @@ namespace MOHAAC {
 
         private void richTextBox1_Leave(object sender, EventArgs e) {
             if (string.IsNullOrEmpty(this.richTextBox1.Text)) {
-                // The placeholder is longer than 20 characters, so an untouched description still
-                // passes the length check.
+                // The placeholder is longer than 20 characters; the checks refuse it by its text.
                 this.richTextBox1.Text = "Write a description of the fault here (e.g. Steps to reproduce)";
             }
         }
@@ -375,19 +369,27 @@ namespace MOHAAC {
                     this.tabControl1.SelectedIndex = 0;
                 }
 
-                if (this.richTextBox1.Text.Length < 20) {
+                if (this.richTextBox1.Text.Length < 20 || this.richTextBox1.Text.Equals("Write a description of the fault here (e.g. Steps to reproduce)")) {
                     MessageBox.Show("Your description is too short. Please describe the fault in detail", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     this.tabControl1.SelectedIndex = 0;
+                }
+
+                // The preview, and so what Send Report sends, is made again from the form as it
+                // stands now.
+                if (this.tabControl1.SelectedIndex == 1) {
+                    this.CreateReport(sender, e);
                 }
             }
         }
 
         private void SendReport(object sender, EventArgs e) {
             try {
-                var request = new WebClient();
+                string rs;
                 // The report is sent as a URL-escaped query value in a GET request, so its length
                 // is bounded by URL limits; an overlong report ends in the catch below.
-                string rs = request.DownloadString(ResourceStrings.DecodeString(28169) + Uri.EscapeDataString(this.FinalReport));
+                using (var request = new WebClient()) {
+                    rs = request.DownloadString(ResourceStrings.DecodeString(28169) + Uri.EscapeDataString(this.FinalReport));
+                }
 
                 // Success is judged only by the marker text appearing anywhere in the response
                 // body.

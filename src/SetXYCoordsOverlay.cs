@@ -188,9 +188,8 @@ namespace MOHAAC
 		// BUTTON CLICK (SAVE)
 		private void SaveBtn_Click(object sender, EventArgs e)
 		{
-			// Save is gated on the background colour set by the TextChanged handlers, so any text
-			// that parses as a Double (including negatives and decimals) is accepted; the ranges
-			// in the message below are not checked here.
+			// Save is gated on the background colour set by the TextChanged handlers, which accept
+			// only whole numbers in the ranges of the message below.
 			if (x.BackColor == Color.LightGreen && y.BackColor == Color.LightGreen && !String.IsNullOrEmpty(x.Text) && !String.IsNullOrEmpty(y.Text))
 			{
 				Config.SetValue("XCOORD", !String.IsNullOrEmpty(x.Text) ? x.Text : "0");
@@ -202,10 +201,10 @@ namespace MOHAAC
 		}
 
 		// TEXT CHANGED (Y)
-		private void Y_TextChanged(object sender, EventArgs e) => y.BackColor = Double.TryParse(y.Text, out _) ? Color.LightGreen : Color.LightSalmon;
+		private void Y_TextChanged(object sender, EventArgs e) => y.BackColor = Int32.TryParse(y.Text, out int value) && value >= 0 && value <= 8999 ? Color.LightGreen : Color.LightSalmon;
 
 		// TEXT CHANGED (X)
-		private void X_TextChanged(object sender, EventArgs e) => x.BackColor = Double.TryParse(x.Text, out _) ? Color.LightGreen : Color.LightSalmon;
+		private void X_TextChanged(object sender, EventArgs e) => x.BackColor = Int32.TryParse(x.Text, out int value) && value >= 0 && value <= 10999 ? Color.LightGreen : Color.LightSalmon;
 
 		// TIMER TICK
 		private void Timer1_Tick(object sender, EventArgs e)

@@ -27,6 +27,7 @@ namespace MOHAAC
 		/// loop. Volatile makes each poll see the latest value.
 		/// </summary>
 		public volatile bool UploadHasCompleted;
+		private Exception UploadFailure;
 		public UploadData Upload;
 
 		private IContainer components;
@@ -122,6 +123,7 @@ namespace MOHAAC
 
 		private void client_UploadFileCompleted(object c, UploadFileCompletedEventArgs e)
 		{
+			UploadFailure = e.Error;
 			UploadHasCompleted = true;
 		}
 
@@ -131,7 +133,8 @@ namespace MOHAAC
 			// goes straight to publishing.
 			if (!String.IsNullOrEmpty(FormattedSafePK3String))
 			{
-				// Break down the string into a list of safe files
+				// Break down the string into a list of safe files, anew on every click
+				_listOfSafeFiles.Clear();
 				string[] splitString = FormattedSafePK3String.Split('|');
 				// Entries are separated by '|' and split on ':' into name and checksum. Entries
 				// with an empty name or empty checksum are ignored.
@@ -237,6 +240,12 @@ namespace MOHAAC
 							// The flag is shared by every upload, so it must be reset here.
 							// Otherwise the next file's wait loop would exit immediately.
 							UploadHasCompleted = false;
+							// A failed upload stops the action before the match is published.
+							if (UploadFailure != null)
+							{
+								MessageBox.Show(UploadFailure.Message, Constants.UploadError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+								return;
+							}
 							continue;
 						}
 

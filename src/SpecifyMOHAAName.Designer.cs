@@ -94,10 +94,13 @@ namespace MOHAAC {
         /// <param name="sender">Sender is objectified.</param>
         /// <param name="e">All event arguments (unused).</param>
         private void AutoUsernameImplementerOnClick(object sender, EventArgs e) {
-            this.Information.Text = "Username default in: " + (--this.AutoUsernameImplementerNumberCountDown) + " seconds";
+            this.MOHAANameCountdown.Text = "Username default in: " + (--this.AutoUsernameImplementerNumberCountDown) + " seconds";
 
             if(this.AutoUsernameImplementerNumberCountDown == 0) {
-                    this.InputtedValue.Text = Environment.UserName;
+                    // A name the user typed is kept; only an empty box gets the login name.
+                    if(string.IsNullOrEmpty(this.InputtedValue.Text)) {
+                        this.InputtedValue.Text = Environment.UserName;
+                    }
                     this.Close();
                 }
         }

@@ -48,8 +48,8 @@ namespace MOHAAC.Tests
             Fixture.Field<TextBox>(panel, "txticonIP").Text = "127.0.0.1";
             Fixture.Field<TextBox>(panel, "textboxRconip").Text = port.ToString();
             Fixture.Field<TextBox>(panel, "textboxRconpass").Text = password;
-            Fixture.Field<TextBox>(panel, "txtBCMessage").Text = "1";
-            Fixture.Field<TextBox>(panel, "txtBCFrequency").Text = "30";
+            Fixture.Field<TextBox>(panel, "txtBCMessage").Text = "0.5";
+            Fixture.Field<TextBox>(panel, "txtBCFrequency").Text = "30.5";
             Fixture.Field<TextBox>(panel, "txtserverPass").Text = match;
             Thread.Sleep(500);
             Fixture.Call(panel, "Button1_Click", panel, EventArgs.Empty);
@@ -118,7 +118,7 @@ namespace MOHAAC.Tests
             using (JoinGame join = new JoinGame(folder + "/MOHAA.exe"))
             {
                 join.Show();
-                Fixture.Field<TextBox>(join, "textBoxUsername").Text = "Alice";
+                Fixture.Field<TextBox>(join, "textBoxUsername").Text = "Big Al";
                 Fixture.Field<TextBox>(join, "textBoxIP").Text = "127.0.0.1:12203";
                 Fixture.Call(join, "btnJoinGame_Click", join, EventArgs.Empty);
             }
@@ -137,7 +137,7 @@ namespace MOHAAC.Tests
             }
             Process.Start("pkill", "-f " + folder).WaitForExit();
             string[] started = File.ReadAllLines(record);
-            Assert.Contains("+set fs_game Multiplayer +set name Alice +connect 127.0.0.1:12203", started);
+            Assert.Contains("+set fs_game Multiplayer +set name \"Big Al\" +connect 127.0.0.1:12203", started);
             Assert.Contains("+set fs_game Multiplayer +map dm_harbor", started);
         }
 
@@ -175,8 +175,12 @@ namespace MOHAAC.Tests
             {
                 setup.Show();
                 Fixture.Field<TextBox>(setup, "tB_MatchID").Text = matchId;
+                // The first try stops at a file that is gone; the second, without it, goes through.
+                setup.FormattedSafePK3String = pk3 + ":" + md5 + "|" + pk3 + ".gone:" + md5 + "|";
+                Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Call(setup, "btn_CreateNewMatch_Click", setup, EventArgs.Empty));
                 setup.FormattedSafePK3String = pk3 + ":" + md5 + "|";
                 shown = Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Call(setup, "btn_CreateNewMatch_Click", setup, EventArgs.Empty));
+                Assert.Equal("Uploading zzz_allowed.pk3...\n", Fixture.Field<RichTextBox>(setup, "rtb_UploadLog").Text);
             }
             Assert.Contains("is set up", shown);
             string state = Fixture.State();
@@ -197,6 +201,7 @@ namespace MOHAAC.Tests
                 {
                     ListView players = Fixture.Field<ListView>(panel, "lvPlayersAndIds");
                     Assert.Equal(new[] { "0 - Alice", "1 - Bob" }, players.Items.Cast<ListViewItem>().Select(item => item.Text).ToArray());
+                    Assert.Equal(30500, Fixture.Field<System.Windows.Forms.Timer>(panel, "autoBanCheckTimer").Interval);
                     players.Items[1].Selected = true;
                     string asked = Fixture.AnswerDialogs(DialogResult.Yes, () => Fixture.Call(panel, "kickPlayerToolStripMenuItem_Click", panel, EventArgs.Empty));
                     Assert.Contains("kick user:\\n\\nBob?", asked);
@@ -210,7 +215,7 @@ namespace MOHAAC.Tests
                     players.Items[1].Selected = false;
                     players.Items[0].Selected = true;
                     Fixture.AnswerDialogs(DialogResult.Yes, () => Fixture.Call(panel, "banPlayerToolStripMenuItem_Click", panel, EventArgs.Empty));
-                    // The broadcast minute has passed.
+                    // The broadcast half minute has passed.
                     object stamp = Fixture.Field<object>(panel, "broadcastTimeStamp");
                     stamp.GetType().GetField("LastQueryTick").SetValue(stamp, Environment.TickCount - 61000.0);
                     typeof(RConBroadcast).GetField("broadcastTimeStamp", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, stamp);
@@ -230,14 +235,14 @@ namespace MOHAAC.Tests
         }
 
         [Fact]
-        public void OverlayCoordinatesAreSavedAndRefusedWhenNotNumeric()
+        public void OverlayCoordinatesAreSavedAndRefusedOutsideTheirRange()
         {
             using (Form1 form = new Form1())
             {
                 form.Show();
                 Click(form, "coordsOverlayMenuItem");
                 SetXYCoordsOverlay overlay = Fixture.Opened<SetXYCoordsOverlay>();
-                Fixture.Field<TextBox>(overlay, "x").Text = "left";
+                Fixture.Field<TextBox>(overlay, "x").Text = "-5";
                 Fixture.Field<TextBox>(overlay, "y").Text = "240";
                 string shown = Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Field<Button>(overlay, "saveBtn").PerformClick());
                 Assert.Contains("Your input is invalid", shown);
@@ -261,8 +266,15 @@ namespace MOHAAC.Tests
             {
                 Click(form, "configureGameMenuItem");
                 ConfigFixer fixer = Fixture.Opened<ConfigFixer>();
+                RichTextBox output = Fixture.Field<RichTextBox>(fixer, "txtOutput");
+                Assert.Contains("Main Config exists and readable!", output.Text);
+                Assert.DoesNotContain("\\r\\n", output.Text);
                 Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Field<Button>(fixer, "btnFixConfig").PerformClick());
-                Assert.Contains("Removing bind w +forward", Fixture.Field<RichTextBox>(fixer, "txtOutput").Text);
+                Assert.Contains("Removing bind w +forward", output.Text);
+                Assert.DoesNotContain("ready to go", output.Text);
+                // A second run finds nothing more to remove.
+                Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Field<Button>(fixer, "btnFixConfig").PerformClick());
+                Assert.EndsWith("ready to go! Good job!", output.Text);
                 fixer.Close();
                 form.Close();
             }
@@ -300,6 +312,7 @@ namespace MOHAAC.Tests
             string folder = NewGameFolder();
             File.WriteAllText(Path.Combine(folder, "cheat.dll"), "cheat");
             File.WriteAllText(Path.Combine(folder, "mine.cfg"), "mine");
+            File.WriteAllText(Path.Combine(folder, ResourceStrings.DecodeString(12800)), "not the game");
             // The fixer's second folder is named by a hidden string; it is made under that name.
             Directory.CreateDirectory(folder + ResourceStrings.DecodeString(3572));
             using (Form1 form = MainWindow(folder))
@@ -311,6 +324,8 @@ namespace MOHAAC.Tests
                 string found = Fixture.Field<RichTextBox>(fixer, "rtb_main").Text;
                 Assert.Contains(ResourceStrings.DecodeString(15407) + "cheat.dll", found);
                 Assert.DoesNotContain("mine.cfg", found);
+                // The game's executable is checked against its hash, not reported as unknown.
+                Assert.Contains(ResourceStrings.DecodeString(12800) + ResourceStrings.DecodeString(14040), found);
                 form.Close();
             }
         }
@@ -357,20 +372,33 @@ namespace MOHAAC.Tests
                 report.Show();
                 TextBox email = Fixture.Field<TextBox>(report, "EmailAdressBox");
                 RichTextBox description = Fixture.Field<RichTextBox>(report, "richTextBox1");
+                TabControl tabs = Fixture.Field<TabControl>(report, "tabControl1");
                 Action submit = () => Fixture.Field<Button>(report, "button1").PerformClick();
                 email.Text = "Alice@Example";
-                Fixture.Call(report, "EmailAdressBox_KeyDown", email, new KeyEventArgs(Keys.Enter));
                 Assert.Contains("correct email address", Fixture.AnswerDialogs(DialogResult.OK, submit));
-                email.Text = "alice@example.org";
-                Fixture.Call(report, "EmailAdressBox_KeyDown", email, new KeyEventArgs(Keys.Enter));
+                email.Text = "Alice@Example.org";
                 description.Text = "It crashes";
                 Assert.Contains("too short", Fixture.AnswerDialogs(DialogResult.OK, submit));
-                description.Text = "It crashes when I press Start twice.";
+                // The untouched placeholder is no description.
+                description.Text = string.Empty;
+                Fixture.Call(report, "richTextBox1_Leave", description, EventArgs.Empty);
+                Assert.Contains("too short", Fixture.AnswerDialogs(DialogResult.OK, submit));
+                description.Text = "It crashes on Start twice.";
+                Assert.Equal(Color.LightGreen, description.BackColor);
                 Fixture.Field<CheckBox>(report, "OtherCheckBox").Checked = true;
                 Assert.Equal(string.Empty, Fixture.AnswerDialogs(DialogResult.OK, submit));
                 Assert.Equal(report.FinalReport, Fixture.Field<RichTextBox>(report, "richTextBox2").Text);
-                Assert.StartsWith("Other Non-Listed ErrorIt crashes when I press Start twice.", report.FinalReport);
-                Assert.Contains("alice@example.org", report.FinalReport);
+                Assert.StartsWith("Other Non-Listed Error, It crashes on Start twice.", report.FinalReport);
+                Assert.Contains("Alice@Example.org", report.FinalReport);
+                // An edit after Submit is in the report once its tab is opened again.
+                tabs.SelectedIndex = 0;
+                description.Text = "It crashes on Start, twice over.";
+                Assert.Equal(string.Empty, Fixture.AnswerDialogs(DialogResult.OK, () => tabs.SelectedIndex = 1));
+                Assert.Contains("twice over", report.FinalReport);
+                // A cleared address gets its placeholder back and is no longer valid.
+                email.Text = string.Empty;
+                Fixture.Call(report, "EmailAdressBox_Leave", email, EventArgs.Empty);
+                Assert.False(report.HasEnteredValidEmail);
             }
         }
 
@@ -446,8 +474,10 @@ namespace MOHAAC.Tests
         public void WhenTheGameStartsTheLaunchChecksRunAndCountAForbiddenWindowAndWhileItRunsClosingAsksAndConfigureRefuses()
         {
             string folder = NewGameFolder();
-            File.WriteAllText(Path.Combine(folder, "config.cfg"), "seta name \"Alice\"\n");
+            File.WriteAllText(Path.Combine(folder, "config.cfg"), "seta name \"Alice\"\r\nseta fov 90\r\n");
             Directory.CreateDirectory(Path.Combine(folder, "Main"));
+            // The game's data folder is named by a hidden string; it is made under that name.
+            Directory.CreateDirectory(folder + ResourceStrings.DecodeString(3572));
             File.WriteAllText(Path.Combine(folder, "Main", "autoexec.cfg"), "seta name”Alice”\n");
             // The game stand-in is titled after its file name.
             string forbidden = Path.Combine(NewGameFolder(), "SoundPad.exe");
@@ -468,7 +498,8 @@ namespace MOHAAC.Tests
                             Fixture.Pump(100);
                         }
                     });
-                    Assert.Contains("Starting verification...\nseta cg_testName \"\"\nScanning open windows...", output.Text);
+                    Assert.Contains("seta cg_testName \"Alice", output.Text);
+                    Assert.Contains("Starting verification...\n" + ResourceStrings.DecodeString(77830) + "\nseta cg_testName \"\"\nScanning open windows...", output.Text);
                     Assert.Contains("Verification finished in ", output.Text);
                     Assert.Equal(Color.LightSalmon, output.BackColor);
                     string refused = Fixture.AnswerDialogs(DialogResult.OK, () =>

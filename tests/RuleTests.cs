@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using static MOHAAC.Tests.JobTests;
@@ -31,11 +33,42 @@ namespace MOHAAC.Tests
                         Fixture.Field<Button>(window, "AcceptInput").PerformClick();
                     }
                 }, () => Fixture.Field<Button>(fixer, "btnAddBind").PerformClick());
-                Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Field<Button>(fixer, "btnFixConfig").PerformClick());
+                Assert.Equal(string.Empty, Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Field<Button>(fixer, "btnFixConfig").PerformClick()));
                 fixer.Close();
                 form.Close();
             }
             Assert.Equal("bind w +forward", File.ReadAllText(autoexec).Trim());
+        }
+
+        [Fact]
+        public void ConfigFixerTakesTheConfigExecutedOnTheNameLineAndClosesOnAReadOnlyConfig()
+        {
+            string main = Path.Combine(NewGameFolder(), "Main");
+            string autoexec = Path.Combine(main, "autoexec.cfg");
+            string named = Path.Combine(main, "alice.cfg");
+            Directory.CreateDirectory(main);
+            File.WriteAllText(named, "bind w +forward\nset fov 90\n");
+            // A keyword after the first quote names no config.
+            File.WriteAllText(autoexec, "seta name \"Alice\" +exec other.cfg\n");
+            using (ConfigFixer fixer = new ConfigFixer(autoexec, string.Empty, "Alice"))
+            {
+                fixer.Show();
+                Action choose = () => Fixture.Call(fixer, "btnChooseNewConfig_Click", fixer, EventArgs.Empty);
+                Fixture.AnswerDialogs(DialogResult.OK, choose);
+                Assert.Equal(string.Empty, fixer.NewConfigPath);
+                File.WriteAllText(autoexec, "+exec alice.cfg \"Alice\"\n");
+                Fixture.AnswerDialogs(DialogResult.OK, choose);
+                Assert.Equal(fixer.NewConfigPath, Fixture.Field<TextBox>(fixer, "txtNewConfigLocation").Text);
+                Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Field<Button>(fixer, "btnFixConfig").PerformClick());
+            }
+            Assert.Equal("set fov 90", File.ReadAllText(named).Trim());
+            new FileInfo(autoexec).IsReadOnly = true;
+            using (ConfigFixer fixer = new ConfigFixer(autoexec, string.Empty, "Alice"))
+            {
+                Assert.Contains("marked as read only", Fixture.AnswerDialogs(DialogResult.OK, fixer.Show));
+                Assert.False(fixer.Visible);
+                Assert.False(Fixture.Field<Button>(fixer, "btnFixConfig").Enabled);
+            }
         }
 
         [Fact]
@@ -71,7 +104,7 @@ namespace MOHAAC.Tests
         }
 
         [Fact]
-        public void TheRConPanelDoesNotStartWithAWrongPassword()
+        public void TheRConPanelDoesNotStartWithAWrongPasswordOrWithoutAReply()
         {
             Fixture.StartWebService();
             Process server = Process.Start(new ProcessStartInfo("python3", Fixture.Top + "/stubs/rconserver.py --port 12298 --password pw") { UseShellExecute = false });
@@ -83,6 +116,12 @@ namespace MOHAAC.Tests
                     Assert.False(Fixture.Field<Timer>(panel, "displayBCTimer").Enabled);
                     Assert.Empty(Fixture.Field<ListView>(panel, "lvPlayersAndIds").Items);
                 }
+                // No server answers on this port.
+                using (RConBroadcast panel = StartRConPanel(12296, "pw", "noreply"))
+                {
+                    Assert.Equal("No reply from the server!", Fixture.Field<Button>(panel, "button1").Text);
+                    Assert.False(Fixture.Field<Timer>(panel, "displayBCTimer").Enabled);
+                }
             }
             finally
             {
@@ -91,18 +130,20 @@ namespace MOHAAC.Tests
         }
 
         [Fact]
-        public void AnsweringNoAtTheBanPromptSendsNothingToTheServer()
+        public void AnsweringNoAtTheBanPromptOrAnAddressThatOnlyBeginsABannedOneKicksNobody()
         {
             Fixture.StartWebService();
             string log = Path.GetTempFileName();
             Process server = Process.Start(new ProcessStartInfo("python3", Fixture.Top + "/stubs/rconserver.py --port 12297 --password pw --log " + log
-                + " --player 0:Alice:127.0.0.2:12203") { UseShellExecute = false });
+                + " --player 0:Alice:127.0.0.4:12203") { UseShellExecute = false });
             try
             {
+                File.WriteAllText(Path.Combine(Application.StartupPath, "banlist.txt"), "127.0.0.45 # Eve\n");
                 using (RConBroadcast panel = StartRConPanel(12297, "pw", "nobanmatch"))
                 {
                     Fixture.Field<ListView>(panel, "lvPlayersAndIds").Items[0].Selected = true;
                     Fixture.AnswerDialogs(DialogResult.No, () => Fixture.Call(panel, "banPlayerToolStripMenuItem_Click", panel, EventArgs.Empty));
+                    Fixture.Call(panel, "AutoBanCheckTimer_Tick", panel, EventArgs.Empty);
                 }
                 Assert.Contains("status", File.ReadAllLines(log));
                 Assert.DoesNotContain(File.ReadAllLines(log), line => line.StartsWith("directkick"));
@@ -172,6 +213,46 @@ namespace MOHAAC.Tests
                 Assert.Contains(listed.StartsWith(changed) ? "has changed since it was listed" : "contains PK3 in its file name", shown);
             }
             Assert.DoesNotContain("\"refused\"", Fixture.State());
+        }
+
+        [Fact]
+        public void TheGameFileCheckCountsAMissingDataFolderABannedCommandInItsOwnFilesAndALogHitOnce()
+        {
+            Fixture.StartWebService();
+            string folder = NewGameFolder() + "/";
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                form.MOHAAPath = folder;
+                Func<int> found = () => (int)typeof(Form1).GetNestedType("State", BindingFlags.NonPublic).GetField("DemoCount").GetValue(Fixture.Field<object>(form, "state"));
+                Fixture.Call(form, "OnVerifyClicked", form, EventArgs.Empty);
+                Assert.Equal(1, found());
+                Assert.Equal(Color.LightSalmon, Fixture.Field<RichTextBox>(form, "LogTextBox").BackColor);
+                // The data folder and the first log are named by hidden strings; they are made under those names.
+                string data = folder + ResourceStrings.DecodeString(3572);
+                Directory.CreateDirectory(data);
+                File.WriteAllText(Path.Combine(data, "cheats.cfg"), "bind x noclip\n");
+                File.WriteAllText(folder + ResourceStrings.DecodeString(3583), "x " + ResourceStrings.DecodeString(78272) + "\n");
+                Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Call(form, "OnVerifyClicked", form, EventArgs.Empty));
+                // The unknown file, the banned command in it and the log line, once each.
+                Assert.Equal(4, found());
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void TheNameAskedForKeepsWhatWasTypedWhenItsCountdownEnds()
+        {
+            using (SpecifyMOHAAName ask = new SpecifyMOHAAName())
+            {
+                ask.Show();
+                Fixture.Field<TextBox>(ask, "InputtedValue").Text = "Alice";
+                typeof(SpecifyMOHAAName).GetField("AutoUsernameImplementerNumberCountDown", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ask, 2);
+                Fixture.Call(ask, "AutoUsernameImplementerOnClick", ask, EventArgs.Empty);
+                Assert.Equal("Username default in: 1 seconds", Fixture.Field<TextBox>(ask, "MOHAANameCountdown").Text);
+                Fixture.Call(ask, "AutoUsernameImplementerOnClick", ask, EventArgs.Empty);
+                Assert.Equal("\"Alice\"", ask.InputValue);
+            }
         }
     }
 }

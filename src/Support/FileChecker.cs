@@ -47,7 +47,9 @@ namespace Support {
                     StringBuilder cheatHashes = new StringBuilder();
                     foreach (FileInfo f in dir.GetFiles())
                     {
-                        if (MOHAACFunctions.GetFileSize(f.FullName) < 62914560)
+                        // A large file is hashed only when the server lists it by name, so a listed
+                        // file that is already present is not downloaded again.
+                        if (MOHAACFunctions.GetFileSize(f.FullName) < 62914560 || this._getSpecialCases.Any(c => string.Equals(Path.GetFileName(c.localName.Replace('\\', '/')), f.Name, StringComparison.OrdinalIgnoreCase)))
                         {
                             string hash = MOHAACFunctions.GetMD5HashFromFile(f.FullName).ToLower();
                             cheatHashes.Append(hash + ":");
@@ -58,17 +60,37 @@ namespace Support {
                     {
                         if (!cheatHashes.ToString().Contains(paths.hash))
                         {
-                            Downloader update = new Downloader(
-                                "http://update.example/specialpaths/" + paths.hash.ToLower(),
-                                path + "/" + paths.localName, false);
+                            // Only the file name of the server's entry is used, so the file stays in
+                            // the folder; a failed file is logged and the next one is still fetched.
+                            string target = path + "/" + Path.GetFileName(paths.localName.Replace('\\', '/'));
+                            try
+                            {
+                                using (Downloader update = new Downloader(
+                                    "http://update.example/specialpaths/" + paths.hash.ToLower(),
+                                    target, false))
+                                {
+                                    DialogResult var = update.ShowDialog();
+                                }
 
-                            DialogResult var = update.ShowDialog();
+                                // The server names the file by its hash: a download that does not
+                                // match it is not kept.
+                                if (File.Exists(target) && MOHAACFunctions.GetMD5HashFromFile(target).ToLower() != paths.hash)
+                                {
+                                    File.Delete(target);
+                                    Log.AddLine("SyncFolder: " + target + " does not match its hash and was removed.");
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                Log.AddLine("SyncFolder: " + target + ": " + ex.Message);
+                            }
                         }
                     });
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Log.AddLine("SyncFolder: " + ex.Message);
             }
         }
 
@@ -109,8 +131,16 @@ namespace Support {
                                     {
                                         if (!f.Name.ToLower().Equals(ResourceStrings.DecodeString(4620)))
                                         {
-                                            // Moves found files to quarantine on MOHAAC
-                                            cheatHashes.Append(this._moveFileToQuarantine(f) + "\n");
+                                            // Moves found files to quarantine on MOHAAC; a file that
+                                            // cannot be moved is logged and the scan goes on.
+                                            try
+                                            {
+                                                cheatHashes.Append(this._moveFileToQuarantine(f) + "\n");
+                                            }
+                                            catch (Exception ex)
+                                            {
+                                                Log.AddLine("ScanForUnknownFiles: " + f.FullName + ": " + ex.Message);
+                                            }
                                         }
                                     }
                                 }
@@ -187,6 +217,13 @@ namespace Support {
                         {
                             string[] location = temphashes.Split(':');
 
+                            // An entry without a colon, such as the empty one after a trailing
+                            // separator, is skipped so the entries after it are still read.
+                            if (location.Length < 2)
+                            {
+                                continue;
+                            }
+
                             if (!clean)
                             {
                                 RemoteFileEntry paths = new RemoteFileEntry
@@ -221,11 +258,12 @@ namespace Support {
 
             try
             {
-                WebClient client = new WebClient();
-
-                requestedHtml =
-                    client.DownloadString(
-                        "http://update.example/specialpaths/retrieve.php?url=" + Uri.EscapeDataString(url));
+                using (WebClient client = new WebClient())
+                {
+                    requestedHtml =
+                        client.DownloadString(
+                            "http://update.example/specialpaths/retrieve.php?url=" + Uri.EscapeDataString(url));
+                }
 
                 return requestedHtml;
             }

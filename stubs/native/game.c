@@ -1,7 +1,7 @@
 /* Stand-in for the game: an executable named like the game's. It appends its command line to
- * game-commandline.txt beside itself, shows a window of class "mohaa" titled after its own file name
- * (MOHAA for MOHAA.exe), and appends the characters posted to it (MessageSender) to
- * game-console.txt. It ends when its window is closed. */
+ * game-commandline.txt beside itself (an argument holding a space in quotes), shows a window of
+ * class "mohaa" titled after its own file name (MOHAA for MOHAA.exe), and appends the characters
+ * posted to it (MessageSender) to game-console.txt. It ends when its window is closed. */
 #include <X11/Xlib.h>
 #include <X11/Xatom.h>
 #include <X11/Xutil.h>
@@ -21,7 +21,8 @@ int main(int argc, char **argv) {
     char self[4096] = {0};
     if (readlink("/proc/self/exe", self, sizeof self - 1) < 0) snprintf(self, sizeof self, "%s", argv[0]);
     FILE *f = open_beside(self, "game-commandline.txt");
-    for (int i = 1; f && i < argc; i++) fprintf(f, i > 1 ? " %s" : "%s", argv[i]);
+    /* An argument holding a space is written in quotes, as it stood on the command line. */
+    for (int i = 1; f && i < argc; i++) fprintf(f, strchr(argv[i], ' ') ? "%s\"%s\"" : "%s%s", i > 1 ? " " : "", argv[i]);
     if (f) { fputc('\n', f); fclose(f); }
 
     Display *d = XOpenDisplay(NULL);
