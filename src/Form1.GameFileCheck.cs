@@ -10,7 +10,7 @@ namespace MOHAAC
 {
     public sealed partial class Form1 : System.Windows.Forms.Form
     {
-        private void VerifyGameFiles(object c, EventArgs e)
+        private void VerifyGameFiles(object sender, EventArgs e)
         {
             try
             {

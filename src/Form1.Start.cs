@@ -16,7 +16,7 @@ namespace MOHAAC
 {
     public sealed partial class Form1 : Form
     {
-        private void OnStartClick(object c, EventArgs e)
+        private void OnStartClick(object sender, EventArgs e)
         {
             try
             {
@@ -362,7 +362,7 @@ namespace MOHAAC
         /// This is called on a WMI thread for each new-process event. It appends the process's
         /// name, MD5 and a second property to state.PendingFile.
         /// </summary>
-        private void OnProcessStarted(object c, EventArrivedEventArgs e)
+        private void OnProcessStarted(object sender, EventArrivedEventArgs e)
         {
             try
             {
@@ -431,7 +431,7 @@ namespace MOHAAC
         /// An empty box shows a prompt instead of querying the server. Otherwise the match view
         /// opens only for an ID the server accepts.
         /// </summary>
-        private void OnViewMatchClick(object c, EventArgs e)
+        private void OnViewMatchClick(object sender, EventArgs e)
         {
             try
             {
@@ -458,7 +458,7 @@ namespace MOHAAC
             }
         }
 
-        private void OnResizeMinimize(object c, EventArgs e)
+        private void OnResizeMinimize(object sender, EventArgs e)
         {
             try
             {
@@ -492,7 +492,7 @@ namespace MOHAAC
             }
         }
 
-        private void OnTrayMouseClick(object c, MouseEventArgs e)
+        private void OnTrayMouseClick(object sender, MouseEventArgs e)
         {
             BringToFront();
             Show();
@@ -502,7 +502,7 @@ namespace MOHAAC
         /// WindowState is set before and after Show, so a hidden, minimized form reappears
         /// restored.
         /// </summary>
-        private void OnTrayMouseDoubleClick(object c, MouseEventArgs e)
+        private void OnTrayMouseDoubleClick(object sender, MouseEventArgs e)
         {
             WindowState = FormWindowState.Normal;
             Show();

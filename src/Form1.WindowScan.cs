@@ -24,25 +24,25 @@ namespace MOHAAC
 	public sealed partial class Form1 : Form
 	{
 		/// <summary>
-		/// Callback run once per top-level window, with c as the window handle. It always returns
+		/// Callback run once per top-level window, with hWnd as the window handle. It always returns
 		/// true, which tells EnumWindows to keep enumerating, so an error on one window never stops
 		/// the scan of the rest.
 		/// </summary>
-		private bool InspectWindow(int c, int e)
+		private bool InspectWindow(int hWnd, int lParam)
 		{
 			try
 			{
 				// Both buffers hold at most 256 characters. That matches the size passed to
 				// GetWindowModuleFileName and GetWindowText, so longer titles or paths are cut
 				// short before matching.
-				StringBuilder ps = new StringBuilder(256);
+				StringBuilder title = new StringBuilder(256);
 				StringBuilder path = new StringBuilder(256);
 				ProcessPathResolver resolver = new ProcessPathResolver();
 				// The path resolved from the handle goes in first. GetWindowModuleFileName fills
 				// the builder only when no path was resolved, so it never overwrites one.
-				StringBuilder stringBuilder = path.Append(resolver.GetProcessPath(new IntPtr(c)));
-				int num = path.Length == 0 ? GetWindowModuleFileName(c, path, 256) : path.Length;
-				GetWindowText(new IntPtr(c), ps, 256);
+				StringBuilder stringBuilder = path.Append(resolver.GetProcessPath(new IntPtr(hWnd)));
+				int num = path.Length == 0 ? GetWindowModuleFileName(hWnd, path, 256) : path.Length;
+				GetWindowText(new IntPtr(hWnd), title, 256);
 				// Title and path checks run only when a module path was found. A window whose path
 				// cannot be resolved is never reported, even if its title would match.
 				if (!string.IsNullOrEmpty(path.ToString()))
@@ -128,65 +128,65 @@ namespace MOHAAC
 					}
 					// From here on the title or path is lowercased before matching. Any literal or
 					// decoded needle must therefore be lowercase, or it can never match.
-					if (ps.ToString().ToLower().Contains("soundpad"))
+					if (title.ToString().ToLower().Contains("soundpad"))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User has 'SoundPad' vocal assistant which is unauthorized, db_85bf192ad4d2a87b81b97f0c1fb921c8", this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains("microsoft.windowsmediaplayer"))
+					if (title.ToString().ToLower().Contains("microsoft.windowsmediaplayer"))
 					{
 						// The full window title is embedded in the report, so the player sees
 						// which window triggered it.
-						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: UnauthorizedWindowsMediaPlayer @ '" + ps + "', db_ea6c491bec849591bfac646acc48ac85", this.state.Category, 0);
+						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: UnauthorizedWindowsMediaPlayer @ '" + title + "', db_ea6c491bec849591bfac646acc48ac85", this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains("injector.exe"))
+					if (title.ToString().ToLower().Contains("injector.exe"))
 					{
-						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Leaked application 'Injector' is being used @ '" + ps + "', db_3fdfc247a25618d14e651b90667c089d", this.state.Category, 0);
+						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Leaked application 'Injector' is being used @ '" + title + "', db_3fdfc247a25618d14e651b90667c089d", this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains(ResourceStrings.DecodeString(69313)))
+					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69313)))
 					{
-						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: UnauthorizedWindowsMediaPlayer @ '" + ps + "', db_ea6c491bec849591bfac646acc48ac85", this.state.Category, 0);
+						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: UnauthorizedWindowsMediaPlayer @ '" + title + "', db_ea6c491bec849591bfac646acc48ac85", this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains(ResourceStrings.DecodeString(69336)))
-					{
-						this.SendEventReport(this.MOHAAPlayerName, ResourceStrings.DecodeString(69359), this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
-						this.SetOutputBackColor(Color.LightSalmon);
-					}
-					if (ps.ToString().ToLower().Contains(ResourceStrings.DecodeString(69464)))
+					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69336)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, ResourceStrings.DecodeString(69359), this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains(ResourceStrings.DecodeString(69485)))
+					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69464)))
+					{
+						this.SendEventReport(this.MOHAAPlayerName, ResourceStrings.DecodeString(69359), this.state.Category, 0);
+						Interlocked.Increment(ref this.state.DemoCount);
+						this.SetOutputBackColor(Color.LightSalmon);
+					}
+					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69485)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Test Build 3.22 leaked application is being used @ '', db_31100ab42f1e836bbfe14a3ca0338116", this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains(ResourceStrings.DecodeString(69518)))
+					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69518)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User has 'SoundPad' vocal assistant which is unauthorized, db_85bf192ad4d2a87b81b97f0c1fb921c8", this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains("stream_server_debug"))
+					if (title.ToString().ToLower().Contains("stream_server_debug"))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User suspicious of using a debugger, db_e73c9bf520c380376eeba3aec293ea19", this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains("gametrainer"))
+					if (title.ToString().ToLower().Contains("gametrainer"))
 					{
-						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User suspicious of using gametrainer @ '" + ps + "'", this.state.Category, 0);
+						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User suspicious of using gametrainer @ '" + title + "'", this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
@@ -244,15 +244,15 @@ namespace MOHAAC
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains(ResourceStrings.DecodeString(70166)))
+					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(70166)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, ResourceStrings.DecodeString(70191), this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
-					if (ps.ToString().ToLower().Contains(ResourceStrings.DecodeString(70236)))
+					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(70236)))
 					{
-						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User suspicious of using the command prompt" + ps + "'", this.state.Category, 0);
+						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User suspicious of using the command prompt" + title + "'", this.state.Category, 0);
 						Interlocked.Increment(ref this.state.DemoCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}

@@ -81,7 +81,7 @@ namespace MOHAAC
             InitializeComponent();
         }
         
-        private static readonly Regex matchid_regex = new Regex(@"^(?:(?:25[0-5]|2[0-4]\d|1?\d?\d)\.){3}(?:25[0-5]|2[0-4]\d|1?\d?\d)$"
+        private static readonly Regex ip_regex = new Regex(@"^(?:(?:25[0-5]|2[0-4]\d|1?\d?\d)\.){3}(?:25[0-5]|2[0-4]\d|1?\d?\d)$"
             , RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
 
         protected override void Dispose(bool disposing)
@@ -442,9 +442,9 @@ namespace MOHAAC
             PerformLayout();
         }
 
-        private static bool IsMatchID(string c)
+        private static bool IsIPAddress(string text)
         {
-            if ((matchid_regex.IsMatch(c))){
+            if ((ip_regex.IsMatch(text))){
                 return (true);
             }
             return (false);
@@ -882,8 +882,8 @@ namespace MOHAAC
 
         private void TxticonIP_TextChanged(object sender, EventArgs e)
         {
-            // The box is accepted only when its whole text is an IPv4 address (matchid_regex).
-            if (IsMatchID(txticonIP.Text))
+            // The box is accepted only when its whole text is an IPv4 address (ip_regex).
+            if (IsIPAddress(txticonIP.Text))
             {
                 txticonIP.BackColor = Color.LightGreen;
                 button1.Enabled = true;
@@ -918,12 +918,12 @@ namespace MOHAAC
                 foreach (string l in lines)
                 {
                     // Only tokens with a colon are checked, and only the part before the first
-                    // colon goes to IsMatchID. The last matching token wins, because the loop does
+                    // colon goes to IsIPAddress. The last matching token wins, because the loop does
                     // not break.
                     if (l.Contains(":"))
                     {
                         var ip = l.Split(':')[0];
-                        if (IsMatchID(ip))
+                        if (IsIPAddress(ip))
                         {
                             index = stringToConvert.IndexOf(ip, StringComparison.Ordinal);
                         }
@@ -931,7 +931,7 @@ namespace MOHAAC
                 }
                 // The name is taken from a fixed offset. It starts after a run as long as
                 // DashedLineFull (72 characters) and ends 8 characters before the match found by
-                // IsMatchID. With a match at index 100, the name is 100 - 8 - 72 = 20 characters
+                // IsIPAddress. With a match at index 100, the name is 100 - 8 - 72 = 20 characters
                 // long.
                 var playerlength = (index - 8) - DashedLineFull.Length;
                 // If no token matched, index stays 0 and the length falls back to 1. Any Substring
@@ -948,7 +948,7 @@ namespace MOHAAC
             try
             {
                 // This returns the part before the colon of the first space-separated token that
-                // passes IsMatchID. It returns an empty string when none passes, and the caller
+                // passes IsIPAddress. It returns an empty string when none passes, and the caller
                 // uses that empty string to skip the line.
                 string[] lines = stringToConvert.Split(' ');
                 foreach (string l in lines)
@@ -956,7 +956,7 @@ namespace MOHAAC
                     if (l.Contains(":"))
                     {
                         var ip = l.Split(':')[0];
-                        if (IsMatchID(ip))
+                        if (IsIPAddress(ip))
                         {
                             return ip;
                         }

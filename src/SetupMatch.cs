@@ -58,7 +58,7 @@ namespace MOHAAC
 			backgroundWorker1.WorkerReportsProgress = true;
 		}
 
-		private void UploadProgressChanged(object c, UploadProgressChangedEventArgs e)
+		private void UploadProgressChanged(object sender, UploadProgressChangedEventArgs e)
 		{
 			// Ignore the warning... we want maximum precision
 			var bytesSent = double.Parse(e.BytesSent.ToString(CultureInfo.InvariantCulture));
@@ -73,7 +73,7 @@ namespace MOHAAC
 			pb_UploadProgress.Value = int.Parse(Math.Truncate(percentageUploaded).ToString(CultureInfo.InvariantCulture));
 		}
 
-		private void UploadFile(UploadData c)
+		private void UploadFile(UploadData upload)
 		{
 			using (ExtendedWebClient client = new ExtendedWebClient())
 			{
@@ -87,7 +87,7 @@ namespace MOHAAC
 				client.Timeout = -1; // indefinite -- let the web server figure out timeout
 				// The client is disposed when the using block ends, while the asynchronous upload
 				// may still be running.
-				client.UploadFileAsync(new Uri(c.URL), c.FileToPost);
+				client.UploadFileAsync(new Uri(upload.URL), upload.FileToPost);
 			}
 		}
 
@@ -121,13 +121,13 @@ namespace MOHAAC
 			return true;
 		}
 
-		private void client_UploadFileCompleted(object c, UploadFileCompletedEventArgs e)
+		private void client_UploadFileCompleted(object sender, UploadFileCompletedEventArgs e)
 		{
 			UploadFailure = e.Error;
 			UploadHasCompleted = true;
 		}
 
-		private void btn_CreateNewMatch_Click(object c, EventArgs e)
+		private void btn_CreateNewMatch_Click(object sender, EventArgs e)
 		{
 			// When the list is empty, checking and uploading are skipped entirely and the flow
 			// goes straight to publishing.
@@ -421,7 +421,7 @@ namespace MOHAAC
 			return splitString.All(file => file.Length > 1 && (file[0].EndsWith(Constants.pk3) || file[0].EndsWith(Constants.PK3)));
 		}
 
-		private void btn_SelectPK3_Click(object c, EventArgs e)
+		private void btn_SelectPK3_Click(object sender, EventArgs e)
 		{
 			if (Directory.Exists(Application.StartupPath + Constants.PathForExtraFiles))
 				ofd_SelectAC_txt.InitialDirectory = Application.StartupPath + Constants.PathForExtraFiles;
@@ -509,7 +509,7 @@ namespace MOHAAC
 			ofd_SelectAC_txt.FileName = String.Empty;
 		}
 
-		private void btn_Help_Click(object c, EventArgs e)
+		private void btn_Help_Click(object sender, EventArgs e)
 		{
 			var openResult = openfd_SelectPK3.ShowDialog();
 
@@ -567,7 +567,7 @@ namespace MOHAAC
 			process.Start();
 		}
 
-		private void cb_BroadcastRCON_Load(object c, EventArgs e)
+		private void cb_BroadcastRCON_Load(object sender, EventArgs e)
 		{
 			// Get the last selected file
 			Config config = new Config { cfgFile = Constants.ConfigName_mpf };
@@ -590,7 +590,7 @@ namespace MOHAAC
 			cb_BroadcastRCON.Checked = config.GetValue(Constants.ScriptBroadcastRCONMatch) == Constants.True;
 		}
 
-		private void btn_SetNonAC_Click(object c, EventArgs e)
+		private void btn_SetNonAC_Click(object sender, EventArgs e)
 		{
 			FormattedSafePK3String = String.Empty;
 
@@ -601,7 +601,7 @@ namespace MOHAAC
 			rtb_UploadInfo.Text = String.Empty;
 		}
 
-		private void cb_BroadcastRCON_CheckedChanged(object c, EventArgs e)
+		private void cb_BroadcastRCON_CheckedChanged(object sender, EventArgs e)
 		{
 			Config config = new Config { cfgFile = Constants.ConfigName_mpf };
 			// This handler is attached to Click. It saves the box's state after each click, so the
@@ -610,12 +610,12 @@ namespace MOHAAC
 				!cb_BroadcastRCON.Checked ? Constants.False : Constants.True);
 		}
 
-		private void backgroundWorker1_ProgressChanged(object c, ProgressChangedEventArgs e)
+		private void backgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e)
 		{
 			pb_UploadProgress.Value = e.ProgressPercentage;
 		}
 
-		private void tB_MatchID_TextChanged(object c, EventArgs e)
+		private void tB_MatchID_TextChanged(object sender, EventArgs e)
 		{
 			try
 			{
@@ -632,13 +632,13 @@ namespace MOHAAC
 			}
 		}
 
-		private void pictureBox2_MouseEnter(object c, EventArgs e)
+		private void pictureBox2_MouseEnter(object sender, EventArgs e)
 		{
 			toolTip1.ToolTipTitle = Constants.PleaseSelectFilesContainOldACFiles;
 			toolTip1.SetToolTip(pictureBox2, Constants.PleaseSelectFilesContainOldACFiles_2);
 		}
 
-		private void pictureBox1_MouseEnter(object c, EventArgs e)
+		private void pictureBox1_MouseEnter(object sender, EventArgs e)
 		{
 			toolTip1.ToolTipTitle = Constants.WhatCreateMatchDoes;
 			toolTip1.SetToolTip(pictureBox1, Constants.BroadCasts);
