@@ -30,14 +30,14 @@ namespace MOHAAC
                     DialogResult result = MessageBox.Show("Mohaa client is running.  Closing the Auto Recorder and Uploader will stop demo recordings.\n\nContinue with shutdown?", "Mohaa is Running", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                     if (result == DialogResult.Yes)
                     {
-                        this.state.IsFirstLaunch = false;
+                        this.state.IsGameRunning = false;
                         MessageSender upload = new MessageSender();
                         upload.Send("Automatic Client Upload Shutdown : Closing...", string.Empty, this.state.GameWindow);
                         this.SendEventReport(this.MOHAAPlayerName, "Automatic Client Upload Shutdown : Stopping Mohaa client...", this.state.Category, 0);
                         if (!string.IsNullOrEmpty(this.MOHAAPlayerName) && !string.IsNullOrEmpty(this.state.Locale))
                         {
-                            this.state.IsFirstLaunch = false;
-                            this.SendSessionReport(this.MOHAAPlayerName, this.state.LaunchCount, this.state.Locale, this.state.DemoCount);
+                            this.state.IsGameRunning = false;
+                            this.SendSessionReport(this.MOHAAPlayerName, this.state.LaunchCount, this.state.Locale, this.state.FailureCount);
                         }
                         // Pending uploads are flushed only when the game is running and the user
                         // confirmed the shutdown.

@@ -23,9 +23,9 @@ namespace MOHAAC
 		/// Checks each file directly in the game's data folder against the known-good list. It
 		/// reports changed or unknown files and unexpected subfolders, then scans three optional
 		/// files. If state.LaunchCount is zero it also runs a folder scan. Any failure counted here
-		/// increments state.DemoCount and turns the output area red.
+		/// increments state.FailureCount and turns the output area red.
 		/// </summary>
-		private void OnVerifyClicked(object sender, EventArgs e)
+		private void CheckDataFolderFiles(object sender, EventArgs e)
         {
             // Names of the files with known hashes, matched case-insensitively through ToLower on
             // both sides. The position in this array selects which branch and which reference
@@ -90,8 +90,8 @@ namespace MOHAAC
                     // Every hashed branch follows the same two-stage rule. A hash matching one of
                     // the branch's reference values passes quietly. Any other hash is first
                     // reported with level 1 and then checked against the second allowlist in
-                    // IsMD5AllowedPlayerName. Only a hash absent from both is reported with level
-                    // 0 and counted in state.DemoCount.
+                    // IsMD5AllowedInMatch. Only a hash absent from both is reported with level
+                    // 0 and counted in state.FailureCount.
                     if (fileInfo.Name.ToLower() == array[0].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(15828));
@@ -108,14 +108,14 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
                             // This is the second chance: hashes accepted here pass, but they are
                             // still reported.
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                // state.DemoCount is the failure tally for the run. The output
+                                // state.FailureCount is the failure tally for the run. The output
                                 // colour is changed only together with this increment, so red
                                 // always means at least one failure.
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 // This skips the "passed" output below for the failed file.
                                 continue;
@@ -137,11 +137,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74200), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -161,11 +161,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74398), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -191,7 +191,7 @@ namespace MOHAAC
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
                         // Here the allowlist test is not inverted. A pass continues early, and
                         // falling through means failure.
-                        if (IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                        if (IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                         {
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74080) + fileInfo.Name + ResourceStrings.DecodeString(74109), state.Category, 1);
@@ -199,7 +199,7 @@ namespace MOHAAC
                         }
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                        Interlocked.Increment(ref state.DemoCount);
+                        Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
                     else if (fileInfo.Name.ToLower() == array[4].ToLower())
@@ -212,7 +212,7 @@ namespace MOHAAC
                         }
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74794), state.Category, 1);
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                        if (IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                        if (IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                         {
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74080) + fileInfo.Name + ResourceStrings.DecodeString(74109), state.Category, 1);
@@ -220,7 +220,7 @@ namespace MOHAAC
                         }
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                        Interlocked.Increment(ref state.DemoCount);
+                        Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
                     else if (fileInfo.Name.ToLower() == array[5].ToLower())
@@ -231,11 +231,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74992), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -257,7 +257,7 @@ namespace MOHAAC
                         }
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(75190), state.Category, 1);
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                        if (IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                        if (IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                         {
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74080) + fileInfo.Name + ResourceStrings.DecodeString(74109), state.Category, 1);
@@ -265,7 +265,7 @@ namespace MOHAAC
                         }
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                        Interlocked.Increment(ref state.DemoCount);
+                        Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
                     else if (fileInfo.Name.ToLower() == array[7].ToLower())
@@ -276,11 +276,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(75388), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -300,11 +300,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(75588), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -324,11 +324,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(75792), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -350,7 +350,7 @@ namespace MOHAAC
                         }
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(75998), state.Category, 1);
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                        if (IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                        if (IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                         {
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74080) + fileInfo.Name + ResourceStrings.DecodeString(74109), state.Category, 1);
@@ -358,14 +358,14 @@ namespace MOHAAC
                         }
                         AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                        Interlocked.Increment(ref state.DemoCount);
+                        Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
                     else if (fileInfo.Name.ToLower() == array[11].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(18215));
                         // This file is not hashed; its text is searched for a marker instead. A
-                        // hit is reported with level 0 but is not counted in state.DemoCount and
+                        // hit is reported with level 0 but is not counted in state.FailureCount and
                         // does not change the colour. So it never by itself turns the output red.
                         // File.ReadAllText loads the whole file into memory.
                         if (File.ReadAllText(fileInfo.FullName).Contains(ResourceStrings.DecodeString(18268)))
@@ -390,11 +390,11 @@ namespace MOHAAC
                             // shared suffix, not from a fixed per-file message.
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -414,11 +414,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -438,11 +438,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -462,11 +462,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -486,11 +486,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -512,11 +512,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -536,11 +536,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -560,11 +560,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -584,11 +584,11 @@ namespace MOHAAC
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
-                            if (!IsMD5AllowedPlayerName(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
+                            if (!IsMD5AllowedInMatch(GetMD5HashFromFile(fileInfo.FullName).ToUpper()))
                             {
                                 AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(19042) + fileInfo.Name + ResourceStrings.DecodeString(73926), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 continue;
                             }
@@ -609,14 +609,14 @@ namespace MOHAAC
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(76544) + fileInfo.Name + ResourceStrings.DecodeString(76595), state.Category, 1);
                         // The hash computed above is reused for the allowlist test and included in
                         // both report texts.
-                        if (!IsMD5AllowedPlayerName(text19))
+                        if (!IsMD5AllowedInMatch(text19))
                         {
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                             ScrollOutputToEnd();
                             // Unknown files that fail include their hash in the level 0 report, so
                             // they can be identified server-side.
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(15407) + fileInfo.Name + ResourceStrings.DecodeString(76708) + text19 + ResourceStrings.DecodeString(9530), state.Category, 0);
-                            Interlocked.Increment(ref state.DemoCount);
+                            Interlocked.Increment(ref state.FailureCount);
                             SetOutputBackColor(Color.LightSalmon);
                             // This dialog is modal and is shown once per failing unknown file. The
                             // scan pauses until the player dismisses each one.
@@ -641,7 +641,7 @@ namespace MOHAAC
                     {
                         AppendOutput(directoryInfo2.Name + ResourceStrings.DecodeString(77390));
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(77483) + directoryInfo2.Name, state.Category, 0);
-                        Interlocked.Increment(ref state.DemoCount);
+                        Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                         // This is a modal warning, one per unexpected folder, shown after the
                         // failure has already been reported and counted.
@@ -682,7 +682,7 @@ namespace MOHAAC
                 // handler.
                 Log.AddLine(ResourceStrings.DecodeString(3156) + ex.Message + ResourceStrings.DecodeString(7400) + ex.StackTrace + ResourceStrings.DecodeString(3203) + ex.InnerException?.Message + ResourceStrings.DecodeString(77905) + ex.Source);
                 AppendOutput(ex.Message);
-                Interlocked.Increment(ref state.DemoCount);
+                Interlocked.Increment(ref state.FailureCount);
                 SetOutputBackColor(Color.LightSalmon);
             }
         }

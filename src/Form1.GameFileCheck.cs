@@ -37,9 +37,9 @@ namespace MOHAAC
                             if (binpath.ToLower() != MOHAABinPath.ToLower())
                             {
                                 // Every problem that shows a warning box also raises
-                                // state.DemoCount by one; the download branch further down lowers
+                                // state.FailureCount by one; the download branch further down lowers
                                 // it again.
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(70527), state.Category, 0);
                                 DialogResult pathWarning = MessageBox.Show(ResourceStrings.DecodeString(70715), ResourceStrings.DecodeString(70991), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -52,7 +52,7 @@ namespace MOHAAC
                 if (File.Exists(MOHAAPath + ResourceStrings.DecodeString(71040)))
                 {
                     SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(71067), state.Category, 0);
-                    Interlocked.Increment(ref state.DemoCount);
+                    Interlocked.Increment(ref state.FailureCount);
                     DialogResult leftoverWarning = MessageBox.Show(ResourceStrings.DecodeString(71158), ResourceStrings.DecodeString(71265), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 else
@@ -64,7 +64,7 @@ namespace MOHAAC
                 if (!File.Exists(MOHAAPath + ResourceStrings.DecodeString(56544)))
                 {
                     SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(71387), state.Category, 0);
-                    Interlocked.Increment(ref state.DemoCount);
+                    Interlocked.Increment(ref state.FailureCount);
                     DialogResult missingWarning = MessageBox.Show(ResourceStrings.DecodeString(71494), ResourceStrings.DecodeString(71613), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 else
@@ -79,7 +79,7 @@ namespace MOHAAC
                     if (GetMD5HashFromFile(MOHAAPath + ResourceStrings.DecodeString(56544)).ToUpper() != ResourceStrings.DecodeString(56587))
                     {
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(71695), state.Category, 0);
-                        Interlocked.Increment(ref state.DemoCount);
+                        Interlocked.Increment(ref state.FailureCount);
                         DialogResult hashWarning = MessageBox.Show(ResourceStrings.DecodeString(71843), ResourceStrings.DecodeString(71265), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                     else
@@ -281,7 +281,7 @@ namespace MOHAAC
                         if (md5 != GetExpectedMd5().ToUpper())
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(72719), state.Category, 0);
-                            Interlocked.Increment(ref state.DemoCount);
+                            Interlocked.Increment(ref state.FailureCount);
                             AppendOutput(ResourceStrings.DecodeString(54902));
                             // A Yes answer downloads a replacement executable; No only sends a
                             // report and scanning continues with the next file.
@@ -290,10 +290,10 @@ namespace MOHAAC
                             {
                                 DialogResult downloadInfo = MessageBox.Show(ResourceStrings.DecodeString(55319), ResourceStrings.DecodeString(55877), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 // The loop re-shows the same notice for as long as
-                                // state.IsFirstLaunch stays true, so the download below cannot
+                                // state.IsGameRunning stays true, so the download below cannot
                                 // start until that flag is cleared elsewhere; each OK press only
                                 // re-checks the flag.
-                                while (state.IsFirstLaunch)
+                                while (state.IsGameRunning)
                                 {
                                     DialogResult waitInfo = MessageBox.Show(ResourceStrings.DecodeString(55896), ResourceStrings.DecodeString(56082), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
@@ -303,10 +303,10 @@ namespace MOHAAC
                                 Downloader downloader = new Downloader(MohaaExeDownloadPath, MOHAABinPath, false);
                                 downloader.ShowDialog();
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(72846), state.Category, 1);
-                                // The download undoes the DemoCount increment made when the hash
+                                // The download undoes the FailureCount increment made when the hash
                                 // mismatch was found, leaving the counter as it was before this
                                 // file was checked.
-                                Interlocked.Decrement(ref state.DemoCount);
+                                Interlocked.Decrement(ref state.FailureCount);
                                 MessageBox.Show(ResourceStrings.DecodeString(72931), ResourceStrings.DecodeString(72988), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                                 // The process exits whatever the player answers in the dialog
                                 // above, because its result is discarded.
@@ -314,7 +314,7 @@ namespace MOHAAC
                             }
                             else
                             {
-                                // Refusing the download leaves DemoCount raised, unlike accepting
+                                // Refusing the download leaves FailureCount raised, unlike accepting
                                 // it.
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(73017), state.Category, 0);
                             }

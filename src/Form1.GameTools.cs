@@ -19,8 +19,8 @@ namespace MOHAAC
     {
         private void ConfigureGameClick(object sender, EventArgs e)
         {
-            // Configuring is blocked while an overlay is open, the state this flag tracks.
-            if (state.IsFirstLaunch == true)
+            // Configuring is blocked while the game is running.
+            if (state.IsGameRunning == true)
             {
                 DialogResult result2 = MessageBox.Show("You can't close this window when an overlay is opened!", "Important Information", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
@@ -115,7 +115,7 @@ namespace MOHAAC
         /// Returns an empty string on any download failure after logging it, so callers must treat
         /// empty as no data. The text box value is escaped so it stays a single query parameter.
         /// </summary>
-        private string FetchSearchPage()
+        private string FetchServerInfo()
         {
             string Xml = String.Empty;
             try
@@ -132,10 +132,10 @@ namespace MOHAAC
         }
 
         /// <summary>
-        /// Same contract as FetchSearchPage but against the status endpoint: empty on failure, and
+        /// Same contract as FetchServerInfo but against the status endpoint: empty on failure, and
         /// the error goes to the log.
         /// </summary>
-        private string FetchSearchDetails()
+        private string FetchServerStatus()
         {
             string Xml = String.Empty;
             try
@@ -151,7 +151,7 @@ namespace MOHAAC
             return Xml;
         }
 
-        private void ToggleOption(object sender, EventArgs e)
+        private void ToggleOverlayHotkeyOption(object sender, EventArgs e)
         {
             // Every toggle writes the startup flag straight to MOHAACCFGOptions.cfg, so the menu
             // state and the saved value change together.
@@ -175,9 +175,9 @@ namespace MOHAAC
 
         private void ResetConfigForResolution(object sender, EventArgs e)
         {
-            // The resolution reset is blocked for the same reason as configuring the game: an
-            // overlay is open.
-            if (state.IsFirstLaunch == true)
+            // The resolution reset is blocked for the same reason as configuring the game: the
+            // game is running.
+            if (state.IsGameRunning == true)
             {
                 DialogResult result2 = MessageBox.Show("You can't open this window when an overlay is opened!", "Important Information", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;

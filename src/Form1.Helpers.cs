@@ -27,13 +27,13 @@ namespace MOHAAC
             public bool AutoLogin;
             public int BusyCount;
             public string Category;
-            public int DemoCount;
+            public int FailureCount;
             public string DemoList;
             public int EventCount;
             /// <summary>The game's window, IntPtr.Zero when the game is not running.</summary>
             public IntPtr GameWindow;
             /// <summary>True while the game's window is open.</summary>
-            public bool IsFirstLaunch;
+            public bool IsGameRunning;
             public int LaunchCount;
             public int LaunchTick;
             public string Locale;
@@ -43,7 +43,7 @@ namespace MOHAAC
             public int ProcessId;
             public string ProcessRecords;
             public string ServerAddress;
-            public uint StartTick2;
+            public uint VerifyStartTick;
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace MOHAAC
         /// <summary>
         /// True when the match service lists the hash among the running match's allowed files.
         /// </summary>
-        private bool IsMD5AllowedPlayerName(string md5)
+        private bool IsMD5AllowedInMatch(string md5)
         {
             try
             {
@@ -173,7 +173,7 @@ namespace MOHAAC
             }
             catch (Exception ex)
             {
-                Log.AddLine("IsMD5AllowedPlayerName: " + ex.Message);
+                Log.AddLine("IsMD5AllowedInMatch: " + ex.Message);
                 return false;
             }
         }
@@ -346,7 +346,7 @@ namespace MOHAAC
         }
 
         /// <summary>
-        /// Flips a menu option and saves it as ToggleOptionOne does.
+        /// Flips a menu option and saves it as ToggleModOption does.
         /// </summary>
         private static void ToggleMenuOption(ToolStripMenuItem item, string key)
         {
@@ -424,14 +424,14 @@ namespace MOHAAC
         }
 
         /// <summary>
-        /// Keeps state.IsFirstLaunch equal to "the game's window is open" and starts the launch
+        /// Keeps state.IsGameRunning equal to "the game's window is open" and starts the launch
         /// checks when the game's window appears while a game path is set.
         /// </summary>
         private void OnOverlayTimerTick(object sender, EventArgs e)
         {
             IntPtr gameWindow = FindWindow(GameWindowClass, null);
-            bool appeared = gameWindow != IntPtr.Zero && !state.IsFirstLaunch;
-            state.IsFirstLaunch = gameWindow != IntPtr.Zero;
+            bool appeared = gameWindow != IntPtr.Zero && !state.IsGameRunning;
+            state.IsGameRunning = gameWindow != IntPtr.Zero;
             state.GameWindow = gameWindow;
             if (gameWindow != IntPtr.Zero)
             {
@@ -442,9 +442,9 @@ namespace MOHAAC
 
         private void OnStatusTimerTick(object sender, EventArgs e)
         {
-            if (state.IsFirstLaunch && !string.IsNullOrEmpty(MOHAAPlayerName))
+            if (state.IsGameRunning && !string.IsNullOrEmpty(MOHAAPlayerName))
             {
-                SendSessionReport(MOHAAPlayerName, state.LaunchCount, state.Locale, state.DemoCount);
+                SendSessionReport(MOHAAPlayerName, state.LaunchCount, state.Locale, state.FailureCount);
             }
         }
 
@@ -497,7 +497,7 @@ namespace MOHAAC
         /// </summary>
         private void SendChatMessage(object sender, EventArgs e)
         {
-            if (autoMessageMenuItem.Checked && state.IsFirstLaunch)
+            if (autoMessageMenuItem.Checked && state.IsGameRunning)
             {
                 new MessageSender().Send(Text, "say ", state.GameWindow);
             }
@@ -507,7 +507,7 @@ namespace MOHAAC
         {
             if (notifyMenuItem.Checked)
             {
-                TrayIcon.ShowBalloonTip(3000, Text, "Problems found: " + state.DemoCount, ToolTipIcon.Info);
+                TrayIcon.ShowBalloonTip(3000, Text, "Problems found: " + state.FailureCount, ToolTipIcon.Info);
             }
         }
 

@@ -407,7 +407,7 @@ namespace MOHAAC
 			OverlayHotkeyMenu.Name = ResourceStrings.DecodeString(35508);
 			OverlayHotkeyMenu.Size = new System.Drawing.Size(336, 22);
 			OverlayHotkeyMenu.Text = ResourceStrings.DecodeString(35555);
-			OverlayHotkeyMenu.Click += new System.EventHandler(ToggleOption);
+			OverlayHotkeyMenu.Click += new System.EventHandler(ToggleOverlayHotkeyOption);
 			// 
 			// coordsOverlayMenuItem
 			// 
@@ -435,7 +435,7 @@ namespace MOHAAC
 			ModMenuItem.Name = ResourceStrings.DecodeString(35955);
 			ModMenuItem.Size = new System.Drawing.Size(336, 22);
 			ModMenuItem.Text = ResourceStrings.DecodeString(36038);
-			ModMenuItem.Click += new System.EventHandler(ToggleOptionOne);
+			ModMenuItem.Click += new System.EventHandler(ToggleModOption);
 			// 
 			// LoggingMenuItem
 			// 
@@ -444,7 +444,7 @@ namespace MOHAAC
 			LoggingMenuItem.Name = ResourceStrings.DecodeString(36093);
 			LoggingMenuItem.Size = new System.Drawing.Size(336, 22);
 			LoggingMenuItem.Text = ResourceStrings.DecodeString(36176);
-			LoggingMenuItem.Click += new System.EventHandler(ToggleOptionThree);
+			LoggingMenuItem.Click += new System.EventHandler(ToggleUnknownFileScanOption);
 			// 
 			// loggingOptionMenuItem
 			// 

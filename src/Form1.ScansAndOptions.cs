@@ -39,7 +39,7 @@ namespace MOHAAC
                         if (line.ToLower().Contains(ResourceStrings.DecodeString(checks[i, 0])))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(checks[i, 1]) + line + ResourceStrings.DecodeString(9530), state.Category, 0);
-                            Interlocked.Increment(ref state.DemoCount);
+                            Interlocked.Increment(ref state.FailureCount);
                             SetOutputBackColor(Color.LightSalmon);
                         }
                     }
@@ -51,7 +51,7 @@ namespace MOHAAC
                         if (!line.Equals(ResourceStrings.DecodeString(78332)))
                         {
                             // Reported with the last argument set to 1 and without raising
-                            // DemoCount or changing the colour, so this finding is logged but not
+                            // FailureCount or changing the colour, so this finding is logged but not
                             // treated like the other hits.
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(78353) + line + ResourceStrings.DecodeString(9530), state.Category, 1);
                         }
@@ -63,7 +63,7 @@ namespace MOHAAC
                         if (!line.Contains(ResourceStrings.DecodeString(78439)))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(78484) + line + ResourceStrings.DecodeString(9530), state.Category, 0);
-                            Interlocked.Increment(ref state.DemoCount);
+                            Interlocked.Increment(ref state.FailureCount);
                             SetOutputBackColor(Color.LightSalmon);
                         }
                     }
@@ -115,7 +115,7 @@ namespace MOHAAC
                                                     if (line.ToLower().Contains(s.ToLower()))
                                                     {
                                                         SendEventReport(MOHAAPlayerName, string.Format("{1}: {0}", line, s), state.Category, 0);
-                                                        Interlocked.Increment(ref state.DemoCount);
+                                                        Interlocked.Increment(ref state.FailureCount);
                                                         SetOutputBackColor(Color.LightSalmon);
                                                     }
                                                 });
@@ -172,7 +172,7 @@ namespace MOHAAC
         {
             // The sound plays only when the menu option is on and at least one finding has been
             // counted; any playback error is ignored.
-            try { if (playSoundMenuItem.Checked && state.DemoCount > 0) { //Play sound on process finding.
+            try { if (playSoundMenuItem.Checked && state.FailureCount > 0) { //Play sound on process finding.
                     PlaySound.PlaySoundA(0);
                 } }
             catch { }
@@ -200,7 +200,7 @@ namespace MOHAAC
             }
         }
 
-        private void ToggleOptionOne(object sender, EventArgs e)
+        private void ToggleModOption(object sender, EventArgs e)
         {
             Config RegSettings = new Config() { cfgFile = ResourceStrings.DecodeString(2490) };
             bool result;
@@ -222,7 +222,7 @@ namespace MOHAAC
         private void OnRefreshTimerTick(object sender, EventArgs e)
         {
             try {
-                if (state.IsFirstLaunch)
+                if (state.IsGameRunning)
                 {
                     // After the first tick the interval is set to 480000 ms, so later checks run
                     // every eight minutes.
@@ -236,7 +236,7 @@ namespace MOHAAC
         private void CheckPathConflict(object sender, EventArgs e)
         {
             try {
-                if (state.IsFirstLaunch)
+                if (state.IsGameRunning)
                 {
                     // Blocks the UI thread until the module list is filled, pumping messages every
                     // 100 ms so the form stays responsive; if ModuleList is never set this loop
@@ -266,7 +266,7 @@ namespace MOHAAC
                                     {
                                         AppendOutput(ResourceStrings.DecodeString(78668));
                                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(78723), state.Category, 0);
-                                        Interlocked.Increment(ref state.DemoCount);
+                                        Interlocked.Increment(ref state.FailureCount);
                                         SetOutputBackColor(Color.LightSalmon);
                                         DialogResult dialogResult = MessageBox.Show(ResourceStrings.DecodeString(78953), ResourceStrings.DecodeString(79273), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
@@ -292,7 +292,7 @@ namespace MOHAAC
         private void ReportPlayerStats(object sender, EventArgs e)
         {
             try {
-                if (state.IsFirstLaunch)
+                if (state.IsGameRunning)
                 {
                     if (!string.IsNullOrEmpty(MOHAAPlayerName))
                     {
@@ -305,7 +305,7 @@ namespace MOHAAC
                         {
                             string combineResult = userData.ReadUserName() + ResourceStrings.DecodeString(79333) + resultID;
                             SendEventReport(MOHAAPlayerName, combineResult, state.Category, 0);
-                            Interlocked.Increment(ref state.DemoCount); SetOutputBackColor(Color.LightSalmon);
+                            Interlocked.Increment(ref state.FailureCount); SetOutputBackColor(Color.LightSalmon);
                             AppendOutput(combineResult + ResourceStrings.DecodeString(7151));
                         }
                     }
@@ -342,8 +342,8 @@ namespace MOHAAC
             DialogResult dialogResult = chgPW.ShowDialog();
         }
         #endregion
-        #region Toggle Option Three
-        private void ToggleOptionThree(object sender, EventArgs e)
+        #region Unknown File Scan Option
+        private void ToggleUnknownFileScanOption(object sender, EventArgs e)
         {
             Config RegSettings = new Config() { cfgFile = ResourceStrings.DecodeString(2490) };
             bool result;
@@ -365,7 +365,7 @@ namespace MOHAAC
         private void ValidateGameDirectory(object sender, DoWorkEventArgs e)
         {
             try {
-                if (state.IsFirstLaunch)
+                if (state.IsGameRunning)
                 {
                     // Reads up to 255 characters from a fixed address in the game process and
                     // strips the decoded text to get the folder it runs from.
@@ -380,7 +380,7 @@ namespace MOHAAC
                             if (!sBuilder.ToLower().Equals(MOHAAPath.ToLower()))
                             {
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(79659), state.Category, 0);
-                                Interlocked.Increment(ref state.DemoCount);
+                                Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 // This runs on a BackgroundWorker thread, so the message box is
                                 // shown without the form as its owner.
@@ -404,7 +404,7 @@ namespace MOHAAC
         private void ReadServerAddress(object sender, DoWorkEventArgs e)
         {
             try {
-                if (state.IsFirstLaunch)
+                if (state.IsGameRunning)
                 {
                     // Reads up to 30 characters from a fixed address; anything that fails
                     // isValidIP leaves ServerAddress empty rather than keeping the old value.

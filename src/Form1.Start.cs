@@ -169,7 +169,7 @@ namespace MOHAAC
                         // config.
                         SendSessionReport(MOHAAPlayerName, state.LaunchCount,
                                           state.Locale,
-                                          state.DemoCount);
+                                          state.FailureCount);
                     }
                     else
                     {
@@ -259,7 +259,7 @@ namespace MOHAAC
                     if (dialogResult3 == DialogResult.Yes)
                     {
                         MessageBox.Show(ResourceStrings.DecodeString(55319), ResourceStrings.DecodeString(55877), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                        while (state.IsFirstLaunch)
+                        while (state.IsGameRunning)
                         {
                             MessageBox.Show(ResourceStrings.DecodeString(55896), ResourceStrings.DecodeString(56082), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                         }

@@ -68,53 +68,53 @@ namespace MOHAAC
 										{
 											// These checks are independent ifs, not else-ifs. One
 											// window can match several of them, and each match
-											// sends its own report and adds one to DemoCount.
+											// sends its own report and adds one to FailureCount.
 											if (versionInfo.FileDescription.Contains("Injector"))
 											{
 												this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Test Build 3.22 leaked application is being used @ '', db_31100ab42f1e836bbfe14a3ca0338116", this.state.Category, 0);
-												Interlocked.Increment(ref this.state.DemoCount);
+												Interlocked.Increment(ref this.state.FailureCount);
 												this.SetOutputBackColor(Color.LightSalmon);
 											}
 											if (versionInfo.ProductName.Contains("Injector"))
 											{
 												this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Test Build 3.22 leaked application is being used @ '', db_31100ab42f1e836bbfe14a3ca0338116", this.state.Category, 0);
-												Interlocked.Increment(ref this.state.DemoCount);
+												Interlocked.Increment(ref this.state.FailureCount);
 												this.SetOutputBackColor(Color.LightSalmon);
 											}
 											if (versionInfo.ProductName.ToLower().Contains("injector.exe"))
 											{
 												this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Leaked application 'Injector' is being used @ '', db_3fdfc247a25618d14e651b90667c089d", this.state.Category, 0);
-												Interlocked.Increment(ref this.state.DemoCount);
+												Interlocked.Increment(ref this.state.FailureCount);
 												this.SetOutputBackColor(Color.LightSalmon);
 											}
 											if (versionInfo.FileDescription.ToLower().Contains("injector.exe"))
 											{
 												this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Leaked application 'Injector' is being used @ '', db_3fdfc247a25618d14e651b90667c089d", this.state.Category, 0);
-												Interlocked.Increment(ref this.state.DemoCount);
+												Interlocked.Increment(ref this.state.FailureCount);
 												this.SetOutputBackColor(Color.LightSalmon);
 											}
 											if (versionInfo.OriginalFilename.ToLower().Contains("injector.exe"))
 											{
 												this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Leaked application 'Injector' is being used @ '', db_3fdfc247a25618d14e651b90667c089d", this.state.Category, 0);
-												Interlocked.Increment(ref this.state.DemoCount);
+												Interlocked.Increment(ref this.state.FailureCount);
 												this.SetOutputBackColor(Color.LightSalmon);
 											}
 											if (versionInfo.LegalTrademarks.Contains("Injector"))
 											{
 												this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Test Build 3.22 leaked application is being used @ '', db_31100ab42f1e836bbfe14a3ca0338116", this.state.Category, 0);
-												Interlocked.Increment(ref this.state.DemoCount);
+												Interlocked.Increment(ref this.state.FailureCount);
 												this.SetOutputBackColor(Color.LightSalmon);
 											}
 											if (versionInfo.OriginalFilename.Contains("process_hacker.exe"))
 											{
 												this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Test Build 3.22 leaked application is being used @ '', db_31100ab42f1e836bbfe14a3ca0338116", this.state.Category, 0);
-												Interlocked.Increment(ref this.state.DemoCount);
+												Interlocked.Increment(ref this.state.FailureCount);
 												this.SetOutputBackColor(Color.LightSalmon);
 											}
 											if (versionInfo.CompanyName.Contains("http://processhacker.sourceforge.net/donate.php"))
 											{
 												this.SendEventReport(this.MOHAAPlayerName, "REPORTED: 'Process Hacker' is being used to manipulate the game @ '', db_5cf45d2d89b3282ba33cb97a34cd555b", this.state.Category, 0);
-												Interlocked.Increment(ref this.state.DemoCount);
+												Interlocked.Increment(ref this.state.FailureCount);
 												this.SetOutputBackColor(Color.LightSalmon);
 											}
 										}
@@ -131,7 +131,7 @@ namespace MOHAAC
 					if (title.ToString().ToLower().Contains("soundpad"))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User has 'SoundPad' vocal assistant which is unauthorized, db_85bf192ad4d2a87b81b97f0c1fb921c8", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains("microsoft.windowsmediaplayer"))
@@ -139,55 +139,55 @@ namespace MOHAAC
 						// The full window title is embedded in the report, so the player sees
 						// which window triggered it.
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: UnauthorizedWindowsMediaPlayer @ '" + title + "', db_ea6c491bec849591bfac646acc48ac85", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains("injector.exe"))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Leaked application 'Injector' is being used @ '" + title + "', db_3fdfc247a25618d14e651b90667c089d", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69313)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: UnauthorizedWindowsMediaPlayer @ '" + title + "', db_ea6c491bec849591bfac646acc48ac85", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69336)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, ResourceStrings.DecodeString(69359), this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69464)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, ResourceStrings.DecodeString(69359), this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69485)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Test Build 3.22 leaked application is being used @ '', db_31100ab42f1e836bbfe14a3ca0338116", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(69518)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User has 'SoundPad' vocal assistant which is unauthorized, db_85bf192ad4d2a87b81b97f0c1fb921c8", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains("stream_server_debug"))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User suspicious of using a debugger, db_e73c9bf520c380376eeba3aec293ea19", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains("gametrainer"))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User suspicious of using gametrainer @ '" + title + "'", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					// Path checks look at the executable location rather than the window title. A
@@ -195,31 +195,31 @@ namespace MOHAAC
 					if (path.ToString().ToLower().Contains(ResourceStrings.DecodeString(69809)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User has 'SoundPad' vocal assistant which is unauthorized, db_85bf192ad4d2a87b81b97f0c1fb921c8", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (path.ToString().ToLower().Contains(ResourceStrings.DecodeString(69464)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, ResourceStrings.DecodeString(69840), this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (path.ToString().ToLower().Contains(ResourceStrings.DecodeString(69336)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, ResourceStrings.DecodeString(69840), this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (path.ToString().ToLower().Contains(ResourceStrings.DecodeString(69965)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Test Build 3.22 leaked application is being used @ '', db_31100ab42f1e836bbfe14a3ca0338116", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (path.ToString().ToLower().Contains(ResourceStrings.DecodeString(69976)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User has 'SoundPad' vocal assistant which is unauthorized, db_85bf192ad4d2a87b81b97f0c1fb921c8", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (path.ToString().ToLower().Contains("injector.exe"))
@@ -229,31 +229,31 @@ namespace MOHAAC
 						// different name. The hash is computed only after the match, so files that
 						// match nothing are never read.
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: Leaked application 'Injector' is being used @ '" + path + ResourceStrings.DecodeString(34244) + this.GetMD5HashFromFile(path.ToString()) + "', db_419375c435ac67fd67dea166cdf1edfe", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (path.ToString().ToLower().Contains(ResourceStrings.DecodeString(70069)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: 'Process Hacker' is being used to manipulate the game @ '" + path + ResourceStrings.DecodeString(34244) + this.GetMD5HashFromFile(path.ToString()) + "', db_419375c435ac67fd67dea166cdf1edfe", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (path.ToString().ToLower().Contains(ResourceStrings.DecodeString(70143)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User has 'SoundPad' vocal assistant which is unauthorized, db_85bf192ad4d2a87b81b97f0c1fb921c8", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(70166)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, ResourceStrings.DecodeString(70191), this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 					if (title.ToString().ToLower().Contains(ResourceStrings.DecodeString(70236)))
 					{
 						this.SendEventReport(this.MOHAAPlayerName, "REPORTED: User suspicious of using the command prompt" + title + "'", this.state.Category, 0);
-						Interlocked.Increment(ref this.state.DemoCount);
+						Interlocked.Increment(ref this.state.FailureCount);
 						this.SetOutputBackColor(Color.LightSalmon);
 					}
 				}

@@ -138,13 +138,13 @@ namespace MOHAAC
 			}
 		}
 
-		private void SendSessionReport(string playerName, int launchCount, string locale, int demoCount)
+		private void SendSessionReport(string playerName, int launchCount, string locale, int failureCount)
 		{
 			try
 			{
-				// Sent as 1 for any launch after the first and 0 for the first.
+				// Sent as 1 once the game is no longer running and 0 while it runs.
 				int num = 0;
-				if (!this.state.IsFirstLaunch)
+				if (!this.state.IsGameRunning)
 				{
 					num = 1;
 				}
@@ -163,7 +163,7 @@ namespace MOHAAC
 						Uri.EscapeDataString(playerName),
 						launchCount,
 						Uri.EscapeDataString(locale),
-						demoCount,
+						failureCount,
 						Uri.EscapeDataString(this.MatchIdTextBox.Text),
 						this.state.BusyCount,
 						Convert.ToString(timeSpan.Hours + ":" + timeSpan.Minutes + ":" + timeSpan.Seconds),
@@ -355,11 +355,11 @@ namespace MOHAAC
 				}
 				this.state.AutoLogin = this.minimizeMenuItem.Checked;
 				this.AppendOutput("seta cg_testName \"" + this.MOHAAPlayerName + "\r");
-				this.state.StartTick2 = Form1.GetTickCount();
-				this.SendSessionReport(this.MOHAAPlayerName, this.state.LaunchCount, this.state.Locale, this.state.DemoCount);
+				this.state.VerifyStartTick = Form1.GetTickCount();
+				this.SendSessionReport(this.MOHAAPlayerName, this.state.LaunchCount, this.state.Locale, this.state.FailureCount);
 				this.AppendOutput("Starting verification...");
 				BackgroundWorker backgroundWorker = new BackgroundWorker();
-				backgroundWorker.DoWork += new DoWorkEventHandler(this.OnVerifyClicked);
+				backgroundWorker.DoWork += new DoWorkEventHandler(this.CheckDataFolderFiles);
 				backgroundWorker.WorkerReportsProgress = false;
 				backgroundWorker.RunWorkerAsync();
 				// The UI thread pumps messages while it waits, so the window stays responsive
@@ -392,23 +392,23 @@ namespace MOHAAC
 				}
 				// GetTickCount is unsigned, so the elapsed time is divided as uint and shown in
 				// whole seconds.
-				this.AppendOutput("Verification finished in " + Convert.ToString((Form1.GetTickCount() - this.state.StartTick2) / 1000u) + " seconds.");
-				if (this.state.LaunchCount == 1 && this.state.DemoCount == 0)
+				this.AppendOutput("Verification finished in " + Convert.ToString((Form1.GetTickCount() - this.state.VerifyStartTick) / 1000u) + " seconds.");
+				if (this.state.LaunchCount == 1 && this.state.FailureCount == 0)
 				{
-					this.SendEventReport(this.MOHAAPlayerName, "Local game left at " + Convert.ToString(this.state.DemoCount), this.state.Category, 1);
+					this.SendEventReport(this.MOHAAPlayerName, "Local game left at " + Convert.ToString(this.state.FailureCount), this.state.Category, 1);
 				}
-				else if (this.state.LaunchCount == 1 && this.state.DemoCount >= 1)
+				else if (this.state.LaunchCount == 1 && this.state.FailureCount >= 1)
 				{
-					this.SendEventReport(this.MOHAAPlayerName, "Local game left at " + Convert.ToString(this.state.DemoCount), this.state.Category, 0);
+					this.SendEventReport(this.MOHAAPlayerName, "Local game left at " + Convert.ToString(this.state.FailureCount), this.state.Category, 0);
 					DialogResult dialogResult4 = MessageBox.Show("You spent a very short amount of time on that server.   Restart the Medal of Honor game to make sure your .cfg file got proper values.", "Thanks for using MOHAAC", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
-				else if (this.state.LaunchCount > 1 && this.state.DemoCount >= 1)
+				else if (this.state.LaunchCount > 1 && this.state.FailureCount >= 1)
 				{
 					string text = "Player ";
-					this.SendEventReport(this.MOHAAPlayerName, text + Convert.ToString(this.state.LaunchCount) + " count local left at " + Convert.ToString(this.state.DemoCount) + " minutes", this.state.Category, 0);
+					this.SendEventReport(this.MOHAAPlayerName, text + Convert.ToString(this.state.LaunchCount) + " count local left at " + Convert.ToString(this.state.FailureCount) + " minutes", this.state.Category, 0);
 					string text2 = " count, local game played ";
 					string text3 = " minutes.\nYou join the same local server more than once in the same instance of MOHAAC.exe.\nMake sure you send us your log from each server you joined so we can detect 1 CDKeys being used on multiple servers.";
-					MessageBox.Show(text + Convert.ToString(this.state.LaunchCount) + text2 + Convert.ToString(this.state.DemoCount) + text3, "Thanks for using MOHAAC", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show(text + Convert.ToString(this.state.LaunchCount) + text2 + Convert.ToString(this.state.FailureCount) + text3, "Thanks for using MOHAAC", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 			}
 			catch

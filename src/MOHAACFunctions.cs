@@ -14,7 +14,7 @@ namespace MOHAAC
     public static class MOHAACFunctions
     {
         /// <summary>
-        /// The hashes that OnVerifyClicked accepts for the game's main files, upper-case.
+        /// The hashes that CheckDataFolderFiles accepts for the game's main files, upper-case.
         /// </summary>
         public static readonly List<string> MainHashes = new List<string>
         {

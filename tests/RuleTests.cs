@@ -224,8 +224,8 @@ namespace MOHAAC.Tests
             {
                 form.Show();
                 form.MOHAAPath = folder;
-                Func<int> found = () => (int)typeof(Form1).GetNestedType("State", BindingFlags.NonPublic).GetField("DemoCount").GetValue(Fixture.Field<object>(form, "state"));
-                Fixture.Call(form, "OnVerifyClicked", form, EventArgs.Empty);
+                Func<int> found = () => (int)typeof(Form1).GetNestedType("State", BindingFlags.NonPublic).GetField("FailureCount").GetValue(Fixture.Field<object>(form, "state"));
+                Fixture.Call(form, "CheckDataFolderFiles", form, EventArgs.Empty);
                 Assert.Equal(1, found());
                 Assert.Equal(Color.LightSalmon, Fixture.Field<RichTextBox>(form, "LogTextBox").BackColor);
                 // The data folder and the first log are named by hidden strings; they are made under those names.
@@ -233,7 +233,7 @@ namespace MOHAAC.Tests
                 Directory.CreateDirectory(data);
                 File.WriteAllText(Path.Combine(data, "cheats.cfg"), "bind x noclip\n");
                 File.WriteAllText(folder + ResourceStrings.DecodeString(3583), "x " + ResourceStrings.DecodeString(78272) + "\n");
-                Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Call(form, "OnVerifyClicked", form, EventArgs.Empty));
+                Fixture.AnswerDialogs(DialogResult.OK, () => Fixture.Call(form, "CheckDataFolderFiles", form, EventArgs.Empty));
                 // The unknown file, the banned command in it and the log line, once each.
                 Assert.Equal(4, found());
                 form.Close();
