@@ -408,7 +408,7 @@ namespace MOHAAC
                     }
                     else
                     {
-                        var result = MessageBox.Show("Couldn't write to the config at '" + configPath + "'. They are likely some binds that Im not cleaning up. This will hurt your chances of validating.", "RENVEVIK Validation", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        MessageBox.Show("Couldn't write to the config at '" + configPath + "'. They are likely some binds that Im not cleaning up. This will hurt your chances of validating.", "RENVEVIK Validation", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                 }
             }
@@ -497,7 +497,7 @@ namespace MOHAAC
         {
             using (var a = new AddItemDialog())
             {
-                var result = a.ShowDialog();
+                a.ShowDialog();
 
                 if (!string.IsNullOrEmpty(a.GetItem))
                 {
@@ -565,7 +565,7 @@ namespace MOHAAC
                 }
                 else
                 {
-                    var result = MessageBox.Show("RENVEVIK found your config in your main MOHAA directory, but its marked as read only. Please uncheck read only in the file properties, and rerun this utility.", "RENVEVIK Validation", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show("RENVEVIK found your config in your main MOHAA directory, but its marked as read only. Please uncheck read only in the file properties, and rerun this utility.", "RENVEVIK Validation", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     Close();
                     return;
                 }
@@ -608,10 +608,10 @@ namespace MOHAAC
             lstConfigDisallowedList.Items.Clear();
 
             // Populate With Default
-            var index = lstConfigDisallowedList.Items.Add("bind");
-            var index1 = lstConfigDisallowedList.Items.Add("seta");
+            lstConfigDisallowedList.Items.Add("bind");
+            lstConfigDisallowedList.Items.Add("seta");
             lstConfigDisallowedList.Items.Add("unbind");
-            var index4 = lstConfigDisallowedList.Items.Add("alias");
+            lstConfigDisallowedList.Items.Add("alias");
             lstConfigDisallowedList.Items.Add("rate");
         }
 
@@ -697,7 +697,7 @@ namespace MOHAAC
             }
             else
             {
-                var result = MessageBox.Show("Couldn't set the config path info. This wont stop you from continuing, but the config might not be fixed because of the path.", "RENVEVIK Validation", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("Couldn't set the config path info. This wont stop you from continuing, but the config might not be fixed because of the path.", "RENVEVIK Validation", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 

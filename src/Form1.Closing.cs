@@ -21,7 +21,6 @@ namespace MOHAAC
                 Config config = new Config {
                     cfgFile = "mohaac.cfg"
                 };
-                Config config2 = config;
                 // FindWindow returns IntPtr.Zero when no window of this class exists, so the
                 // prompt appears only while the game window is open.
                 IntPtr hWnd = FindWindow("mohaa", null);
@@ -54,8 +53,8 @@ namespace MOHAAC
                             while (worker.IsBusy)
                             {
                                 Application.DoEvents();
-                                // 0x1f4 is 500 ms between polls of IsBusy.
-                                Thread.Sleep(0x1f4);
+                                // 500 ms between polls of IsBusy.
+                                Thread.Sleep(500);
                             }
                             this.AppendOutput("\tFinished uploads.");
                             this.AppendOutput(" ");
@@ -67,13 +66,13 @@ namespace MOHAAC
                             while (worker2.IsBusy)
                             {
                                 Application.DoEvents();
-                                Thread.Sleep(0x1f4);
+                                Thread.Sleep(500);
                             }
                             this.AppendOutput("Complete...");
                             status.Close();
                             // The counter resets only after both uploads have finished, and only
                             // when BusyCount was above zero.
-                            config2.SetValue("uploadedDemoFilesCount", "0");
+                            config.SetValue("uploadedDemoFilesCount", "0");
                         }
                         upload = new MessageSender();
                         upload.Send("Automatic Client Upload Shutdown : Closing...", string.Empty, this.state.GameWindow);

@@ -620,7 +620,7 @@ namespace MOHAAC
                             SetOutputBackColor(Color.LightSalmon);
                             // This dialog is modal and is shown once per failing unknown file. The
                             // scan pauses until the player dismisses each one.
-                            DialogResult dialogResult = MessageBox.Show(fileInfo.Name + ResourceStrings.DecodeString(76860), ResourceStrings.DecodeString(77234), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                            MessageBox.Show(fileInfo.Name + ResourceStrings.DecodeString(76860), ResourceStrings.DecodeString(77234), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         }
                         else
                         {
@@ -645,7 +645,7 @@ namespace MOHAAC
                         SetOutputBackColor(Color.LightSalmon);
                         // This is a modal warning, one per unexpected folder, shown after the
                         // failure has already been reported and counted.
-                        DialogResult dialogResult2 = MessageBox.Show(ResourceStrings.DecodeString(77568) + directoryInfo2.Name + ResourceStrings.DecodeString(77591), ResourceStrings.DecodeString(77779), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(ResourceStrings.DecodeString(77568) + directoryInfo2.Name + ResourceStrings.DecodeString(77591), ResourceStrings.DecodeString(77779), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                 }
                 // Each of these three files is optional, and ScanLogFile runs only when the file

@@ -42,7 +42,7 @@ namespace MOHAAC
                                 Interlocked.Increment(ref state.FailureCount);
                                 SetOutputBackColor(Color.LightSalmon);
                                 SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(70527), state.Category, 0);
-                                DialogResult pathWarning = MessageBox.Show(ResourceStrings.DecodeString(70715), ResourceStrings.DecodeString(70991), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                MessageBox.Show(ResourceStrings.DecodeString(70715), ResourceStrings.DecodeString(70991), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                         }
                     }
@@ -53,7 +53,7 @@ namespace MOHAAC
                 {
                     SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(71067), state.Category, 0);
                     Interlocked.Increment(ref state.FailureCount);
-                    DialogResult leftoverWarning = MessageBox.Show(ResourceStrings.DecodeString(71158), ResourceStrings.DecodeString(71265), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(ResourceStrings.DecodeString(71158), ResourceStrings.DecodeString(71265), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 else
                 {
@@ -65,7 +65,7 @@ namespace MOHAAC
                 {
                     SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(71387), state.Category, 0);
                     Interlocked.Increment(ref state.FailureCount);
-                    DialogResult missingWarning = MessageBox.Show(ResourceStrings.DecodeString(71494), ResourceStrings.DecodeString(71613), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(ResourceStrings.DecodeString(71494), ResourceStrings.DecodeString(71613), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 else
                 {
@@ -80,7 +80,7 @@ namespace MOHAAC
                     {
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(71695), state.Category, 0);
                         Interlocked.Increment(ref state.FailureCount);
-                        DialogResult hashWarning = MessageBox.Show(ResourceStrings.DecodeString(71843), ResourceStrings.DecodeString(71265), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(ResourceStrings.DecodeString(71843), ResourceStrings.DecodeString(71265), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                     else
                     {
@@ -288,14 +288,14 @@ namespace MOHAAC
                             DialogResult force_download = MessageBox.Show(ResourceStrings.DecodeString(55032), ResourceStrings.DecodeString(55284), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                             if (force_download == DialogResult.Yes)
                             {
-                                DialogResult downloadInfo = MessageBox.Show(ResourceStrings.DecodeString(55319), ResourceStrings.DecodeString(55877), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                MessageBox.Show(ResourceStrings.DecodeString(55319), ResourceStrings.DecodeString(55877), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 // The loop re-shows the same notice for as long as
                                 // state.IsGameRunning stays true, so the download below cannot
                                 // start until that flag is cleared elsewhere; each OK press only
                                 // re-checks the flag.
                                 while (state.IsGameRunning)
                                 {
-                                    DialogResult waitInfo = MessageBox.Show(ResourceStrings.DecodeString(55896), ResourceStrings.DecodeString(56082), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                    MessageBox.Show(ResourceStrings.DecodeString(55896), ResourceStrings.DecodeString(56082), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
                                 // The downloaded executable is written to MOHAABinPath, the same
                                 // path the foreground-window check compares against, so a replaced

@@ -38,7 +38,7 @@ namespace MOHAAC
 
                     if (!IsExists)
                     {
-                        DirectoryInfo di = Directory.CreateDirectory(executedfgs);
+                        Directory.CreateDirectory(executedfgs);
                     }
 
                     // A missing autoexec.cfg is seeded from the copy shipped under the
@@ -67,7 +67,7 @@ namespace MOHAAC
                             }
                             else
                             {
-                                DialogResult result2 = MessageBox.Show("You can cancel the Player Name selection only if you already have set a name inside your config-file(autoexec.cfg)", "Important Information", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                MessageBox.Show("You can cancel the Player Name selection only if you already have set a name inside your config-file(autoexec.cfg)", "Important Information", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                         }
                         // The file is read again because a name may have just been inserted above.
@@ -216,7 +216,7 @@ namespace MOHAAC
                                 InsertValueInConfig(cfgFile, "seta r_customwidth”" + (size.Width - 1).ToString(System.Globalization.CultureInfo.InvariantCulture) + "”");
                                 InsertValueInConfig(cfgFile, "seta r_customheight”" + (size.Height - 1).ToString(System.Globalization.CultureInfo.InvariantCulture) + "”");
 
-                                DialogResult result2 = MessageBox.Show("Successfully increased the screen resolution! Please restart your game to implement the changes!", "Important Information", MessageBoxButtons.YesNo, MessageBoxIcon.Information);
+                                MessageBox.Show("Successfully increased the screen resolution! Please restart your game to implement the changes!", "Important Information", MessageBoxButtons.YesNo, MessageBoxIcon.Information);
                             }
                         }
                         else
@@ -233,7 +233,7 @@ namespace MOHAAC
             }
             else
             {
-                DialogResult result = MessageBox.Show("You didn't specify your moh installation directory above!", "Important Information", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("You didn't specify your moh installation directory above!", "Important Information", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
         }
@@ -249,7 +249,7 @@ namespace MOHAAC
             // The delegate is kept in a local for the duration of the synchronous EnumWindows
             // call, which runs InspectWindow once per top-level window.
             EnumWindowsProc ewp = new EnumWindowsProc(InspectWindow);
-            int i = EnumWindows(ewp, 0);
+            EnumWindows(ewp, 0);
         }
     }
 }

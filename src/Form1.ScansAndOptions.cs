@@ -183,38 +183,36 @@ namespace MOHAAC
         private void ToggleSoundOption(object sender, EventArgs e)
         {
             Config RegSettings = new Config() { cfgFile = ResourceStrings.DecodeString(2490) };
-            bool result;
             // Each toggle flips the menu check and writes the matching on or off value under its
             // own key in the same settings file; the write result is not checked.
             if (playSoundMenuItem.Checked == true)
             {//Toggle DISABLE
                 playSoundMenuItem.Checked = false;
                 playSoundMenuItem.CheckState = CheckState.Unchecked;
-                result = RegSettings.SetValue(ResourceStrings.DecodeString(61939), ResourceStrings.DecodeString(2231));
+                RegSettings.SetValue(ResourceStrings.DecodeString(61939), ResourceStrings.DecodeString(2231));
             }
             else
             {//Toggle ENABLE
                 playSoundMenuItem.Checked = true;
                 playSoundMenuItem.CheckState = CheckState.Checked;
-                result = RegSettings.SetValue(ResourceStrings.DecodeString(61939), ResourceStrings.DecodeString(2213));
+                RegSettings.SetValue(ResourceStrings.DecodeString(61939), ResourceStrings.DecodeString(2213));
             }
         }
 
         private void ToggleModOption(object sender, EventArgs e)
         {
             Config RegSettings = new Config() { cfgFile = ResourceStrings.DecodeString(2490) };
-            bool result;
             if (ModMenuItem.Checked == true)
             {//Toggle DISABLE
                 ModMenuItem.Checked = false;
                 ModMenuItem.CheckState = CheckState.Unchecked;
-                result = RegSettings.SetValue(ResourceStrings.DecodeString(62026), ResourceStrings.DecodeString(2231));
+                RegSettings.SetValue(ResourceStrings.DecodeString(62026), ResourceStrings.DecodeString(2231));
             }
             else
             {//Toggle ENABLE
                 ModMenuItem.Checked = true;
                 ModMenuItem.CheckState = CheckState.Checked;
-                result = RegSettings.SetValue(ResourceStrings.DecodeString(62026), ResourceStrings.DecodeString(2213));
+                RegSettings.SetValue(ResourceStrings.DecodeString(62026), ResourceStrings.DecodeString(2213));
             }
         }
         #endregion
@@ -268,7 +266,7 @@ namespace MOHAAC
                                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(78723), state.Category, 0);
                                         Interlocked.Increment(ref state.FailureCount);
                                         SetOutputBackColor(Color.LightSalmon);
-                                        DialogResult dialogResult = MessageBox.Show(ResourceStrings.DecodeString(78953), ResourceStrings.DecodeString(79273), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(ResourceStrings.DecodeString(78953), ResourceStrings.DecodeString(79273), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
                                     }
                                 }
@@ -318,7 +316,7 @@ namespace MOHAAC
         private void PromptViewAccountStatus(object sender, EventArgs e)
         {
             EnterUsername fnwd = new EnterUsername();
-            DialogResult diagres = fnwd.ShowDialog();
+            fnwd.ShowDialog();
             // A closed or cancelled dialog leaves Username empty and nothing more happens,
             // whatever ShowDialog returned.
             if (!string.IsNullOrEmpty(fnwd.Username))
@@ -330,7 +328,7 @@ namespace MOHAAC
                     ViewAccountStatus _viewAcctStat = new ViewAccountStatus(Data);
                     _viewAcctStat.Show();
                 }else {
-                    DialogResult ring39rgu45 = MessageBox.Show(ResourceStrings.DecodeString(79559), ResourceStrings.DecodeString(79632), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(ResourceStrings.DecodeString(79559), ResourceStrings.DecodeString(79632), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
         }
@@ -339,25 +337,24 @@ namespace MOHAAC
         private void OpenChangePassword(object sender, EventArgs e)
         {
             ChangePassword chgPW = new ChangePassword(account.Name);
-            DialogResult dialogResult = chgPW.ShowDialog();
+            chgPW.ShowDialog();
         }
         #endregion
         #region Unknown File Scan Option
         private void ToggleUnknownFileScanOption(object sender, EventArgs e)
         {
             Config RegSettings = new Config() { cfgFile = ResourceStrings.DecodeString(2490) };
-            bool result;
             if (LoggingMenuItem.Checked == true)
             {//Toggle DISABLE
                 LoggingMenuItem.Checked = false;
                 LoggingMenuItem.CheckState = CheckState.Unchecked;
-                result = RegSettings.SetValue(ResourceStrings.DecodeString(62113), ResourceStrings.DecodeString(2231));
+                RegSettings.SetValue(ResourceStrings.DecodeString(62113), ResourceStrings.DecodeString(2231));
             }
             else
             {//Toggle ENABLE
                 LoggingMenuItem.Checked = true;
                 LoggingMenuItem.CheckState = CheckState.Checked;
-                result = RegSettings.SetValue(ResourceStrings.DecodeString(62113), ResourceStrings.DecodeString(2213));
+                RegSettings.SetValue(ResourceStrings.DecodeString(62113), ResourceStrings.DecodeString(2213));
             }
         }
         #endregion

@@ -29,7 +29,7 @@ namespace MOHAAC
 
                 if (!CheckMatchID())
                 {
-                    var dialogResult = MessageBox.Show(ResourceStrings.DecodeString(23132) + MatchIdTextBox.Text + ResourceStrings.DecodeString(52421), ResourceStrings.DecodeString(52452), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                    MessageBox.Show(ResourceStrings.DecodeString(23132) + MatchIdTextBox.Text + ResourceStrings.DecodeString(52421), ResourceStrings.DecodeString(52452), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                     return;
                 }
 
@@ -37,41 +37,29 @@ namespace MOHAAC
                 // and paths are built from MatchIdTextBox.Text.
                 StartButton.Enabled = false;
                 MatchIdTextBox.ReadOnly = true;
-                ref var ptr = ref state;
                 // A fresh random code is made on every start. It is the MatchName used in the
                 // account file name and stored in the config below.
-                var str = GenerateRandomCode();
-                ptr.MatchName = str;
-                ref var ptr2 = ref account;
-                var str2 = ResourceStrings.DecodeString(52481);
-                string[] array = new string[5];
-                array[0] = str2;
-                array[1] = MatchIdTextBox.Text;
-                array[2] = ResourceStrings.DecodeString(52486);
-                array[3] = state.MatchName;
-                array[4] = ResourceStrings.DecodeString(52489);
+                state.MatchName = GenerateRandomCode();
                 // The file name is the match ID and the random MatchName joined by three fixed
                 // pieces. FullPath then places it under the application's startup folder.
-                ptr2.FileName = string.Concat(array);
+                account.FileName = string.Concat(ResourceStrings.DecodeString(52481), MatchIdTextBox.Text, ResourceStrings.DecodeString(52486), state.MatchName, ResourceStrings.DecodeString(52489));
                 account.FullPath = Application.StartupPath + ResourceStrings.DecodeString(52492) + account.FileName;
 
                 // Store Config
-                var item = new Config
+                var settings = new Config
                 {
                     cfgFile = ResourceStrings.DecodeString(2490)
                 };
-                item.SetValue(ResourceStrings.DecodeString(52505), state.MatchName);
-                var value = item.SetValue(ResourceStrings.DecodeString(52576), account.Address);
+                settings.SetValue(ResourceStrings.DecodeString(52505), state.MatchName);
+                settings.SetValue(ResourceStrings.DecodeString(52576), account.Address);
 
-                ref var ptr3 = ref state;
                 // DemoList is the match ID, a separator and three random letters upper-cased, for
                 // example "1234" + separator + "QWE".
-                var str3 = MatchIdTextBox.Text + ResourceStrings.DecodeString(9536) + GenerateRandomLetters(3).ToUpper();
-                ptr3.DemoList = str3;
+                state.DemoList = MatchIdTextBox.Text + ResourceStrings.DecodeString(9536) + GenerateRandomLetters(3).ToUpper();
 
                 MOHAAPath = GetDirectoryPath(pathTextBox.Text);
 
-                var file = MOHAAPath + ResourceStrings.DecodeString(3583);
+                var configFile = MOHAAPath + ResourceStrings.DecodeString(3583);
                 var directoryPath = MOHAAPath + ResourceStrings.DecodeString(52639);
                 var path = MOHAAPath + ResourceStrings.DecodeString(3572);
 
@@ -108,31 +96,31 @@ namespace MOHAAC
 
                 if (!Directory.Exists(directoryPath))
                 {
-                    var directoryInfo = Directory.CreateDirectory(directoryPath);
+                    Directory.CreateDirectory(directoryPath);
                 }
 
                 // If the config is missing, it is seeded from the copy shipped beside the
                 // application. This ensures the File.Exists check below normally passes.
-                if (!File.Exists(file))
+                if (!File.Exists(configFile))
                 {
-                    File.Copy(Application.StartupPath + ResourceStrings.DecodeString(19336), file);
+                    File.Copy(Application.StartupPath + ResourceStrings.DecodeString(19336), configFile);
                 }
 
-                if (File.Exists(file))
+                if (File.Exists(configFile))
                 {
-                    var str4 = File.ReadAllText(file).ToLower().Replace(ResourceStrings.DecodeString(39813), string.Empty);
+                    var configText = File.ReadAllText(configFile).ToLower().Replace(ResourceStrings.DecodeString(39813), string.Empty);
                     AppendOutput(ResourceStrings.DecodeString(7854));
-                    if (!str4.ToLower().Contains(ResourceStrings.DecodeString(39964)))
+                    if (!configText.ToLower().Contains(ResourceStrings.DecodeString(39964)))
                     {
                         var specifyMOHAAName = new SpecifyMOHAAName();
-                        var dialogResult2 = specifyMOHAAName.ShowDialog();
+                        specifyMOHAAName.ShowDialog();
                         MOHAAPlayerName = specifyMOHAAName.InputValue;
                         // The name is written to the config only when it is non-empty and differs
                         // from the fixed value compared here. Otherwise a warning is shown and the
                         // later checks decide whether to stop.
                         if (!string.IsNullOrEmpty(MOHAAPlayerName) && !MOHAAPlayerName.Equals(ResourceStrings.DecodeString(53218)))
                         {
-                            InsertValueInConfig(file, ResourceStrings.DecodeString(8708) + MOHAAPlayerName);
+                            InsertValueInConfig(configFile, ResourceStrings.DecodeString(8708) + MOHAAPlayerName);
                         }
                         else
                         {
@@ -144,13 +132,13 @@ namespace MOHAAC
                     // Without this re-read, the value written by InsertValueInConfig would not be
                     // seen. The same lower-casing and Replace are applied, so the lookups below
                     // match the first check.
-                    str4 = File.ReadAllText(file).ToLower().Replace(ResourceStrings.DecodeString(39813), string.Empty);
-                    MOHAAPlayerName = ExtractConfigValue(str4, ResourceStrings.DecodeString(39964)).Replace(ResourceStrings.DecodeString(8705), string.Empty);
+                    configText = File.ReadAllText(configFile).ToLower().Replace(ResourceStrings.DecodeString(39813), string.Empty);
+                    MOHAAPlayerName = ExtractConfigValue(configText, ResourceStrings.DecodeString(39964)).Replace(ResourceStrings.DecodeString(8705), string.Empty);
                     // An empty extracted name aborts start, before hotkeys, the hash check and the
                     // timers are set up.
                     if (!string.IsNullOrEmpty(MOHAAPlayerName))
                     {
-                        if (str4.ToLower().Contains(ResourceStrings.DecodeString(39964)))
+                        if (configText.ToLower().Contains(ResourceStrings.DecodeString(39964)))
                         {
                             AppendOutput(ResourceStrings.DecodeString(53448) + MOHAAPlayerName + ResourceStrings.DecodeString(53519));
                         }
@@ -182,27 +170,17 @@ namespace MOHAAC
                 {
                     if (OverlayHotkeyMenu.Checked)
                     {
-                        var value2 = item.GetValue(ResourceStrings.DecodeString(54277));
+                        var overlayKeyCode = settings.GetValue(ResourceStrings.DecodeString(54277));
                         // Every Keys value is scanned and the last one whose integer equals the
                         // stored value wins. If nothing matches, OverlayHotkey keeps its previous
                         // value. A non-numeric stored value makes Convert.ToInt32 throw, which
                         // ends the whole start sequence in the outer catch.
-                        var enumerator = Enum.GetValues(typeof(Keys)).GetEnumerator();
-                        try
+                        foreach (Keys keys in Enum.GetValues(typeof(Keys)))
                         {
-                            while (enumerator.MoveNext())
+                            if ((int)keys == Convert.ToInt32(overlayKeyCode))
                             {
-                                var keys = (Keys)enumerator.Current;
-                                if ((int)keys == Convert.ToInt32(value2))
-                                {
-                                    OverlayHotkey = keys;
-                                }
+                                OverlayHotkey = keys;
                             }
-                        }
-                        finally
-                        {
-                            var disposable = enumerator as IDisposable;
-                            disposable?.Dispose();
                         }
 
                         AppendOutput(ResourceStrings.DecodeString(54354) + OverlayHotkey + ResourceStrings.DecodeString(53519));
@@ -211,26 +189,16 @@ namespace MOHAAC
 
                     if (SpeechHotkeyMenu.Checked)
                     {
-                        var value3 = item.GetValue(ResourceStrings.DecodeString(54570));
+                        var speechKeyCode = settings.GetValue(ResourceStrings.DecodeString(54570));
                         // Same lookup as the overlay hotkey. An unmatched value leaves
                         // SpeechHotkey unchanged, and an unparsable one aborts start through the
                         // outer catch.
-                        var enumerator2 = Enum.GetValues(typeof(Keys)).GetEnumerator();
-                        try
+                        foreach (Keys keys in Enum.GetValues(typeof(Keys)))
                         {
-                            while (enumerator2.MoveNext())
+                            if ((int)keys == Convert.ToInt32(speechKeyCode))
                             {
-                                var keys2 = (Keys)enumerator2.Current;
-                                if ((int)keys2 == Convert.ToInt32(value3))
-                                {
-                                    SpeechHotkey = keys2;
-                                }
+                                SpeechHotkey = keys;
                             }
-                        }
-                        finally
-                        {
-                            var disposable2 = enumerator2 as IDisposable;
-                            disposable2?.Dispose();
                         }
 
                         AppendOutput(ResourceStrings.DecodeString(54645) + SpeechHotkey + ResourceStrings.DecodeString(53519));
@@ -255,8 +223,8 @@ namespace MOHAAC
                 if (GetMD5HashFromFile(pathTextBox.Text).ToUpper() != GetExpectedMd5().ToUpper())
                 {
                     AppendOutput(ResourceStrings.DecodeString(54902));
-                    var dialogResult3 = MessageBox.Show(ResourceStrings.DecodeString(55032), ResourceStrings.DecodeString(55284), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
-                    if (dialogResult3 == DialogResult.Yes)
+                    var answer = MessageBox.Show(ResourceStrings.DecodeString(55032), ResourceStrings.DecodeString(55284), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                    if (answer == DialogResult.Yes)
                     {
                         MessageBox.Show(ResourceStrings.DecodeString(55319), ResourceStrings.DecodeString(55877), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                         while (state.IsGameRunning)
@@ -265,7 +233,7 @@ namespace MOHAAC
                         }
 
                         var downloader = new Downloader(MohaaExeDownloadPath, pathTextBox.Text, false);
-                        var dialogResult4 = downloader.ShowDialog();
+                        downloader.ShowDialog();
                         downloader.Dispose();
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(56111), state.Category, 1);
                     }
@@ -316,8 +284,7 @@ namespace MOHAAC
                         Directory.CreateDirectory(MOHAAPath + ResourceStrings.DecodeString(56521));
                     }
 
-                    var text = MOHAAPath;
-                    text += ResourceStrings.DecodeString(56544);
+                    var text = MOHAAPath + ResourceStrings.DecodeString(56544);
                     if (File.Exists(text))
                     {
                         // The bundled file is copied over the on-disk one only when its hash
@@ -376,18 +343,7 @@ namespace MOHAAC
                 using (var collection = searcher.Get())
                 foreach (ManagementObject item in collection)
                 {
-                    ref var ptr = ref state;
-                    var str = ptr.PendingFile;
-                    string[] array = new string[7];
-                    array[0] = str;
-                    array[1] = text;
-                    array[2] = ResourceStrings.DecodeString(51302);
-                    array[3] = MOHAACFunctions.GetMD5HashFromFile(item[ResourceStrings.DecodeString(34283)].ToString());
-                    array[4] = ResourceStrings.DecodeString(56938);
-                    array[5] = item[ResourceStrings.DecodeString(34312)].ToString();
-                    array[6] = ResourceStrings.DecodeString(56959);
-                    var str2 = string.Concat(array);
-                    ptr.PendingFile = str2;
+                    state.PendingFile = string.Concat(state.PendingFile, text, ResourceStrings.DecodeString(51302), MOHAACFunctions.GetMD5HashFromFile(item[ResourceStrings.DecodeString(34283)].ToString()), ResourceStrings.DecodeString(56938), item[ResourceStrings.DecodeString(34312)].ToString(), ResourceStrings.DecodeString(56959));
                 }
             }
             catch

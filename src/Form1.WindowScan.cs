@@ -40,8 +40,11 @@ namespace MOHAAC
 				ProcessPathResolver resolver = new ProcessPathResolver();
 				// The path resolved from the handle goes in first. GetWindowModuleFileName fills
 				// the builder only when no path was resolved, so it never overwrites one.
-				StringBuilder stringBuilder = path.Append(resolver.GetProcessPath(new IntPtr(hWnd)));
-				int num = path.Length == 0 ? GetWindowModuleFileName(hWnd, path, 256) : path.Length;
+				path.Append(resolver.GetProcessPath(new IntPtr(hWnd)));
+				if (path.Length == 0)
+				{
+					GetWindowModuleFileName(hWnd, path, 256);
+				}
 				GetWindowText(new IntPtr(hWnd), title, 256);
 				// Title and path checks run only when a module path was found. A window whose path
 				// cannot be resolved is never reported, even if its title would match.
@@ -260,16 +263,10 @@ namespace MOHAAC
 			}
 			catch (Exception ex)
 			{
-				// A caught exception is never null, so this test always passes and every failure
-				// is logged. The log tag names the enumeration callback to make the source easy to
-				// find.
-				bool flag2 = ex != null;
-				if (flag2)
-				{
-					// Only the message of the inner exception is recorded. An empty string is
-					// written when there is none, so the log line keeps the same layout.
-					Log.AddLine("--------------------------------ERROR--------------------------------- <EnumWindowCallBack> \n" + ex.Message + "\nStack: " + ex.StackTrace + "\nInner: " + (ex.InnerException != null ? ex.InnerException.Message : "") + "\nSource: " + ex.Source);
-				}
+				// Every failure is logged. The log tag names the enumeration callback to make the
+				// source easy to find. Only the message of the inner exception is recorded. An
+				// empty string is written when there is none, so the log line keeps the same layout.
+				Log.AddLine("--------------------------------ERROR--------------------------------- <EnumWindowCallBack> \n" + ex.Message + "\nStack: " + ex.StackTrace + "\nInner: " + (ex.InnerException != null ? ex.InnerException.Message : "") + "\nSource: " + ex.Source);
 			}
 			// Returning true even after an exception keeps enumeration going for the remaining
 			// windows.

@@ -72,7 +72,7 @@ namespace MOHAAC
 			{
 				try
 				{
-					DialogResult dialogResult = this.openFileDialog.ShowDialog();
+					this.openFileDialog.ShowDialog();
 					if (string.IsNullOrEmpty(this.openFileDialog.FileName))
 					{
 						return;
@@ -101,7 +101,7 @@ namespace MOHAAC
 					return;
 				}
 			}
-			DialogResult dialogResult2 = MessageBox.Show("Restart the application in order to re-select your server.log file", "Warning!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			MessageBox.Show("Restart the application in order to re-select your server.log file", "Warning!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 		}
 
 		/// <summary>
@@ -196,9 +196,7 @@ namespace MOHAAC
 			{
 				'\\'
 			});
-			int num = array.Count<string>();
-			num--;
-			return array[num];
+			return array[array.Length - 1];
 		}
 
 		/// <summary>
@@ -331,7 +329,7 @@ namespace MOHAAC
 				this.ConfigData = File.ReadAllText(this.ConfigPath).Replace("\r\n", "\n");
 				if (string.IsNullOrEmpty(this.ConfigData))
 				{
-					DialogResult dialogResult = MessageBox.Show("Leave the Validation checkbox unchecked.\nYour config.cfg file is empty.\nJoin a server or a local game first.", "Incorrect Medal of Honor path selected", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show("Leave the Validation checkbox unchecked.\nYour config.cfg file is empty.\nJoin a server or a local game first.", "Incorrect Medal of Honor path selected", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					Form1.ExitProcess(0u);
 				}
 				this.MOHAAPlayerName = Form1.ExtractConfigValue(this.ConfigData, "seta name \"").Replace("\\\"", string.Empty);
@@ -341,7 +339,7 @@ namespace MOHAAC
 				}
 				if (string.IsNullOrEmpty(this.ConfigData))
 				{
-					DialogResult dialogResult3 = MessageBox.Show("The game or server was re-run without closing this program.\nPlease, close this program and restart it.", "Incorrect Medal of Honor path selected", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+					MessageBox.Show("The game or server was re-run without closing this program.\nPlease, close this program and restart it.", "Incorrect Medal of Honor path selected", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
 				}
 				// LaunchCount is still 0 here on the first run, so only that report is tagged
 				// "(Joined)".
@@ -400,7 +398,7 @@ namespace MOHAAC
 				else if (this.state.LaunchCount == 1 && this.state.FailureCount >= 1)
 				{
 					this.SendEventReport(this.MOHAAPlayerName, "Local game left at " + Convert.ToString(this.state.FailureCount), this.state.Category, 0);
-					DialogResult dialogResult4 = MessageBox.Show("You spent a very short amount of time on that server.   Restart the Medal of Honor game to make sure your .cfg file got proper values.", "Thanks for using MOHAAC", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show("You spent a very short amount of time on that server.   Restart the Medal of Honor game to make sure your .cfg file got proper values.", "Thanks for using MOHAAC", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				else if (this.state.LaunchCount > 1 && this.state.FailureCount >= 1)
 				{

@@ -286,7 +286,7 @@ namespace MOHAAC
                     {
                         PrintInfraction(file.Name + ResourceStrings.DecodeString(13522));
                         Downloader frmDownload = new Downloader(ResourceStrings.DecodeString(13547) + file.Name.ToLower(), MOHAAPath + ResourceStrings.DecodeString(4328) + file.Name, false);
-                        DialogResult r = frmDownload.ShowDialog();
+                        frmDownload.ShowDialog();
                         frmDownload.Dispose();
                     }
                     else
@@ -518,7 +518,7 @@ namespace MOHAAC
             {
                 // Any failure while writing the log is shown in a message box and then swallowed,
                 // so a scan keeps going after a display error.
-                DialogResult rLang = MessageBox.Show(ResourceStrings.DecodeString(3156) + xc.Message + ResourceStrings.DecodeString(3203) + (xc.InnerException != null ? xc.InnerException.Message : string.Empty) + ResourceStrings.DecodeString(3238) + xc.Source, ResourceStrings.DecodeString(3257), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(ResourceStrings.DecodeString(3156) + xc.Message + ResourceStrings.DecodeString(3203) + (xc.InnerException != null ? xc.InnerException.Message : string.Empty) + ResourceStrings.DecodeString(3238) + xc.Source, ResourceStrings.DecodeString(3257), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
         /// <summary>
@@ -977,7 +977,7 @@ namespace MOHAAC
         private void openButton_Click(object sender, EventArgs e)
         {
             // The dialog allows several files to be chosen at once.
-            DialogResult r = openFileDialog1.ShowDialog();
+            openFileDialog1.ShowDialog();
             // When the dialog is cancelled SafeFileName is empty, so nothing is added.
             if (!string.IsNullOrEmpty(openFileDialog1.SafeFileName))
             {

@@ -90,13 +90,13 @@ namespace MOHAAC
                 cfgFile = "MOHAACvariables.cfg"
             };
             Config.SetValue("joingame_username", textBoxUsername.Text);
-            bool flag = Config.SetValue("joingame_ip", textBoxIP.Text);
+            Config.SetValue("joingame_ip", textBoxIP.Text);
             Process process = new Process();
             process.StartInfo.FileName = MOHAAPATH;
             process.StartInfo.WorkingDirectory = MOHAACFunctions.GetPathFromFile(MOHAAPATH);
             // The name is quoted, so a name containing spaces stays one command-line argument.
             process.StartInfo.Arguments = "+set fs_game Multiplayer +set name \"" + textBoxUsername.Text.Replace("\"", string.Empty) + "\" +connect " + textBoxIP.Text;
-            bool flag2 = process.Start();
+            process.Start();
             // The form is disposed before the game exits; the launched process keeps running on
             // its own.
             base.Dispose();
@@ -109,7 +109,7 @@ namespace MOHAAC
             if (Directory.Exists(partialMOHAAPath))
             {
                 JoinGame_OpenFileDialog.InitialDirectory = partialMOHAAPath;
-                DialogResult dialogResult=JoinGame_OpenFileDialog.ShowDialog();
+                JoinGame_OpenFileDialog.ShowDialog();
                 // When the dialog is cancelled the FileName stays empty and the form remains open.
                 if (string.IsNullOrEmpty(JoinGame_OpenFileDialog.FileName))
                 {
@@ -123,7 +123,7 @@ namespace MOHAAC
                     // SafeFileName holds the file name only, so "DM_Harbor.BSP" becomes "+map
                     // dm_harbor"; lower-casing first lets the ".bsp" replace match any casing.
                     process.StartInfo.Arguments = "+set fs_game Multiplayer +map " + JoinGame_OpenFileDialog.SafeFileName.ToLower().Replace(".bsp", string.Empty);
-                    bool flag = process.Start();
+                    process.Start();
                 }
                 base.Dispose();
                 Close();
@@ -142,7 +142,7 @@ namespace MOHAAC
                 process2.StartInfo.FileName = MOHAAPATH;
                 process2.StartInfo.WorkingDirectory = MOHAACFunctions.GetPathFromFile(MOHAAPATH);
                 process2.StartInfo.Arguments = "+set fs_game Multiplayer +map " + JoinGame_OpenFileDialog.SafeFileName.ToLower().Replace(".bsp", string.Empty);
-                bool flag2 = process2.Start();
+                process2.Start();
             }
             base.Dispose();
             Close();

@@ -78,7 +78,7 @@ namespace MOHAAC
                     OpenFileDialog f = new OpenFileDialog();
                     f.Multiselect = true;
                     f.FileName = string.Empty;
-                    DialogResult das = f.ShowDialog();
+                    f.ShowDialog();
                     // FileName stays empty when the dialog is cancelled, so cancelling adds
                     // nothing to the kept files.
                     if (!string.IsNullOrEmpty(f.FileName))
@@ -101,7 +101,7 @@ namespace MOHAAC
             // existing destination. An existing folder is reused.
             if (!System.IO.Directory.Exists(Application.StartupPath + "\\BackedUp"))
             {
-                System.IO.DirectoryInfo bk = System.IO.Directory.CreateDirectory(Application.StartupPath + "\\BackedUp");
+                System.IO.Directory.CreateDirectory(Application.StartupPath + "\\BackedUp");
             }
 
             if (!System.IO.Directory.Exists(Application.StartupPath + "\\BackedUp\\MOHAADir"))
@@ -120,7 +120,7 @@ namespace MOHAAC
 
             if (!System.IO.Directory.Exists(Application.StartupPath + "\\BackedUp\\ConfigBackup"))
             {
-                System.IO.DirectoryInfo bks = System.IO.Directory.CreateDirectory(Application.StartupPath + "\\BackedUp\\ConfigBackup");
+                System.IO.Directory.CreateDirectory(Application.StartupPath + "\\BackedUp\\ConfigBackup");
             }
 
             DestinationCONFIGSPath = Application.StartupPath + "\\BackedUp\\ConfigBackup";

@@ -523,11 +523,11 @@ namespace MOHAAC
                 {
                     if (!string.IsNullOrEmpty(textboxRconpass.Text) && !string.IsNullOrEmpty(txtBCFrequency.Text))
                     {
-                        bool igip =  gfilecfg.SetValue("iconIP", txticonIP.Text);
-                        bool rcongp = gfilecfg.SetValue("RconGamePort", textboxRconip.Text);
-                        bool rconp = gfilecfg.SetValue("RconPass", textboxRconpass.Text);
-                        bool bcm = gfilecfg.SetValue("BroadCastMessage", txtBCMessage.Text);
-                        bool bcf = gfilecfg.SetValue("BroadCastFrequency", txtBCFrequency.Text);
+                        gfilecfg.SetValue("iconIP", txticonIP.Text);
+                        gfilecfg.SetValue("RconGamePort", textboxRconip.Text);
+                        gfilecfg.SetValue("RconPass", textboxRconpass.Text);
+                        gfilecfg.SetValue("BroadCastMessage", txtBCMessage.Text);
+                        gfilecfg.SetValue("BroadCastFrequency", txtBCFrequency.Text);
                     }
                     else
                     {
@@ -588,7 +588,7 @@ namespace MOHAAC
             autoBanCheckTimer.Interval = (int)(Convert.ToDouble(txtBCFrequency.Text) * 1000);
             
             ActiveIPs = iConWebTHR();
-            string response = GetServerPlayers(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text);
+            GetServerPlayers(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text);
             number_players = PlayersList.Count;
             foreach (var player in PlayersList)
             {
@@ -712,7 +712,7 @@ namespace MOHAAC
                     {
                         try
                         {
-                            int receive = client.Receive(receiveBuffer);
+                            client.Receive(receiveBuffer);
                         }
                         catch (SocketException)
                         {
@@ -810,7 +810,7 @@ namespace MOHAAC
                     {
                         try
                         {
-                            int receive = client.Receive(receiveBuffer);
+                            client.Receive(receiveBuffer);
                         }
                         catch (SocketException)
                         {
@@ -1063,11 +1063,11 @@ namespace MOHAAC
                                     // sent instead of the full list of joins.
                                     if (newplayercounter == 0 && PlayersList.Count > 0)
                                     {
-                                        var spamresult = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "say Active : " + activeplayercounter + @" : " + @"Total " + PlayersList.Count + @"\n");
+                                        SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "say Active : " + activeplayercounter + @" : " + @"Total " + PlayersList.Count + @"\n");
                                     }
                                     else
                                     {
-                                        string res = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"say " + result);
+                                        SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"say " + result);
                                         
                                     }
                                 }
@@ -1123,7 +1123,7 @@ namespace MOHAAC
                                 {
                                     SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"say " + RconArgument(player.PlayerName) + @", welcome to the game!");
                                     Thread.Sleep(5000);
-                                    var result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "directkick " + player.ClientNumber);
+                                    SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "directkick " + player.ClientNumber);
                                 }
                             }
                         }
@@ -1141,7 +1141,7 @@ namespace MOHAAC
         private void checkboxToggleBCNames_CheckedChanged(object sender, EventArgs e)
         {
             Config gfilecfg = new Config { cfgFile = "./data/settings.cfg" };
-            bool ss = gfilecfg.SetValue("ToggleNameBroadCast", checkboxToggleBCNames.Checked ? "true" : "false");
+            gfilecfg.SetValue("ToggleNameBroadCast", checkboxToggleBCNames.Checked ? "true" : "false");
         }
 
         private void TextboxRconpass_TextChanged(object sender, EventArgs e)
@@ -1182,7 +1182,7 @@ namespace MOHAAC
                                 if (textboxRconip.BackColor == Color.LightGreen)
                                 {
                                     string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, txtadminip.Text);
-                                    DialogResult dr = MessageBox.Show(result, @"Server Response!!", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                    MessageBox.Show(result, @"Server Response!!", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                     txtadminip.Text = string.Empty;
                                 }
                             }
@@ -1225,7 +1225,7 @@ namespace MOHAAC
 
                 if (dr == DialogResult.Yes)
                 {
-                    string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "directkick " + num);
+                    SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "directkick " + num);
 
                 }
 
@@ -1244,7 +1244,7 @@ namespace MOHAAC
                 string cname2kill2name = thing2do.Remove(0, index + 3).Replace(@" ", string.Empty);
                 string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "clientname " + RconArgument(cname2kill2name));
 
-                DialogResult dr = MessageBox.Show(result, cname2kill2name,
+                MessageBox.Show(result, cname2kill2name,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Asterisk);
             }
@@ -1279,7 +1279,7 @@ namespace MOHAAC
                             }
                         }
                     }
-                    string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"directkick " + playnum);
+                    SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"directkick " + playnum);
                 }
             }
             catch
@@ -1307,10 +1307,10 @@ namespace MOHAAC
                                 // as a whole, before the " # name" that follows it.
                                 if (File.ReadAllLines(Application.StartupPath + @"/banlist.txt").Any(line => line.Split('#')[0].Trim() == player.IP))
                                 {
-                                    string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"say "+RconArgument(player.PlayerName));
+                                    SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"say "+RconArgument(player.PlayerName));
                                     // The name is announced 1 s before the kick.
                                     Thread.Sleep(1000);
-                                    var kickresult = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "directkick " + player.ClientNumber);
+                                    SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "directkick " + player.ClientNumber);
                                 }
                             }
 

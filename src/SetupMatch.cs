@@ -325,7 +325,7 @@ namespace MOHAAC
 			}
 
 			// Alert the user
-			DialogResult result2 = MessageBox.Show(
+			MessageBox.Show(
 				Constants.ActivationCodeCopiedBefore + tB_MatchID.Text + Constants.ActivationCodeCopiedAfter,
 				Constants.ActivationCodeCopiedTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
@@ -405,7 +405,7 @@ namespace MOHAAC
 				}
 			};
 
-			var processStarted = process.Start();
+			process.Start();
 		}
 
 		/// <summary>
@@ -511,7 +511,7 @@ namespace MOHAAC
 
 		private void btn_Help_Click(object sender, EventArgs e)
 		{
-			var openResult = openfd_SelectPK3.ShowDialog();
+			openfd_SelectPK3.ShowDialog();
 
 			if (String.IsNullOrEmpty(openfd_SelectPK3.FileName))
 				return;
@@ -596,7 +596,7 @@ namespace MOHAAC
 
 			Config config = new Config { cfgFile = Constants.ConfigName_mpf };
 			// The stored last list is cleared, so it is not reloaded the next time the form opens.
-			bool result = config.SetValue(Constants.ScriptSafeFileLastSelectedKey, Constants.EmptyStringForConfigValue);
+			config.SetValue(Constants.ScriptSafeFileLastSelectedKey, Constants.EmptyStringForConfigValue);
 
 			rtb_UploadInfo.Text = String.Empty;
 		}
@@ -606,7 +606,7 @@ namespace MOHAAC
 			Config config = new Config { cfgFile = Constants.ConfigName_mpf };
 			// This handler is attached to Click. It saves the box's state after each click, so the
 			// choice persists to the next load.
-			bool result = config.SetValue(Constants.ScriptBroadcastRCONMatch,
+			config.SetValue(Constants.ScriptBroadcastRCONMatch,
 				!cb_BroadcastRCON.Checked ? Constants.False : Constants.True);
 		}
 

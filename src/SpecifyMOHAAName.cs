@@ -66,8 +66,7 @@ namespace MOHAAC {
         /// <returns>The MOHAA name.</returns>
         public string GetMOHAAName() {
             if(this.InputtedValue.Text.ToLower().Contains("\"")) {
-                    DialogResult result =
-                        MessageBox.Show("WTF? I told you not to use these symbols!", "Wtf?",
+                    MessageBox.Show("WTF? I told you not to use these symbols!", "Wtf?",
                                         MessageBoxButtons.OK,
                                         MessageBoxIcon.Warning);
 

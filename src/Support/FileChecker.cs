@@ -69,7 +69,7 @@ namespace Support {
                                     "http://update.example/specialpaths/" + paths.hash.ToLower(),
                                     target, false))
                                 {
-                                    DialogResult var = update.ShowDialog();
+                                    update.ShowDialog();
                                 }
 
                                 // The server names the file by its hash: a download that does not
@@ -175,13 +175,13 @@ namespace Support {
             {
                 if (!Directory.Exists(directoryPath))
                 {
-                    DirectoryInfo dummy_file = Directory.CreateDirectory(directoryPath);
+                    Directory.CreateDirectory(directoryPath);
                 }
 
                 if (!Directory.Exists(quarantineDirectory))
                 {
                     // Create Temp directory
-                    DirectoryInfo di = Directory.CreateDirectory(quarantineDirectory);
+                    Directory.CreateDirectory(quarantineDirectory);
                 }
 
                 while (File.Exists(quarantineDirectory + "\\" + file.Name))
