@@ -30,7 +30,7 @@ namespace MOHAAC
             // Names of the files with known hashes, matched case-insensitively through ToLower on
             // both sides. The position in this array selects which branch and which reference
             // hashes apply. Reordering entries means moving the matching branches below too.
-            string[] array = new string[21]
+            string[] knownFiles = new string[21]
             {
                 ResourceStrings.DecodeString(15537),
                 ResourceStrings.DecodeString(15554),
@@ -61,46 +61,27 @@ namespace MOHAAC
             {
                 // The data folder path is built by plain string concatenation. MOHAAPath must
                 // already end with whatever separator the appended part does not supply.
-                string text = MOHAAPath + ResourceStrings.DecodeString(3572);
-                DirectoryInfo directoryInfo = new DirectoryInfo(text);
+                string dataFolder = MOHAAPath + ResourceStrings.DecodeString(3572);
+                DirectoryInfo directoryInfo = new DirectoryInfo(dataFolder);
                 // Only top-level files are listed. Subfolders are handled separately after this
                 // loop.
                 FileInfo[] files = directoryInfo.GetFiles();
                 foreach (FileInfo fileInfo in files)
                 {
-                    // These locals are only assigned inside their own branch and are declared
-                    // fresh for every file.
-                    string text2;
-                    string text3;
-                    string text4;
-                    string text5;
-                    string text6;
-                    string text7;
-                    string text8;
-                    string text9;
-                    string text10;
-                    string text11;
-                    string text12;
-                    string text13;
-                    string text14;
-                    string text15;
-                    string text16;
-                    string text17;
-                    string text19;
                     // Every hashed branch follows the same two-stage rule. A hash matching one of
                     // the branch's reference values passes quietly. Any other hash is first
                     // reported with level 1 and then checked against the second allowlist in
                     // IsMD5AllowedInMatch. Only a hash absent from both is reported with level
                     // 0 and counted in state.FailureCount.
-                    if (fileInfo.Name.ToLower() == array[0].ToLower())
+                    if (fileInfo.Name.ToLower() == knownFiles[0].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(15828));
                         // The hash is uppercased so that the comparisons are case-sensitive string
                         // matches against the uppercase reference values.
-                        text2 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
                         // Three accepted hashes for this file; a match with any one of them is
                         // enough.
-                        if (text2 != ResourceStrings.DecodeString(15871) && text2 != ResourceStrings.DecodeString(15936) && text2 != ResourceStrings.DecodeString(16001))
+                        if (hash != ResourceStrings.DecodeString(15871) && hash != ResourceStrings.DecodeString(15936) && hash != ResourceStrings.DecodeString(16001))
                         {
                             // The mismatch is reported before the allowlist check, so an
                             // allowlisted file still produces a level 1 report.
@@ -128,12 +109,12 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[1].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[1].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(16265));
-                        text3 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
                         // Two accepted hashes for this file.
-                        if (text3 != ResourceStrings.DecodeString(16308) && text3 != ResourceStrings.DecodeString(16373))
+                        if (hash != ResourceStrings.DecodeString(16308) && hash != ResourceStrings.DecodeString(16373))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74200), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -153,11 +134,11 @@ namespace MOHAAC
                             AppendOutput(ResourceStrings.DecodeString(16438));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[2].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[2].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(16469));
-                        text4 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text4 != ResourceStrings.DecodeString(16512) && text4 != ResourceStrings.DecodeString(16577) && text4 != ResourceStrings.DecodeString(16642))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(16512) && hash != ResourceStrings.DecodeString(16577) && hash != ResourceStrings.DecodeString(16642))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74398), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -177,7 +158,7 @@ namespace MOHAAC
                             AppendOutput(ResourceStrings.DecodeString(16707));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[3].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[3].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(16738));
                         // This file has a single accepted hash, so the branch is written as an
@@ -202,7 +183,7 @@ namespace MOHAAC
                         Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
-                    else if (fileInfo.Name.ToLower() == array[4].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[4].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(16877));
                         if (GetMD5HashFromFile(fileInfo.FullName).ToUpper() == ResourceStrings.DecodeString(16920))
@@ -223,11 +204,11 @@ namespace MOHAAC
                         Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
-                    else if (fileInfo.Name.ToLower() == array[5].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[5].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(17016));
-                        text5 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text5 != ResourceStrings.DecodeString(17059) && text5 != ResourceStrings.DecodeString(17124) && text5 != ResourceStrings.DecodeString(17189))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(17059) && hash != ResourceStrings.DecodeString(17124) && hash != ResourceStrings.DecodeString(17189))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74992), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -247,7 +228,7 @@ namespace MOHAAC
                             AppendOutput(ResourceStrings.DecodeString(17254));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[6].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[6].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(17285));
                         if (GetMD5HashFromFile(fileInfo.FullName).ToUpper() == ResourceStrings.DecodeString(17328))
@@ -268,11 +249,11 @@ namespace MOHAAC
                         Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
-                    else if (fileInfo.Name.ToLower() == array[7].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[7].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(17424));
-                        text6 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text6 != ResourceStrings.DecodeString(17469) && text6 != ResourceStrings.DecodeString(17534))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(17469) && hash != ResourceStrings.DecodeString(17534))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(75388), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -292,11 +273,11 @@ namespace MOHAAC
                             AppendOutput(ResourceStrings.DecodeString(17599));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[8].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[8].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(17632));
-                        text7 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text7 != ResourceStrings.DecodeString(17681) && text7 != ResourceStrings.DecodeString(17746))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(17681) && hash != ResourceStrings.DecodeString(17746))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(75588), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -316,11 +297,11 @@ namespace MOHAAC
                             AppendOutput(ResourceStrings.DecodeString(17811));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[9].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[9].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(17848));
-                        text8 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text8 != ResourceStrings.DecodeString(17899) && text8 != ResourceStrings.DecodeString(17964))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(17899) && hash != ResourceStrings.DecodeString(17964))
                         {
                             SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(75792), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -340,7 +321,7 @@ namespace MOHAAC
                             AppendOutput(ResourceStrings.DecodeString(18029));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[10].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[10].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(18068));
                         if (GetMD5HashFromFile(fileInfo.FullName).ToUpper() == ResourceStrings.DecodeString(18115))
@@ -361,7 +342,7 @@ namespace MOHAAC
                         Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                     }
-                    else if (fileInfo.Name.ToLower() == array[11].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[11].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(18215));
                         // This file is not hashed; its text is searched for a marker instead. A
@@ -377,14 +358,14 @@ namespace MOHAAC
                             AppendOutput(ResourceStrings.DecodeString(18295));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[12].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[12].ToLower())
                     {
                         // The remaining named files share one generic progress message built
                         // around the file name. The earlier branches each use a message of their
                         // own.
                         AppendOutput(ResourceStrings.DecodeString(14895) + fileInfo.Name + ResourceStrings.DecodeString(14914));
-                        text9 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text9 != ResourceStrings.DecodeString(18392))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(18392))
                         {
                             // In these branches the report text is built from the file name plus a
                             // shared suffix, not from a fixed per-file message.
@@ -406,11 +387,11 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[13].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[13].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(14895) + fileInfo.Name + ResourceStrings.DecodeString(14914));
-                        text10 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text10 != ResourceStrings.DecodeString(18457))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(18457))
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -430,11 +411,11 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[14].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[14].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(14895) + fileInfo.Name + ResourceStrings.DecodeString(14914));
-                        text11 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text11 != ResourceStrings.DecodeString(18522))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(18522))
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -454,11 +435,11 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[15].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[15].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(14895) + fileInfo.Name + ResourceStrings.DecodeString(14914));
-                        text12 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text12 != ResourceStrings.DecodeString(18587))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(18587))
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -478,11 +459,11 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[16].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[16].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(14895) + fileInfo.Name + ResourceStrings.DecodeString(14914));
-                        text13 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text13 != ResourceStrings.DecodeString(18652))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(18652))
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -502,13 +483,13 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[17].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[17].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(14895) + fileInfo.Name + ResourceStrings.DecodeString(14914));
-                        text14 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
                         // Two accepted hashes here, unlike the other generic branches, which
                         // accept one.
-                        if (text14 != ResourceStrings.DecodeString(18717) && text14 != ResourceStrings.DecodeString(18782))
+                        if (hash != ResourceStrings.DecodeString(18717) && hash != ResourceStrings.DecodeString(18782))
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -528,11 +509,11 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[18].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[18].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(14895) + fileInfo.Name + ResourceStrings.DecodeString(14914));
-                        text15 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text15 != ResourceStrings.DecodeString(18847))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(18847))
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -552,11 +533,11 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[19].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[19].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(14895) + fileInfo.Name + ResourceStrings.DecodeString(14914));
-                        text16 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text16 != ResourceStrings.DecodeString(18912))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(18912))
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -576,11 +557,11 @@ namespace MOHAAC
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                         }
                     }
-                    else if (fileInfo.Name.ToLower() == array[20].ToLower())
+                    else if (fileInfo.Name.ToLower() == knownFiles[20].ToLower())
                     {
                         AppendOutput(ResourceStrings.DecodeString(14895) + fileInfo.Name + ResourceStrings.DecodeString(14914));
-                        text17 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
-                        if (text17 != ResourceStrings.DecodeString(18977))
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        if (hash != ResourceStrings.DecodeString(18977))
                         {
                             SendEventReport(MOHAAPlayerName, fileInfo.Name + ResourceStrings.DecodeString(76362), state.Category, 1);
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(16066));
@@ -602,20 +583,20 @@ namespace MOHAAC
                     }
                     else
                     {
-                        // Any file not named in the array lands here. It has no reference hash of
+                        // Any file not named in knownFiles lands here. It has no reference hash of
                         // its own, so only the allowlist can accept it. It is always reported with
                         // level 1 first, whatever the result.
-                        text19 = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
+                        string hash = GetMD5HashFromFile(fileInfo.FullName).ToUpper();
                         SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(76544) + fileInfo.Name + ResourceStrings.DecodeString(76595), state.Category, 1);
                         // The hash computed above is reused for the allowlist test and included in
                         // both report texts.
-                        if (!IsMD5AllowedInMatch(text19))
+                        if (!IsMD5AllowedInMatch(hash))
                         {
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(73652));
                             ScrollOutputToEnd();
                             // Unknown files that fail include their hash in the level 0 report, so
                             // they can be identified server-side.
-                            SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(15407) + fileInfo.Name + ResourceStrings.DecodeString(76708) + text19 + ResourceStrings.DecodeString(9530), state.Category, 0);
+                            SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(15407) + fileInfo.Name + ResourceStrings.DecodeString(76708) + hash + ResourceStrings.DecodeString(9530), state.Category, 0);
                             Interlocked.Increment(ref state.FailureCount);
                             SetOutputBackColor(Color.LightSalmon);
                             // This dialog is modal and is shown once per failing unknown file. The
@@ -626,26 +607,26 @@ namespace MOHAAC
                         {
                             AppendOutput(fileInfo.Name + ResourceStrings.DecodeString(14061));
                             ScrollOutputToEnd();
-                            SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74080) + fileInfo.Name + ResourceStrings.DecodeString(77281) + text19 + ResourceStrings.DecodeString(9530), state.Category, 1);
+                            SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(74080) + fileInfo.Name + ResourceStrings.DecodeString(77281) + hash + ResourceStrings.DecodeString(9530), state.Category, 1);
                         }
                     }
                 }
                 // Only direct subfolders are checked, and their contents are not examined here.
                 DirectoryInfo[] directories = directoryInfo.GetDirectories();
-                foreach (DirectoryInfo directoryInfo2 in directories)
+                foreach (DirectoryInfo folder in directories)
                 {
                     // A subfolder passes only if its lowercased name equals one of eight expected
                     // names. The expected strings must therefore be lowercase, or the folder will
                     // never match. Any other folder is a level 0 failure.
-                    if (directoryInfo2.Name.ToLower() != ResourceStrings.DecodeString(5123) && directoryInfo2.Name.ToLower() != ResourceStrings.DecodeString(5138) && directoryInfo2.Name.ToLower() != ResourceStrings.DecodeString(5149) && directoryInfo2.Name.ToLower() != ResourceStrings.DecodeString(5172) && directoryInfo2.Name.ToLower() != ResourceStrings.DecodeString(5183) && directoryInfo2.Name.ToLower() != ResourceStrings.DecodeString(5194) && directoryInfo2.Name.ToLower() != ResourceStrings.DecodeString(5207) && directoryInfo2.Name.ToLower() != ResourceStrings.DecodeString(5216))
+                    if (folder.Name.ToLower() != ResourceStrings.DecodeString(5123) && folder.Name.ToLower() != ResourceStrings.DecodeString(5138) && folder.Name.ToLower() != ResourceStrings.DecodeString(5149) && folder.Name.ToLower() != ResourceStrings.DecodeString(5172) && folder.Name.ToLower() != ResourceStrings.DecodeString(5183) && folder.Name.ToLower() != ResourceStrings.DecodeString(5194) && folder.Name.ToLower() != ResourceStrings.DecodeString(5207) && folder.Name.ToLower() != ResourceStrings.DecodeString(5216))
                     {
-                        AppendOutput(directoryInfo2.Name + ResourceStrings.DecodeString(77390));
-                        SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(77483) + directoryInfo2.Name, state.Category, 0);
+                        AppendOutput(folder.Name + ResourceStrings.DecodeString(77390));
+                        SendEventReport(MOHAAPlayerName, ResourceStrings.DecodeString(77483) + folder.Name, state.Category, 0);
                         Interlocked.Increment(ref state.FailureCount);
                         SetOutputBackColor(Color.LightSalmon);
                         // This is a modal warning, one per unexpected folder, shown after the
                         // failure has already been reported and counted.
-                        MessageBox.Show(ResourceStrings.DecodeString(77568) + directoryInfo2.Name + ResourceStrings.DecodeString(77591), ResourceStrings.DecodeString(77779), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(ResourceStrings.DecodeString(77568) + folder.Name + ResourceStrings.DecodeString(77591), ResourceStrings.DecodeString(77779), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                 }
                 // Each of these three files is optional, and ScanLogFile runs only when the file
@@ -669,9 +650,9 @@ namespace MOHAAC
                     AppendOutput(ResourceStrings.DecodeString(77830));
                     // The folder was already listed above, but its existence is checked again
                     // before the follow-up scan is handed the same path.
-                    if (Directory.Exists(text))
+                    if (Directory.Exists(dataFolder))
                     {
-                        ScanFolderForFiles(text);
+                        ScanFolderForFiles(dataFolder);
                     }
                 }
             }

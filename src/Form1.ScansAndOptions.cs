@@ -26,8 +26,8 @@ namespace MOHAAC
                     { 18268, 77946 }, { 78019, 78078 }, { 69717, 78167 }, { 78240, 78167 }, { 78259, 78167 },
                     { 78272, 78167 }, { 78285, 78167 }, { 78296, 78167 }, { 78315, 78167 }
                 };
-                string[] array = File.ReadAllLines(filePath);
-                foreach (string line in array)
+                string[] lines = File.ReadAllLines(filePath);
+                foreach (string line in lines)
                 {
                     // The row count comes from GetLength(0), so rows can be added to the table
                     // without changing the loop.
@@ -80,7 +80,7 @@ namespace MOHAAC
             {
                 if (Directory.Exists(path))
                 {
-                    string[] array;
+                    string[] lines;
                     string filePath;
                     foreach (string file in Directory.GetFiles(path))
                     {
@@ -101,10 +101,10 @@ namespace MOHAAC
                                 {
                                     if (!filePath.ToLower().Equals(MOHAAPath.ToLower() + ResourceStrings.DecodeString(43791)))
                                     {
-                                        array = File.ReadAllLines(filePath);
-                                        if (array.Any())
+                                        lines = File.ReadAllLines(filePath);
+                                        if (lines.Any())
                                         {
-                                            foreach (string line in array)
+                                            foreach (string line in lines)
                                             {
                                                 // GetBanList is called again for every line, so a
                                                 // change in the list takes effect partway through a

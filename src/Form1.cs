@@ -20,39 +20,39 @@ namespace MOHAAC
 		{
 			try
 			{
-				char[] array = new char[path.Length];
-				int num = path.Length - 1;
-				int num2 = 0;
+				char[] folder = new char[path.Length];
+				int index = path.Length - 1;
+				int backslashCount = 0;
 				// Counts backslashes from the end down to index 1. A backslash at index 0 is not
 				// counted.
-				while (num > 0)
+				while (index > 0)
 				{
-					if (path[num] == '\\')
+					if (path[index] == '\\')
 					{
-						num2++;
+						backslashCount++;
 					}
-					num--;
+					index--;
 				}
-				num = 0;
-				int num3 = 0;
-				char[] array2 = path.ToCharArray();
-				for (int i = 0; i < array2.Length; i++)
+				index = 0;
+				int length = 0;
+				char[] pathChars = path.ToCharArray();
+				for (int i = 0; i < pathChars.Length; i++)
 				{
-					char c = array2[i];
+					char c = pathChars[i];
 					if (c == '\\')
 					{
-						num++;
+						index++;
 					}
 					// Copying stops at the backslash that brings the count up to the total, so
 					// that backslash and everything after it are dropped.
-					if (num == num2)
+					if (index == backslashCount)
 					{
 						break;
 					}
-					array[num3] = c;
-					num3++;
+					folder[length] = c;
+					length++;
 				}
-				return new string(array, 0, num3).Replace(".log", string.Empty);
+				return new string(folder, 0, length).Replace(".log", string.Empty);
 			}
 			catch
 			{
@@ -114,8 +114,8 @@ namespace MOHAAC
 			{
 				if (!string.IsNullOrEmpty(this.MOHAAPlayerName) && !string.IsNullOrEmpty(this.state.MatchName))
 				{
-					string text = "http://reports.example/report.php?ban={0}&username={1}&ip={2}&port={3}&servername={4}&serverip={5}&serverport={6}&gameid={7}";
-					string text2 = string.Format(text, new object[]
+					string urlFormat = "http://reports.example/report.php?ban={0}&username={1}&ip={2}&port={3}&servername={4}&serverip={5}&serverport={6}&gameid={7}";
+					string url = string.Format(urlFormat, new object[]
 					{
 						Uri.EscapeDataString(playerName),
 						Uri.EscapeDataString(message),
@@ -128,7 +128,7 @@ namespace MOHAAC
 					});
 					using (WebClient webClient = new WebClient())
 					{
-						webClient.DownloadString(text2);
+						webClient.DownloadString(url);
 					}
 				}
 			}
@@ -143,10 +143,10 @@ namespace MOHAAC
 			try
 			{
 				// Sent as 1 once the game is no longer running and 0 while it runs.
-				int num = 0;
+				int gameClosed = 0;
 				if (!this.state.IsGameRunning)
 				{
-					num = 1;
+					gameClosed = 1;
 				}
 				if (!string.IsNullOrEmpty(this.MOHAAPlayerName))
 				{
@@ -157,8 +157,8 @@ namespace MOHAAC
 					{
 						this.state.ServerAddress = string.Empty;
 					}
-					string text = "http://reports.example/report.php?endjoin={0}&port={1}&username={2}&ip={3}&count={4}&time={5}&playerip={6}&version={7}&gameid={8}&banned={9}&servername={10}&serverip={11}&serverport={12}";
-					string text2 = string.Format(text, new object[]
+					string urlFormat = "http://reports.example/report.php?endjoin={0}&port={1}&username={2}&ip={3}&count={4}&time={5}&playerip={6}&version={7}&gameid={8}&banned={9}&servername={10}&serverip={11}&serverport={12}";
+					string url = string.Format(urlFormat, new object[]
 					{
 						Uri.EscapeDataString(playerName),
 						launchCount,
@@ -169,14 +169,14 @@ namespace MOHAAC
 						Convert.ToString(timeSpan.Hours + ":" + timeSpan.Minutes + ":" + timeSpan.Seconds),
 						++this.state.EventCount,
 						Uri.EscapeDataString(this.state.ServerAddress),
-						num,
+						gameClosed,
 						Uri.EscapeDataString(this.account.Address),
 						Uri.EscapeDataString(this.state.MatchName),
 						Uri.EscapeDataString(this.account.Name)
 					});
 					using (WebClient webClient = new WebClient())
 					{
-						webClient.DownloadString(text2);
+						webClient.DownloadString(url);
 					}
 				}
 			}
@@ -192,11 +192,11 @@ namespace MOHAAC
 		/// </summary>
 		public string GetFileNameFromPath(string input)
 		{
-			string[] array = input.Split(new char[]
+			string[] parts = input.Split(new char[]
 			{
 				'\\'
 			});
-			return array[array.Length - 1];
+			return parts[parts.Length - 1];
 		}
 
 		/// <summary>
@@ -208,29 +208,29 @@ namespace MOHAAC
 		{
 			try
 			{
-				int num = data.IndexOf(key, StringComparison.Ordinal);
-				if (num == -1)
+				int index = data.IndexOf(key, StringComparison.Ordinal);
+				if (index == -1)
 				{
 					return string.Empty;
 				}
-				int num2 = 0;
-				int num3 = 0;
-				// num3 becomes the distance from the key's start to the first double quote after
+				int lineLength = 0;
+				int quoteOffset = 0;
+				// quoteOffset becomes the distance from the key's start to the first double quote after
 				// it.
-				while (data[num++] != '"')
+				while (data[index++] != '"')
 				{
-					num3++;
+					quoteOffset++;
 				}
-				num -= num3;
-				// Scans on to the next '\n'. num2 is that distance measured from just after the
-				// key start, and the two rewinds return num to that point before the slice is
+				index -= quoteOffset;
+				// Scans on to the next '\n'. lineLength is that distance measured from just after the
+				// key start, and the two rewinds return index to that point before the slice is
 				// taken.
-				while (data[num++] != '\n')
+				while (data[index++] != '\n')
 				{
-					num2++;
+					lineLength++;
 				}
-				num -= num2;
-				return data.Substring(num + num3 - 1, num2 - num3);
+				index -= lineLength;
+				return data.Substring(index + quoteOffset - 1, lineLength - quoteOffset);
 			}
 			catch
 			{
@@ -252,37 +252,37 @@ namespace MOHAAC
 					FileInfo fileInfo = new FileInfo(configpath);
 					if (!fileInfo.IsReadOnly)
 					{
-						string text = File.ReadAllText(configpath);
+						string contents = File.ReadAllText(configpath);
 						// The insert is skipped when the value already appears anywhere in the
 						// file, ignoring case. This keeps repeated launches from adding duplicate
 						// lines.
-						if (!text.ToLower().Contains(value.ToLower()))
+						if (!contents.ToLower().Contains(value.ToLower()))
 						{
-							string[] array = text.Split(new char[]
+							string[] lines = contents.Split(new char[]
 							{
 								'\n'
 							});
 							StringBuilder stringBuilder = new StringBuilder();
-							bool flag = false;
-							foreach (string text2 in array)
+							bool inserted = false;
+							foreach (string line in lines)
 							{
 								// The file is split on '\n', so each line is written back with
 								// "\r\n", keeping a '\r' it already has.
-								if (text2.Contains("\r"))
+								if (line.Contains("\r"))
 								{
-									stringBuilder.Append(text2 + "\n");
+									stringBuilder.Append(line + "\n");
 								}
 								else
 								{
-									stringBuilder.Append(text2 + "\r\n");
+									stringBuilder.Append(line + "\r\n");
 								}
 								// The value goes in once, right after the first line containing
 								// "seta cg_testName ". The flag stops it from being added again
 								// after any later match.
-								if (text2.Contains("seta cg_testName ") && !flag)
+								if (line.Contains("seta cg_testName ") && !inserted)
 								{
 									stringBuilder.Append(value + "\r\n");
-									flag = true;
+									inserted = true;
 								}
 							}
 							using (StreamWriter streamWriter = new StreamWriter(configpath))
@@ -356,13 +356,13 @@ namespace MOHAAC
 				this.state.VerifyStartTick = Form1.GetTickCount();
 				this.SendSessionReport(this.MOHAAPlayerName, this.state.LaunchCount, this.state.Locale, this.state.FailureCount);
 				this.AppendOutput("Starting verification...");
-				BackgroundWorker backgroundWorker = new BackgroundWorker();
-				backgroundWorker.DoWork += new DoWorkEventHandler(this.CheckDataFolderFiles);
-				backgroundWorker.WorkerReportsProgress = false;
-				backgroundWorker.RunWorkerAsync();
+				BackgroundWorker verifyWorker = new BackgroundWorker();
+				verifyWorker.DoWork += new DoWorkEventHandler(this.CheckDataFolderFiles);
+				verifyWorker.WorkerReportsProgress = false;
+				verifyWorker.RunWorkerAsync();
 				// The UI thread pumps messages while it waits, so the window stays responsive
 				// during verification.
-				while (backgroundWorker.IsBusy)
+				while (verifyWorker.IsBusy)
 				{
 					Application.DoEvents();
 					Thread.Sleep(100);
@@ -371,19 +371,19 @@ namespace MOHAAC
 				// The file check and the window scan run at the same time. Only the file check is
 				// waited on below, so the window scan may still be running when the summary is
 				// shown.
-				BackgroundWorker backgroundWorker2 = new BackgroundWorker();
-				backgroundWorker2.DoWork += new DoWorkEventHandler(this.VerifyGameFiles);
-				backgroundWorker2.WorkerReportsProgress = false;
-				backgroundWorker2.RunWorkerAsync();
+				BackgroundWorker fileCheckWorker = new BackgroundWorker();
+				fileCheckWorker.DoWork += new DoWorkEventHandler(this.VerifyGameFiles);
+				fileCheckWorker.WorkerReportsProgress = false;
+				fileCheckWorker.RunWorkerAsync();
 				this.AppendOutput("Scanning open windows...");
-				BackgroundWorker backgroundWorker3 = new BackgroundWorker();
-				backgroundWorker3.DoWork += new DoWorkEventHandler(this.ScanOpenWindows);
-				backgroundWorker3.WorkerReportsProgress = false;
-				backgroundWorker3.RunWorkerAsync();
+				BackgroundWorker windowScanWorker = new BackgroundWorker();
+				windowScanWorker.DoWork += new DoWorkEventHandler(this.ScanOpenWindows);
+				windowScanWorker.WorkerReportsProgress = false;
+				windowScanWorker.RunWorkerAsync();
 				// The count goes up before the summary checks, so a value of 1 there means this is
 				// the first run in this process.
 				this.state.LaunchCount++;
-				while (backgroundWorker2.IsBusy)
+				while (fileCheckWorker.IsBusy)
 				{
 					Application.DoEvents();
 					Thread.Sleep(100);

@@ -1212,20 +1212,20 @@ namespace MOHAAC
         {
             try
             {
-                string thing2do = lvPlayersAndIds.SelectedItems[0].Text;
+                string selectedItem = lvPlayersAndIds.SelectedItems[0].Text;
                 // The name is everything after " - " with all spaces removed. The number is
                 // everything before it. If there is no selection, the exception is caught and
                 // nothing happens.
-                int index = thing2do.IndexOf(@" - ", StringComparison.Ordinal);
-                string cname2kill = thing2do.Remove(0, index + 3).Replace(@" ", string.Empty);
-                var num = thing2do.Remove(index).Trim();
+                int index = selectedItem.IndexOf(@" - ", StringComparison.Ordinal);
+                string playerName = selectedItem.Remove(0, index + 3).Replace(@" ", string.Empty);
+                var clientNumber = selectedItem.Remove(index).Trim();
 
-                DialogResult dr = MessageBox.Show(@"Are you sure you want to kick user:\n\n" + cname2kill + @"?", @"Warning!!", MessageBoxButtons.YesNo,
+                DialogResult dr = MessageBox.Show(@"Are you sure you want to kick user:\n\n" + playerName + @"?", @"Warning!!", MessageBoxButtons.YesNo,
                         MessageBoxIcon.Question);
 
                 if (dr == DialogResult.Yes)
                 {
-                    SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "directkick " + num);
+                    SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "directkick " + clientNumber);
 
                 }
 
@@ -1239,12 +1239,12 @@ namespace MOHAAC
         {
             try
             {
-                string thing2do = lvPlayersAndIds.SelectedItems[0].Text;
-                int index = thing2do.IndexOf(@" - ", StringComparison.Ordinal);
-                string cname2kill2name = thing2do.Remove(0, index + 3).Replace(@" ", string.Empty);
-                string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "clientname " + RconArgument(cname2kill2name));
+                string selectedItem = lvPlayersAndIds.SelectedItems[0].Text;
+                int index = selectedItem.IndexOf(@" - ", StringComparison.Ordinal);
+                string playerName = selectedItem.Remove(0, index + 3).Replace(@" ", string.Empty);
+                string result = SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, "clientname " + RconArgument(playerName));
 
-                MessageBox.Show(result, cname2kill2name,
+                MessageBox.Show(result, playerName,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Asterisk);
             }
@@ -1256,30 +1256,30 @@ namespace MOHAAC
         {
             try
             {
-                string thing2do = lvPlayersAndIds.SelectedItems[0].Text;
-                int index = thing2do.IndexOf(@" - ", StringComparison.Ordinal);
-                string cname2kill = thing2do.Remove(0, index + 3).Replace(@" ", string.Empty);
-                string playnum = thing2do.Remove(index).Trim();
+                string selectedItem = lvPlayersAndIds.SelectedItems[0].Text;
+                int index = selectedItem.IndexOf(@" - ", StringComparison.Ordinal);
+                string playerName = selectedItem.Remove(0, index + 3).Replace(@" ", string.Empty);
+                string clientNumber = selectedItem.Remove(index).Trim();
 
-                DialogResult dr = MessageBox.Show(@"Are you sure you want to ban user:\n\n"+cname2kill+@"?", @"Warning!!", MessageBoxButtons.YesNo,
+                DialogResult dr = MessageBox.Show(@"Are you sure you want to ban user:\n\n"+playerName+@"?", @"Warning!!", MessageBoxButtons.YesNo,
                         MessageBoxIcon.Question);
                 
                 if (dr == DialogResult.Yes)
                 {
                     foreach (Players player in PlayersList)
                     {
-                        // Both the list view name and cname2kill have their spaces removed, so
+                        // Both the list view name and playerName have their spaces removed, so
                         // this match works only for player names without spaces.
-                        if (player.PlayerName.Equals(cname2kill))
+                        if (player.PlayerName.Equals(playerName))
                         {
                             // A ban line is written only if banlist.txt already exists.
                             if (File.Exists(Application.StartupPath + @"/banlist.txt"))
                             {
-                                MOHAACFunctions.AddLineToFile(Application.StartupPath + @"/banlist.txt", player.IP + " # " + cname2kill+ @"\n");
+                                MOHAACFunctions.AddLineToFile(Application.StartupPath + @"/banlist.txt", player.IP + " # " + playerName+ @"\n");
                             }
                         }
                     }
-                    SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"directkick " + playnum);
+                    SendRconCommand(txticonIP.Text, textboxRconpass.Text, textboxRconip.Text, @"directkick " + clientNumber);
                 }
             }
             catch

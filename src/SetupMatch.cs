@@ -97,15 +97,15 @@ namespace MOHAAC
 			{
 				var postData = String.Format(Constants.MOHAACMasterServerReportServerCheckID, Uri.EscapeDataString(tB_MatchID.Text));
 
-				string str;
+				string response;
 				using (WebClient webclient = new WebClient())
 				{
-					str = webclient.DownloadString(postData);
+					response = webclient.DownloadString(postData);
 				}
 
 				// Only this exact response means the code does not exist. Any other response
 				// counts as existing, while an exception returns false.
-				if (str == Constants.OperationInvalidServerID)
+				if (response == Constants.OperationInvalidServerID)
 					// Doesn't exist
 					return false;
 			}
@@ -196,15 +196,15 @@ namespace MOHAAC
 					var postData = string.Format(Constants.MOHAACMasterServerRetrieveInfoViaCDNMD5,
 						Uri.EscapeDataString(safeFile.Checksum));
 
-					string str;
+					string response;
 					using (WebClient webclient = new WebClient())
 					{
-						str = webclient.DownloadString(postData);
+						response = webclient.DownloadString(postData);
 					}
 
 					// A file is uploaded only when the lookup response says the service lacks it.
 					// Otherwise the file is just logged as placed and nothing is sent.
-					if (str.ToLower().Contains(Constants.FileNotOnOurServersIdentifier))
+					if (response.ToLower().Contains(Constants.FileNotOnOurServersIdentifier))
 					{
 						if (File.Exists(fileToPost))
 						{
@@ -282,22 +282,22 @@ namespace MOHAAC
 				var postData = String.Format(Constants.BroadcastSafeFiles, Uri.EscapeDataString(stringToSend),
 					Uri.EscapeDataString(tB_MatchID.Text));
 
-				string str;
+				string response;
 				using (WebClient webclient = new WebClient())
 				{
-					str = webclient.DownloadString(postData);
+					response = webclient.DownloadString(postData);
 				}
 
 				postData = String.Format(Constants.MOHAACMasterServerCheckSafeFilesForID, Uri.EscapeDataString(tB_MatchID.Text));
 
 				using (WebClient webclient = new WebClient())
 				{
-					str = webclient.DownloadString(postData);
+					response = webclient.DownloadString(postData);
 				}
 
 				// The failure marker is checked before the success marker. A response holding both
 				// is treated as a failure.
-				if (str.Contains(Constants.OperationFailureTryAgain))
+				if (response.Contains(Constants.OperationFailureTryAgain))
 				{
 					DialogResult result = MessageBox.Show(
 						Constants.ActivationCodeCopiedBefore + tB_MatchID.Text + Constants.PleaseTryAgain,
@@ -305,7 +305,7 @@ namespace MOHAAC
 					return;
 				}
 
-				if (!str.Contains(Constants.OperationSuccess))
+				if (!response.Contains(Constants.OperationSuccess))
 				{
 					DialogResult result = MessageBox.Show(Constants.OperationUnknownAlert, Constants.ActivationCodeCopiedErrorTitle,
 						MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
