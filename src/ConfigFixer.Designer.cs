@@ -650,34 +650,34 @@ namespace MOHAAC
                                 // Read the new line
                                 contents = File.ReadAllText(ConfigPath);
 
-                                var result1 = string.Empty;
+                                var executedConfig = string.Empty;
 
                                 if (line.Remove(closingQuotation).Contains("+exec"))
                                 {
                                     // Get the substr
                                     var index = line.Remove(closingQuotation).IndexOf("+exec", System.StringComparison.Ordinal);
-                                    result1 = line.Remove(closingQuotation).Remove(index, "+exec".Length).Replace("\"", string.Empty);
+                                    executedConfig = line.Remove(closingQuotation).Remove(index, "+exec".Length).Replace("\"", string.Empty);
                                 }
                                 else if (line.Remove(closingQuotation).Contains("+load"))
                                 {
                                     var index = line.Remove(closingQuotation).IndexOf("+load", System.StringComparison.Ordinal);
-                                    result1 = line.Remove(closingQuotation).Remove(index, "+load".Length).Replace("\"", string.Empty);
+                                    executedConfig = line.Remove(closingQuotation).Remove(index, "+load".Length).Replace("\"", string.Empty);
                                 }
                                 else if (line.Remove(closingQuotation).Contains("+set"))
                                 {
                                     var index = line.Remove(closingQuotation).IndexOf("+set", System.StringComparison.Ordinal);
-                                    result1 = line.Remove(closingQuotation).Remove(index, "+set".Length).Replace("\"", string.Empty);
+                                    executedConfig = line.Remove(closingQuotation).Remove(index, "+set".Length).Replace("\"", string.Empty);
                                 }
 
                                 // Check to make sure old value isn't in there anymore
                                 if (!contents.Contains(line))
                                 {
-                                    lblConfigLocation.Text = @"Fixing Config At: " + result1;
+                                    lblConfigLocation.Text = @"Fixing Config At: " + executedConfig;
                                     // The config named on the line is the new one that Fix Config
                                     // works on, in the folder of the main config.
-                                    if (!string.IsNullOrEmpty(result1))
+                                    if (!string.IsNullOrEmpty(executedConfig))
                                     {
-                                        NewConfigPath = MOHAACFunctions.GetPathFromFile(ConfigPath) + "\\" + result1.Trim();
+                                        NewConfigPath = MOHAACFunctions.GetPathFromFile(ConfigPath) + "\\" + executedConfig.Trim();
                                         txtNewConfigLocation.Text = NewConfigPath;
                                     }
                                 }

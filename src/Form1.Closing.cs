@@ -23,15 +23,15 @@ namespace MOHAAC
                 };
                 // FindWindow returns IntPtr.Zero when no window of this class exists, so the
                 // prompt appears only while the game window is open.
-                IntPtr hWnd = FindWindow("mohaa", null);
+                IntPtr hWnd = FindWindow(GameWindowClass, null);
                 if (hWnd != IntPtr.Zero)
                 {
                     DialogResult result = MessageBox.Show("Mohaa client is running.  Closing the Auto Recorder and Uploader will stop demo recordings.\n\nContinue with shutdown?", "Mohaa is Running", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                     if (result == DialogResult.Yes)
                     {
                         this.state.IsGameRunning = false;
-                        MessageSender upload = new MessageSender();
-                        upload.Send("Automatic Client Upload Shutdown : Closing...", string.Empty, this.state.GameWindow);
+                        MessageSender messageSender = new MessageSender();
+                        messageSender.Send("Automatic Client Upload Shutdown : Closing...", string.Empty, this.state.GameWindow);
                         this.SendEventReport(this.MOHAAPlayerName, "Automatic Client Upload Shutdown : Stopping Mohaa client...", this.state.Category, 0);
                         if (!string.IsNullOrEmpty(this.MOHAAPlayerName) && !string.IsNullOrEmpty(this.state.Locale))
                         {
@@ -74,8 +74,8 @@ namespace MOHAAC
                             // when BusyCount was above zero.
                             config.SetValue("uploadedDemoFilesCount", "0");
                         }
-                        upload = new MessageSender();
-                        upload.Send("Automatic Client Upload Shutdown : Closing...", string.Empty, this.state.GameWindow);
+                        messageSender = new MessageSender();
+                        messageSender.Send("Automatic Client Upload Shutdown : Closing...", string.Empty, this.state.GameWindow);
                     }
                     else
                     {

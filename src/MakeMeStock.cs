@@ -387,14 +387,14 @@ namespace MOHAAC
 
                     report.AppendLine("You can find the files that were relocated into\n" + Application.StartupPath + "\\BackedUp");
 
-                        string FeelAsDarthVeigerBruh = Application.StartupPath + "\\BackedUp";
+                        string backupFolder = Application.StartupPath + "\\BackedUp";
                         // Explorer is started from the Windows directory with the backup folder as
                         // its argument, so the folder opens for the user.
-                        string Homepath = System.Environment.GetEnvironmentVariable("windir");
-                        Process UplayVirus = new Process();
-                        UplayVirus.StartInfo.FileName = Homepath + "\\explorer.exe";
-                        UplayVirus.StartInfo.Arguments = FeelAsDarthVeigerBruh;
-                        UplayVirus.Start();
+                        string windowsFolder = System.Environment.GetEnvironmentVariable("windir");
+                        Process explorer = new Process();
+                        explorer.StartInfo.FileName = windowsFolder + "\\explorer.exe";
+                        explorer.StartInfo.Arguments = backupFolder;
+                        explorer.Start();
 
                     // The report is shown modelessly, so this method returns while the report
                     // window stays open.

@@ -1342,8 +1342,8 @@ namespace MOHAAC
 
         private void buttonEditBAllist_Click(object sender, EventArgs e)
         {
-            ServerMonitorBannedIPManager ap = new ServerMonitorBannedIPManager();
-            ap.Show();
+            ServerMonitorBannedIPManager bannedIPManager = new ServerMonitorBannedIPManager();
+            bannedIPManager.Show();
         }
     }
 }

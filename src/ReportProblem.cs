@@ -384,16 +384,16 @@ namespace MOHAAC {
 
         private void SendReport(object sender, EventArgs e) {
             try {
-                string rs;
+                string response;
                 // The report is sent as a URL-escaped query value in a GET request, so its length
                 // is bounded by URL limits; an overlong report ends in the catch below.
                 using (var request = new WebClient()) {
-                    rs = request.DownloadString(ResourceStrings.DecodeString(28169) + Uri.EscapeDataString(this.FinalReport));
+                    response = request.DownloadString(ResourceStrings.DecodeString(28169) + Uri.EscapeDataString(this.FinalReport));
                 }
 
                 // Success is judged only by the marker text appearing anywhere in the response
                 // body.
-                if (rs.Contains("SuccessCode")) {
+                if (response.Contains("SuccessCode")) {
                     MessageBox.Show("Thank you, your report has been successfully submitted. The issue should be fixed", "Report submitted", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 else {
